@@ -256,6 +256,22 @@ public class AdManager : MonoBehaviour
 	public const int POINT_VIDEO_AD = 100;
 
 	/// <summary>
+	/// フルスクリーン広告の表示位置
+	/// </summary>
+	public static class PLACEMENT
+	{
+		public const int HOME = 0;
+	}
+
+	/// <summary>
+	/// ネイティブ広告の表示位置
+	/// </summary>
+	public static class NativeAdPos
+	{
+		public const int SCHOOL_EDIT_SELECT = 0;
+	}
+
+	/// <summary>
 	/// The view ids start at 1 and are replaced by the ids returned when a banner is shown.
 	/// </summary>
 	private int imBannerViewIdTop = 1;//最初の初期化で1になる
@@ -597,7 +613,7 @@ public class AdManager : MonoBehaviour
 	/// <summary>
 	/// バナー広告を表示
 	/// </summary>
-	public void ShowBanner(BANNER_POS _pos, bool _show)
+	public void ShowBanner(BANNER_POS _pos = BANNER_POS.BOTTOM, bool isReShow = true)
 	{
 		if (!IsAdActive())
 		{
@@ -608,11 +624,11 @@ public class AdManager : MonoBehaviour
 		// banner path.
 		if (_pos != BANNER_POS.BOTTOM)
 		{
-			ShowImBanner(_pos, _show);
+			ShowImBanner(_pos, isReShow);
 		}
 		else
 		{
-			if (_show)
+			if (isReShow)
 			{
 				ShowMaxBanner();
 			}
@@ -649,7 +665,7 @@ public class AdManager : MonoBehaviour
 	/// <summary>
 	/// フルスクリーン広告を表示
 	/// </summary>
-	public void ShowFullScreen(int _no)
+	public void ShowFullScreen(int _no = 0)
 	{
 		if (!IsAdActive())
 		{
@@ -831,7 +847,7 @@ public class AdManager : MonoBehaviour
 	/// アイモバイルのネイティブ広告を表示
 	/// </summary>
 	/// <param name="_no">0：先頭・矩形表示、1：一番上表示、2：矩形</param>
-	public void ShowNativeAd(int _no, bool _show = true)
+	public void ShowNativeAd(int _no = 0, bool _show = true)
 	{
 		switch (_no)
 		{
@@ -996,7 +1012,7 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	/// <param name="_no"></param>
 	/// <returns></returns>
-	public bool IsShowNativeAd(int _no)
+	public bool IsShowNativeAd(int _no = 0)
 	{
 		switch (_no)
 		{

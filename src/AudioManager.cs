@@ -415,6 +415,11 @@ public class AudioManager : SingletonCustom<AudioManager>
 	};
 	
 
+	/// <summary>
+	/// 控えめなBGMの音量
+	/// </summary>
+	public const float BGM_VOLUME_MINI = 0.5f;
+
 	//	音楽　BGM　全10曲
 	public enum BGM_INDEX
 	{
@@ -846,11 +851,11 @@ public class AudioManager : SingletonCustom<AudioManager>
 	}
 
 	//音楽停止
-	public void BgmStop( BGM_INDEX _bgmIndex = BGM_INDEX.MAX_NUM ,bool _fade = true )
+	public void BgmStop( BGM_INDEX _bgmIndex = BGM_INDEX.MAX_NUM ,bool isFadeOut = true )
 	{
 		if( _bgmIndex == BGM_INDEX.MAX_NUM )
 		{
-			if( !_fade )
+			if( !isFadeOut )
 			{
 				for (int i = 0; i < mBgmObjs.Length; i++)
 				{
@@ -894,7 +899,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 			{
 				if( mBgmObjs[(int)_bgmIndex] )
 				{
-					if( !_fade )
+					if( !isFadeOut )
 					{
 						mBgmObjs [(int)_bgmIndex].Stop ();
 					}

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameDataEditor;
 
 /// <summary>
 /// Shows the chosen ball as a 3D model with its speed rating, turned by touch drag or slowly on its

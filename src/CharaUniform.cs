@@ -13,7 +13,7 @@ public class CharaUniform : MonoBehaviour
     /// <summary>
     /// 体操着設定
     /// </summary>
-    public void SetUniform(int _uniformNo, bool _isGirl = false, bool _noneOutLine = false, bool _libero = false, int _teamNo = 0)
+    public void SetUniform(int _uniformNo, bool _isGirl = false, bool _noneOutLine = false, bool _libero = false, int _teamNo = 0, bool _loadSkin = true, bool _isEdit = false)
     {
         ChangeMaterial(rootBone, _uniformNo, _isGirl, _noneOutLine, _libero, _teamNo);
     }

@@ -245,9 +245,9 @@ public class CharacterDataPlate : MonoBehaviour
         }
     }
 
-    public void ShowSetMedleyCharaBtn(bool _show)
+    public void ShowSetMedleyCharaBtn(bool isShow)
     {
-        setMedleyCharaBtn.SetActive(_show);
+        setMedleyCharaBtn.SetActive(isShow);
     }
 
     //データ取得
@@ -263,9 +263,9 @@ public class CharacterDataPlate : MonoBehaviour
     }
 
     //名前入力不可切り替え
-    public void LockEditCharacterName(bool _flg)
+    public void LockEditCharacterName(bool _lock)
     {
-        characterName.DisableFlg = _flg;
-        lockFade.SetActive(_flg);
+        characterName.DisableFlg = _lock;
+        lockFade.SetActive(_lock);
     }
 }

@@ -24,6 +24,22 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 		MAX = 5
 	}
 
+	/// <summary>
+	/// 表示するキャラの種類（Showの_charaType：0＝女の子）
+	/// </summary>
+	public enum UnityCharacterType
+	{
+		COACH = 0
+	}
+
+	/// <summary>
+	/// キャラID（Showの_charaType）
+	/// </summary>
+	public enum ID
+	{
+		SASACOLE = 0
+	}
+
 	private enum Status
 	{
 		Close = 0,

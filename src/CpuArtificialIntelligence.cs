@@ -498,8 +498,7 @@ public class CpuArtificialIntelligence
         aiSwimDatas[_teamNo].numGaugeCheck = 0;
         
         aiSwimDatas[_teamNo].turnWaitTime = GetTurnWaitTime(_teamNo);
-        // A wait of zero makes the first AiStateJumpStandby call dive at once.
-        aiSwimDatas[_teamNo].diveWaitTime = 0;
+        aiSwimDatas[_teamNo].diveWaitTime = GetDiveWaitTime(_teamNo);
         aiSwimDatas[_teamNo].divingInterval = GetUnderWaterInterval(_teamNo);
 
         aiSwimDatas[_teamNo].swimPlayAnimTime = 0;

@@ -348,7 +348,7 @@ public class FieldManager:SingletonCustom<FieldManager>
                     break;
 
                 approachDistance = cameraWorkData.approachDistance[0];
-                if (CAC.MCM.SettingSwimTypeList[0] == StrokeSkillManager.STROKE_TYPE.BUTTERFLY)
+                if (CAC.MCM.SettingSwimTypeList[0] == GameDataParams.SwimType.BUTTERFLY)
                 {
                     MoveCamera( cameraData.defPos, cameraWorkData.moveSpeedWhenSetPlay, 0, false, approachDistance);
                 }
@@ -385,7 +385,7 @@ public class FieldManager:SingletonCustom<FieldManager>
 
                 if (CAC.MGM.CheckGameState(MainGameManager.GameState.GET_SET))
                 {
-                    if (CAC.MCM.SettingSwimTypeList[0] == StrokeSkillManager.STROKE_TYPE.BUTTERFLY)
+                    if (CAC.MCM.SettingSwimTypeList[0] == GameDataParams.SwimType.BUTTERFLY)
                     {
                         MoveCamera(cameraData.root.InverseTransformPoint( targetPos), cameraWorkData.moveSpeed, 2, true, approachDistance);
                     }

@@ -29,6 +29,7 @@ public class GameSaveData
         RANDOM_MATCH,
         GACHA,
         MAX, // exitの証
+        RELAY, // リレー（MAXの後：保存値を動かさない）
     }
     /// <summary>
     /// The selected mode lives only in memory. It is lost on restart, unlike the per-mode options
@@ -58,6 +59,7 @@ public class GameSaveData
         REGIONAL_COMPE,
         NATIONAL_COMPE,
         MAX,
+        LOCAL_SCRIMMAGE, // 地区内練習試合（MAXの後：保存値を動かさない）
     }
 
     // キャラクターの種類
@@ -71,9 +73,9 @@ public class GameSaveData
     // エディットで学校データを開いた時
     private static bool isEditSchoolData = false;
 
-    public static void SetEditSchoolData(bool _isEditSchoolData)
+    public static void SetEditSchoolData(bool value)
     {
-        isEditSchoolData = _isEditSchoolData;
+        isEditSchoolData = value;
     }
 
     public static bool IsEditSchoolData()
@@ -390,6 +392,11 @@ public class GameSaveData
     // ボール変更関連
     private static string SELECT_BALL_NO = "SELECT_BALL_NO";
 
+    /// <summary>
+    /// トーナメントで使うボールの保存先（ゲームモード番号）
+    /// </summary>
+    public const int MAIN_GAME_GALLARY_NUM = (int)MainGameMode.TOURNAMENT;
+
     public static void SetSelectBallNo(int _no, int _gameMode, bool _save = true)
     {
         PlayerPrefs.SetInt(SELECT_BALL_NO + _gameMode, _no);
@@ -497,7 +504,7 @@ public class GameSaveData
             PlayerPrefs.Save();
     }
 
-    public static void AddItemHaveNum(int _no, int _num, bool _save = true)
+    public static void AddItemHaveNum(int _no, int _num = 1, bool _save = true)
     {
         PlayerPrefs.SetInt(IS_ITEM_UNLOCK + _no, Mathf.Min(GetItemHaveNum(_no) + _num, 99));
         if (_save)
@@ -702,7 +709,7 @@ public class GameSaveData
             PlayerPrefs.Save();
     }
 
-    public static void AddUniformHaveNum(int _no, int _num, bool _save = true)
+    public static void AddUniformHaveNum(int _no, int _num = 1, bool _save = true)
     {
         // Passes false so that only one Save runs, controlled by _save. The cap is 4.
         SetUniformHaveNum(_no, Mathf.Min(GetUniformHaveNum(_no) + _num, 4), false);

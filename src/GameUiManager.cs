@@ -179,8 +179,7 @@ public class GameUiManager : SingletonCustom<GameUiManager>
     }
 
     /// <summary>
-    /// Fades the badge alpha from 0 to 1 over about one second. Time is clamped to 1, so the loop
-    /// runs one frame at full alpha before ending.
+    /// Fades the badge alpha from 0 to 1 over about one second, then ends.
     /// </summary>
     private IEnumerator _ShowNowRank()
     {
@@ -190,7 +189,7 @@ public class GameUiManager : SingletonCustom<GameUiManager>
             nowRank.ColorA = time;
 
             yield return null;
-        } while (time <= 1.0f);
+        } while (time < 1.0f);
     }
 
     /**

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// One item button that holds its item model, its lock cover and the fade shown when no stock is

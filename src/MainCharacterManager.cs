@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.UI;
-using static TimingGaugeBase;
+using static TimingGauge;
 using Debug = UnityEngine.Debug;
 
 public class MainCharacterManager : SingletonCustom<MainCharacterManager>
@@ -634,6 +634,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 								isNewRecord = true;
 								// 記録時間の設定
 								GameSaveData.SetRecordTime(totalTime, memberNum, GameSaveData.GetSelectEvent(), swimDistance, (int)CAC.FM.GetPoolDistance());    // 記録時間の設定
+								recordTotalTime = totalTime;
 							}
 
 
@@ -1199,7 +1200,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 
 		#endregion
 		// 操作可能なキャラが通常状態でそのタイミングがperfectならば
-		if (controlChara[_teamNo].CheckActionState(CharacterScript.ActionState.STANDARD) && _gaugeState == GaugeState.PERFECT)
+		if (controlChara[_teamNo].CheckActionState(CharacterScript.ActionState.STANDARD) && _gaugeState == GaugeState.IMPACT)
 		{
 			// 加速エフェクトの生成
 			controlChara[_teamNo].CreateAccelEffect(_perfectPos);

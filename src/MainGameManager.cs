@@ -141,8 +141,6 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             effectAnchor.SetLocalPositionY(55f);
         }
 
-        effectAnchor.SetLocalPositionY(55f);
-
         isCountDown = false;
 
         gameEndCallBack = _gameEndCallBack;
@@ -268,10 +266,8 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         if (!isCountDown)
         {
             isCountDown = true;
-            // The skip text is hidden before its activeSelf check, so the fade loop below and the
-            // touch-to-skip branch in StateEndCountDown stay inactive unless something else turns
-            // the text back on.
-            skipText.gameObject.SetActive(false);
+            // スキップ表示（点滅させ、StateEndCountDownでタッチスキップを受け付ける）
+            skipText.gameObject.SetActive(true);
             if (skipText.gameObject.activeSelf)
             {
                 iTween.ColorTo(skipText.gameObject, iTween.Hash(
@@ -551,8 +547,6 @@ public class MainGameManager : SingletonCustom<MainGameManager>
     {
         isGameStart = false;
 
-        // Same setup as Init. Unlike Init, the multiplayer anchor height of 77 is not overwritten
-        // with 55 afterwards.
         if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) ||
             GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.NETWORK) ||
             GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.TOURNAMENT))
@@ -608,7 +602,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
     /// Sets the state directly without changing the handler, so tutorial code can pause or free the
     /// characters and report any state.
     /// </summary>
-    public void TutorialGameActive( bool _active, GameState _state = GameState.GAME_END)
+    public void TutorialGameActive( bool _active = true, GameState _state = GameState.GAME_END)
     {
         isStopChara = !_active;
         gameState = _state;

@@ -127,7 +127,7 @@ public class MiniGameCharacter : CharacterScript
 		// The slide loop sound starts once per Init, on the first moving frame.
 		if (!isPlaySliderMoveSe)
 		{
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.SRIPPING_WATER, _isFade: true, 0f, 0.5f, 1f, 0f);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.SRIPPING_WATER, _loop: true, 0f, 0.5f, 1f, 0f);
 			isPlaySliderMoveSe = true;
 		}
 	}
@@ -229,14 +229,14 @@ public class MiniGameCharacter : CharacterScript
 			diveEffect.Play();
 			SingletonCustom<AudioManager>.Instance.SeStop(AudioManager.SE_INDEX.FALLING_WATER);
 			SingletonCustom<AudioManager>.Instance.SeStop(AudioManager.SE_INDEX.SRIPPING_WATER);
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.DIVE, _isFade: false, 0f, 1f, 1f, 0f, _isNow: true);
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _isFade: true, 0f, 0.45f, 1f, 0f);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.DIVE, _loop: false, 0f, 1f, 1f, 0f, _overlap: true);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _loop: true, 0f, 0.45f, 1f, 0f);
 			isGoal = true;
 		}
 		// Plays the falling sound only when it is not already playing.
 		if (_col.gameObject.tag == "MiniGameTarget" && !isGoal && !SingletonCustom<AudioManager>.Instance.IsSePlaying(AudioManager.SE_INDEX.FALLING_WATER))
 		{
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _isFade: true, 0f, 0.7f, 1f, 0f);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _loop: true, 0f, 0.7f, 1f, 0f);
 		}
 	}
 

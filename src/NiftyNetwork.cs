@@ -2946,6 +2946,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                         newUser.Increment(FIELD_WEEKLY_DRAW, 1);
                     }
 
+                    newUser[FIELD_WEEKLY_BATTLE] = System.Convert.ToInt32(newUser[FIELD_WEEKLY_WIN])
+                                            + System.Convert.ToInt32(newUser[FIELD_WEEKLY_LOSE])
+                                            + System.Convert.ToInt32(newUser[FIELD_WEEKLY_DRAW]);
+
                     WeeklyRankData rankData = new WeeklyRankData();
                     rankData.Init(newUser);
                     float m1 = rankData.weeklyWin + rankData.weeklyLose + rankData.weeklyDraw;
@@ -3083,15 +3087,15 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                     newUser[FIELD_ACHIEVE2] = rivalObject[FIELD_ACHIEVE2];
                     newUser[FIELD_ACHIEVE_LINK] = rivalObject[FIELD_ACHIEVE_LINK];
                     newUser[FIELD_UNIFORM_NO] = rivalObject[FIELD_UNIFORM_NO];
-                    if (newUser.ContainsKey(FIELD_FORMATION_NO) && rivalObject.ContainsKey(FIELD_FORMATION_NO))
+                    if (rivalObject.ContainsKey(FIELD_FORMATION_NO))
                     {
                         newUser[FIELD_FORMATION_NO] = rivalObject[FIELD_FORMATION_NO];
                     }
-                    if (newUser.ContainsKey(FIELD_GENDER_NO) && rivalObject.ContainsKey(FIELD_GENDER_NO))
+                    if (rivalObject.ContainsKey(FIELD_GENDER_NO))
                     {
                         newUser[FIELD_GENDER_NO] = rivalObject[FIELD_GENDER_NO];
                     }
-                    if (newUser.ContainsKey(FIELD_TOTAL_BATTLE) && rivalObject.ContainsKey(FIELD_TOTAL_BATTLE))
+                    if (rivalObject.ContainsKey(FIELD_TOTAL_BATTLE))
                     {
                         newUser[FIELD_TOTAL_BATTLE] = rivalObject[FIELD_TOTAL_BATTLE];
                     }
@@ -3147,6 +3151,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                         newUser.Increment(FIELD_TOTAL_DRAW, 1);
                         newUser.Increment(FIELD_WEEKLY_DRAW, 1);
                     }
+
+                    newUser[FIELD_WEEKLY_BATTLE] = System.Convert.ToInt32(newUser[FIELD_WEEKLY_WIN])
+                                            + System.Convert.ToInt32(newUser[FIELD_WEEKLY_LOSE])
+                                            + System.Convert.ToInt32(newUser[FIELD_WEEKLY_DRAW]);
 
                     WeeklyRankData rankData = new WeeklyRankData();
                     rankData.Init(newUser);

@@ -301,7 +301,7 @@ public class OnlineBattleDialog : MonoBehaviour
         AchieveEraser(1);
 
         SingletonCustom<CharacterManager>.Instance.Show((int)CharacterManager.UnityCharacterType.COACH, charaAnchor.position, CharacterManager.FaceType.SP_1, 1.0f);
-        int voicenNum = (int)AudioManager.VOICE_GIRL_INDEX.WIN_01;
+        int voicenNum = (int)AudioManager.VOICE_GIRL_INDEX.ONLINE_RESULT_WIN_0;
         // Picks one of the WIN_01.. clips; this relies on those voice entries being contiguous in
         // the enum.
         voicenNum += Random.Range(0, VOICE_NUM_WIN);
@@ -341,7 +341,7 @@ public class OnlineBattleDialog : MonoBehaviour
         battleLoseReward.text = reward_Text;
 
         SingletonCustom<CharacterManager>.Instance.Show((int)CharacterManager.UnityCharacterType.COACH, charaAnchor.position, CharacterManager.FaceType.SP_3, 1.0f);
-        int voicenNum = (int)AudioManager.VOICE_GIRL_INDEX.LOSE_01;
+        int voicenNum = (int)AudioManager.VOICE_GIRL_INDEX.ONLINE_RESULT_LOSE_0;
         voicenNum += Random.Range(0, VOICE_NUM_LOSE);
         SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_GIRL_INDEX)voicenNum);
 
@@ -377,7 +377,7 @@ public class OnlineBattleDialog : MonoBehaviour
         battleDrawReward.text = reward_Text;
 
         SingletonCustom<CharacterManager>.Instance.Show((int)CharacterManager.UnityCharacterType.COACH, charaAnchor.position, CharacterManager.FaceType.SP_2, 1.0f);
-        int voicenNum = (int)AudioManager.VOICE_GIRL_INDEX.DRAW_01;
+        int voicenNum = (int)AudioManager.VOICE_GIRL_INDEX.ONLINE_RESULT_DRAW_0;
         voicenNum += Random.Range(0, VOICE_NUM_DRAW);
         SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_GIRL_INDEX)voicenNum);
 

@@ -174,7 +174,7 @@ public class OnlineMain : MonoBehaviour {
 
 		yield return new WaitForSeconds(1.5f);
 		vs.SetActive(true);
-		vs.transform.localScale = new Vector3(5.0f,5.0f,vs.transform.localPosition.z);
+		vs.transform.localScale = new Vector3(5.0f,5.0f,vs.transform.localScale.z);
 		iTween.ScaleTo(vs,iTween.Hash(
 										"x",1,
 										"y",1,
@@ -657,7 +657,7 @@ public class OnlineMain : MonoBehaviour {
 						sceneOnline.myData.tactics,
 						sceneOnline.myData.totalWin,
 						sceneOnline.myData.totalLose,
-						sceneOnline.myData.totalLose,
+						sceneOnline.myData.totalDraw,
 						SchoolData.DataType.NETWORK_PROFILE);
 
 					// Checks the four own-team slots. The first slot in use on a national
@@ -1039,7 +1039,7 @@ public class OnlineMain : MonoBehaviour {
 		}
 		// 高校全国大会連覇数
 		int nationalVictoryContinuityNum = GameSaveData.GetTournamentContinuityVictoryBestNum(GameSaveData.TournamentType.NATIONAL_COMPE);
-		if(nationalVictoryContinuityNum >= 4){
+		if(nationalVictoryContinuityNum >= 5){
 			OnlineUserData.OpenAchieveType(OnlineUserData.ACHIEVE_TYPE.TOURNAMENT_NATIONAL_CHAMPION_CONTINUITY,2);
 		}
 		if(nationalVictoryContinuityNum >= 3){

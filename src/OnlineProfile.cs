@@ -437,14 +437,14 @@ public class OnlineProfile : MonoBehaviour
 		// formation and gender reads below all come from that copy, so this call must run first.
 		SchoolData.SetSchoolData(selectSchoolNo, SchoolData.DataType.OWN, 0, SchoolData.DataType.NETWORK_PROFILE, false);
 
-		sceneOnline.myData.name = SchoolData.GetSchoolName(selectSchoolNo, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.NETWORK_PROFILE);
+		sceneOnline.myData.name = SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.NETWORK_PROFILE);
 
-		sceneOnline.myData.teamData = SchoolData.ConvertServerHumanDatas(selectSchoolNo, SchoolData.DataType.NETWORK_PROFILE);
-		sceneOnline.myData.uniformNo = SchoolData.GetUniformNo(selectSchoolNo, SchoolData.DataType.NETWORK_PROFILE);
+		sceneOnline.myData.teamData = SchoolData.ConvertServerHumanDatas(0, SchoolData.DataType.NETWORK_PROFILE);
+		sceneOnline.myData.uniformNo = SchoolData.GetUniformNo(0, SchoolData.DataType.NETWORK_PROFILE);
 
-		sceneOnline.myData.formationNo = SchoolData.GetFormationNo(selectSchoolNo, SchoolData.DataType.NETWORK_PROFILE);
+		sceneOnline.myData.formationNo = SchoolData.GetFormationNo(0, SchoolData.DataType.NETWORK_PROFILE);
 
-		sceneOnline.myData.genderNo = SchoolData.GetGenderNo(selectSchoolNo, SchoolData.DataType.NETWORK_PROFILE);
+		sceneOnline.myData.genderNo = SchoolData.GetGenderNo(0, SchoolData.DataType.NETWORK_PROFILE);
 
 		if (PlayerPrefs.GetInt("DEFINE_SIGN_UP", 0) == 0)
 		{

@@ -47,7 +47,7 @@ public class OnlineRankingData : MonoBehaviour
 		var rankNum=rank+1;
 		rankText.text=rankNum+"位";
 
-		if(ChartType==OnlineChart.CHART_TYPE.ADRESS)
+		if(ChartType==OnlineChart.CHART_TYPE.ADDRESS)
 		{
 			if(OnlineUserData.AddressList.Length<=item)
 			{

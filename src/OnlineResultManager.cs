@@ -131,11 +131,11 @@ public class OnlineResultManager : MonoBehaviour {
 		// Debug.Break pauses play in the editor each time this screen opens.
 		Debug.Break();
 		//勝ちの場合
-		if (_getResult == (int)NiftyNetwork.ResultType.WIN) {
+		if (_getResult == (int)NiftyNetwork.BATTLE_RESULT.WIN) {
 			resultSprite.SetSprite("text_win");
 			// The stored result is read back under the key "DEFINE_BATTLE_RESULT"; the key string
 			// must match wherever it is read.
-			PlayerPrefs.SetInt("DEFINE_BATTLE_RESULT", (int)NiftyNetwork.ResultType.WIN);
+			PlayerPrefs.SetInt("DEFINE_BATTLE_RESULT", (int)NiftyNetwork.BATTLE_RESULT.WIN);
 			PlayWinProduction();
 			// The effect index is the result type, so resultEffect must hold an entry at each
 			// RESULT_EFFECT_TYPE value used.
@@ -150,7 +150,7 @@ public class OnlineResultManager : MonoBehaviour {
 		}
 		else {
 			resultSprite.SetSprite("text_lose");
-			PlayerPrefs.SetInt("DEFINE_BATTLE_RESULT", (int)NiftyNetwork.ResultType.LOSE);
+			PlayerPrefs.SetInt("DEFINE_BATTLE_RESULT", (int)NiftyNetwork.BATTLE_RESULT.LOSE);
 			PlayLoseProduction();
 			StartCoroutine(PlayResultEffect(1f, (int)RESULT_EFFECT_TYPE.LOSE));
 			backEffect.gameObject.SetActive(true);

@@ -144,7 +144,7 @@ public class OnlineUIManager : MonoBehaviour
                 // Alpha is written every frame, so a slightly negative value is set once before
                 // the object is deactivated.
                 this.wordSprite[l].GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, this.wordAlpha[l]);
-                using (IEnumerator enumerator = this.wordSprite[l].transform.GetEnumerator())
+                IEnumerator enumerator = this.wordSprite[l].transform.GetEnumerator();
                 {
                     while (enumerator.MoveNext())
                     {
@@ -333,7 +333,7 @@ public class OnlineUIManager : MonoBehaviour
         this.wordIntervalTime[_playerNo] = 1f;
         this.wordSprite[_playerNo].SetActive(true);
         this.wordAlpha[_playerNo] = 1f;
-        using (IEnumerator enumerator = this.wordSprite[_playerNo].transform.GetEnumerator())
+        IEnumerator enumerator = this.wordSprite[_playerNo].transform.GetEnumerator();
         {
             while (enumerator.MoveNext())
             {

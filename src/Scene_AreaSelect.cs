@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GameDataEditor;
-using JaldeNix;
 
 /// <summary>
 /// Area select scene: area buttons on a horizontal scroll, page arrows, start with an ad and

@@ -449,7 +449,7 @@ public class Scene_Gacha : StateBaseClass
             }
         }
 
-        getItemNo = rarityCreator_item[UnityEngine.Random.Range(1, rarityCreator_item.Count)];
+        getItemNo = rarityCreator_item[UnityEngine.Random.Range(0, rarityCreator_item.Count)];
         GameSaveData.AddItemHaveNum(getItemNo);
     }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Spine.Unity;
 
 /// <summary>
 /// Help dialog singleton that opens as a layer, pages through the sprites of one HelpType and calls

@@ -630,7 +630,7 @@ public class Scene_ItemSelect : MonoBehaviour
         }
 
         //プレイヤー番号ごとの保持
-        GameSaveData.SetSelectItemNo(_itemNo, -1, true);
+        GameSaveData.SetSelectItemNo(_itemNo, _playerNo, true);
     }
 
     //キャラ情報全取得

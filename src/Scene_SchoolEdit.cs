@@ -629,7 +629,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 	{
 		if (IsActive())
 		{
-			SingletonRuntime<Scene_Help>.Instance.ShowHelp(Scene_Help.HelpType.SCHOOL_EDIT_MODE, null, isManualShutdown: false);
+			SingletonRuntime<Scene_Help>.Instance.ShowHelp(Scene_Help.HelpType.SCHOOL_EDIT_MODE, null, _firstPlay: false);
 			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 		}
 	}

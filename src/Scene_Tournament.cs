@@ -1240,9 +1240,8 @@ public class Scene_Tournament : MonoBehaviour {
 					0, SchoolData.DataType.BATTLE_OPPONENT, false);
 
 				winningPercentage = SchoolData.GetWinningPercentage(0, SchoolData.DataType.BATTLE_OPPONENT);
-				// Unlike the simulation above, the fallback here applies only below -1.0, so
-				// values between -1 and 0 go straight into the strength thresholds.
-				if (winningPercentage < -1.0f) {
+				// 戦績なし（負の値）は上のシミュレーションと同じく0～0.8の乱数
+				if (winningPercentage < 0.0f) {
 					winningPercentage = UnityEngine.Random.Range(0.0f, 0.8f);
 				}
 

@@ -487,7 +487,7 @@ public class ScrollManager : StateBaseClass
 			if (isAutoScroll)
 			{
 				// スクロール終了中の移動速度が停止するスクロールのスピードより遅くなった時
-				if (SingletonCustom<TouchManager>.Instance.Length(Vector3.zero, accele) <= startAutoScrollSpeed)
+				if (CalcManager.Length(Vector3.zero, accele) <= startAutoScrollSpeed)
 				{
 					// 一番近いアンカーの距離が自動スクロールの距離より小さかったら
                     // ドラック開始時とは違うアンカーにスクロールした時
@@ -512,7 +512,7 @@ public class ScrollManager : StateBaseClass
 			else
 			{
 				// スクロールの移動速度が一定以下になったら
-                if (SingletonCustom<TouchManager>.Instance.Length(Vector3.zero, accele) <= startAutoScrollSpeed * 0.1f)
+                if (CalcManager.Length(Vector3.zero, accele) <= startAutoScrollSpeed * 0.1f)
                 {
                     // Without overscroll allowance, this returns the in-bounds position to ease
                     // back to.
@@ -559,7 +559,7 @@ public class ScrollManager : StateBaseClass
 				(autoScrollPos - scrollObj.transform.localPosition) * autoScrollSpeed * DELTA_TIME;
 
 		// ある程度近づいて来たら
-		if (SingletonCustom<TouchManager>.Instance.Length(scrollObj.transform.localPosition, autoScrollPos) <= stopAutoScrollLength)
+		if (CalcManager.Length(scrollObj.transform.localPosition, autoScrollPos) <= stopAutoScrollLength)
 		{
 			// Within 1 unit the object jumps exactly onto the target, because the eased approach
 			// never reaches it on its own.
@@ -584,7 +584,7 @@ public class ScrollManager : StateBaseClass
 		// The mask is rebuilt on every call, so it shows only the current frame's overrun.
 		isOver = 0;
 
-		SingletonCustom<TouchManager>.Instance.mCalcVector3 = scrollObj.transform.localPosition;
+		CalcManager.mCalcVector3 = scrollObj.transform.localPosition;
 
 		if (scrollTypeVertical == SCROLL_TYPE.UP)
 			{
@@ -681,77 +681,77 @@ public class ScrollManager : StateBaseClass
 		}
 		// A shared scratch vector on TouchManager is used. The result is returned as a Vector3
 		// value.
-		SingletonCustom<TouchManager>.Instance.mCalcVector3 = _pos;
+		CalcManager.mCalcVector3 = _pos;
 		
 		if (scrollTypeVertical == SCROLL_TYPE.UP)
 		{
-			if (SingletonCustom<TouchManager>.Instance.mCalcVector3.y > GetEndAnchorLocalPos().y + scrollOverLengthTemp.y)
+			if (CalcManager.mCalcVector3.y > GetEndAnchorLocalPos().y + scrollOverLengthTemp.y)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.y = GetEndAnchorLocalPos().y + scrollOverLengthTemp.y;
+				CalcManager.mCalcVector3.y = GetEndAnchorLocalPos().y + scrollOverLengthTemp.y;
 			}
-			else if (SingletonCustom<TouchManager>.Instance.mCalcVector3.y < startPos.y - scrollOverLengthTemp.y)
+			else if (CalcManager.mCalcVector3.y < startPos.y - scrollOverLengthTemp.y)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.y = startPos.y - scrollOverLengthTemp.y;
+				CalcManager.mCalcVector3.y = startPos.y - scrollOverLengthTemp.y;
 			}
 		}
 		else if (scrollTypeVertical == SCROLL_TYPE.DOWN)
 		{
-			if (SingletonCustom<TouchManager>.Instance.mCalcVector3.y < GetEndAnchorLocalPos().y - scrollOverLengthTemp.y)
+			if (CalcManager.mCalcVector3.y < GetEndAnchorLocalPos().y - scrollOverLengthTemp.y)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.y = GetEndAnchorLocalPos().y - scrollOverLengthTemp.y;
+				CalcManager.mCalcVector3.y = GetEndAnchorLocalPos().y - scrollOverLengthTemp.y;
 			}
-			else if (SingletonCustom<TouchManager>.Instance.mCalcVector3.y > startPos.y + scrollOverLengthTemp.y)
+			else if (CalcManager.mCalcVector3.y > startPos.y + scrollOverLengthTemp.y)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.y = startPos.y + scrollOverLengthTemp.y;
+				CalcManager.mCalcVector3.y = startPos.y + scrollOverLengthTemp.y;
 			}
 		}
 
 		if (scrollTypeHorizon == SCROLL_TYPE.LEFT)
 		{
-			if (SingletonCustom<TouchManager>.Instance.mCalcVector3.x < GetEndAnchorLocalPos().x - scrollOverLengthTemp.x)
+			if (CalcManager.mCalcVector3.x < GetEndAnchorLocalPos().x - scrollOverLengthTemp.x)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.x = GetEndAnchorLocalPos().x - scrollOverLengthTemp.x;
+				CalcManager.mCalcVector3.x = GetEndAnchorLocalPos().x - scrollOverLengthTemp.x;
 			}
-			else if (SingletonCustom<TouchManager>.Instance.mCalcVector3.x > startPos.x + scrollOverLengthTemp.x)
+			else if (CalcManager.mCalcVector3.x > startPos.x + scrollOverLengthTemp.x)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.x = startPos.x + scrollOverLengthTemp.x;
+				CalcManager.mCalcVector3.x = startPos.x + scrollOverLengthTemp.x;
 			}
 		}
 		else if (scrollTypeHorizon == SCROLL_TYPE.RIGHT)
 		{
-			if (SingletonCustom<TouchManager>.Instance.mCalcVector3.x > GetEndAnchorLocalPos().x + scrollOverLengthTemp.x)
+			if (CalcManager.mCalcVector3.x > GetEndAnchorLocalPos().x + scrollOverLengthTemp.x)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.x = GetEndAnchorLocalPos().x + scrollOverLengthTemp.x;
+				CalcManager.mCalcVector3.x = GetEndAnchorLocalPos().x + scrollOverLengthTemp.x;
 			}
-			else if (SingletonCustom<TouchManager>.Instance.mCalcVector3.x < startPos.x - scrollOverLengthTemp.x)
+			else if (CalcManager.mCalcVector3.x < startPos.x - scrollOverLengthTemp.x)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.x = startPos.x - scrollOverLengthTemp.x;
+				CalcManager.mCalcVector3.x = startPos.x - scrollOverLengthTemp.x;
 			}
 		}
 
 		if (scrollTypeDepth == SCROLL_TYPE.FAR)
 		{
-			if (SingletonCustom<TouchManager>.Instance.mCalcVector3.z > GetEndAnchorLocalPos().z + scrollOverLengthTemp.z)
+			if (CalcManager.mCalcVector3.z > GetEndAnchorLocalPos().z + scrollOverLengthTemp.z)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.z = GetEndAnchorLocalPos().z + scrollOverLengthTemp.z;
+				CalcManager.mCalcVector3.z = GetEndAnchorLocalPos().z + scrollOverLengthTemp.z;
 			}
-			else if (SingletonCustom<TouchManager>.Instance.mCalcVector3.z < startPos.z - scrollOverLengthTemp.z)
+			else if (CalcManager.mCalcVector3.z < startPos.z - scrollOverLengthTemp.z)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.z = startPos.z - scrollOverLengthTemp.z;
+				CalcManager.mCalcVector3.z = startPos.z - scrollOverLengthTemp.z;
 			}
 		}
 		else if (scrollTypeDepth == SCROLL_TYPE.NEAR)
 		{
-			if (SingletonCustom<TouchManager>.Instance.mCalcVector3.z < GetEndAnchorLocalPos().z - scrollOverLengthTemp.z)
+			if (CalcManager.mCalcVector3.z < GetEndAnchorLocalPos().z - scrollOverLengthTemp.z)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.z = GetEndAnchorLocalPos().z - scrollOverLengthTemp.z;
+				CalcManager.mCalcVector3.z = GetEndAnchorLocalPos().z - scrollOverLengthTemp.z;
 			}
-			else if (SingletonCustom<TouchManager>.Instance.mCalcVector3.z > startPos.z + scrollOverLengthTemp.z)
+			else if (CalcManager.mCalcVector3.z > startPos.z + scrollOverLengthTemp.z)
 			{
-				SingletonCustom<TouchManager>.Instance.mCalcVector3.z = startPos.z + scrollOverLengthTemp.z;
+				CalcManager.mCalcVector3.z = startPos.z + scrollOverLengthTemp.z;
 			}
 		}
-		return SingletonCustom<TouchManager>.Instance.mCalcVector3;
+		return CalcManager.mCalcVector3;
 	}
 
 	/// <summary>
@@ -1102,7 +1102,7 @@ public class ScrollManager : StateBaseClass
 	public bool IsScrollMove()
 	{
 		// Counts as a scroll once the content has moved 50 units from its position at touch down.
-		if (SingletonCustom<TouchManager>.Instance.Length(touchDownObjPos, scrollObj.transform.localPosition) >= 50.0f)
+		if (CalcManager.Length(touchDownObjPos, scrollObj.transform.localPosition) >= 50.0f)
 		{
 			return true;
 		}
@@ -1146,7 +1146,7 @@ public class ScrollManager : StateBaseClass
 	/// <returns>The length of the scroll.</returns>
 	public float GetScrollLength()
 	{
-		return SingletonCustom<TouchManager>.Instance.Length(touchDownObjPos, scrollObj.transform.localPosition);
+		return CalcManager.Length(touchDownObjPos, scrollObj.transform.localPosition);
 	}
 
 	/// <summary>

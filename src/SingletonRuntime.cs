@@ -40,9 +40,6 @@ public class SingletonRuntime<T> : SingletonCustom<T> where T : MonoBehaviourExt
 		{
 			Debug.LogWarningFormat( "Resources/{0}に{1}のプレハブがありませんでした" , typeof( T ) , typeof( T ) );
 			instance = null;
-			// Rethrown after the warning, so a missing prefab makes Instance throw instead of
-			// returning null.
-			throw;
 		}
 
 		return instance;

@@ -1,5 +1,4 @@
-using CAC;
-using Enum;
+using static CAC;
 using UnityEngine;
 
 /// <summary>

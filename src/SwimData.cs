@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using TMPro;
-using Enum;
 
 /// <summary>
 /// driveBallを持ってから泳いだ距離の記載

@@ -2058,9 +2058,9 @@ public class TimingGauge : MonoBehaviour
             if (arrMotionSync[0].syncPosX <= gaugeLimitPos.leftEndNum)
             {
                 syncBaseData.numTurn++;
-                // The left reflection does not mirror the right one. With half 150, -170 becomes
-                // -170 rather than -130, so the point can stay beyond the left end.
-                arrMotionSync[0].syncPosX = (-timingGaugeData.halfGaugeSize) + (arrMotionSync[0].syncPosX + timingGaugeData.halfGaugeSize);
+                // This reflects the overshoot back off the left end. For example, with half 150,
+                // a target of -170 becomes -130 and the direction flips to right.
+                arrMotionSync[0].syncPosX = (-timingGaugeData.halfGaugeSize) - (arrMotionSync[0].syncPosX + timingGaugeData.halfGaugeSize);
                 arrMotionSync[0].numTurn = syncBaseData.numTurn;
                 arrMotionSync[0].isTurn = true;
                 syncBaseData.isMoveRight = arrMotionSync[0].isMoveRight = true;

@@ -112,7 +112,7 @@ public class TournamentRewardDialog : SimpleDialogBase
 		_chara.SetUniform(_uniformNo, _isFemale, false, false, 0);
 	}
 
-	public void Open(GameSaveData.TournamentType _type, bool _help)
+	public void Open(GameSaveData.TournamentType _type, bool _help = true)
 	{
 		isHelp = _help;
 		pageNo = 0;

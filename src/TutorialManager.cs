@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
-using GARLARIA;
 public class TutorialTextData
 {
     //お題
@@ -103,7 +102,7 @@ public class TutorialManager : SingletonCustom<TutorialManager>
                                      (int)SchoolData.TEAM_B.HIGASHIOO,
                                      true);
         GameSaveData.SetSelectArea(0, GameSaveData.MainGameMode.MAX, true);
-        GARLARIA.MGM.TutorialGameActive();
+        CAC.MGM.TutorialGameActive();
 
         // The hidden Y position must be captured before any ShowThemeDesc moves the panel.
         // HideThemeDesc returns it to this value.
@@ -342,8 +341,8 @@ public class TutorialManager : SingletonCustom<TutorialManager>
     private void InitDiving(bool _reset = false)
     {
         IsDivingTouch = false;
-        GARLARIA.MGM.DiveStart();
-        GARLARIA.MCM.StartTutorial();
+        CAC.MGM.DiveStart();
+        CAC.MCM.StartTutorial();
     }
 
     //==========================================
@@ -477,10 +476,10 @@ public class TutorialManager : SingletonCustom<TutorialManager>
     private void InitSwim()
     {
         // ゲーム始める
-        GARLARIA.MCM.GetControlChara(0).LimitMinSpeed();
+        CAC.MCM.GetControlChara(0).LimitMinSpeed();
         // Swimming animation is started for the controlled character with argument -1. IsWaitPlay
         // is cleared so play resumes.
-        GARLARIA.MCM.GetControlChara(0).PlayAni.SetCharaPlayAnimSwim(-1);
+        CAC.MCM.GetControlChara(0).PlayAni.SetCharaPlayAnimSwim(-1);
         IsWaitPlay = false;
     }
 
@@ -567,7 +566,7 @@ public class TutorialManager : SingletonCustom<TutorialManager>
     //==========================================
     public void CallNextTutorial(float _delay = 0f)
     {
-        GARLARIA.MGM.TutorialGameActive(false);
+        CAC.MGM.TutorialGameActive(false);
         // Clearing isPractice makes CheckActionReset ignore further actions until a step's text
         // ends again.
         isPractice = false;
@@ -593,8 +592,8 @@ public class TutorialManager : SingletonCustom<TutorialManager>
             IsWaitDiving = false;
             // 暗転
             tutorialFade.SetActive(true);
-            GARLARIA.MCM.GetControlChara(0).CharaStop();
-            GARLARIA.MCM.GetControlChara(0).PlayAni.SetCharaPlayAnimStreamline(true);
+            CAC.MCM.GetControlChara(0).CharaStop();
+            CAC.MCM.GetControlChara(0).PlayAni.SetCharaPlayAnimStreamline(true);
             IsWaitPlay = true;
             // This repeats the assignment above; either one alone selects Swim before the
             // synthetic tap.
@@ -609,7 +608,7 @@ public class TutorialManager : SingletonCustom<TutorialManager>
         else if (IsWaitSwim)
         {
             // Only the first timing gauge is hidden before the closing text.
-            GARLARIA.MCM.GetTimingGauge()[0].gameObject.SetActive(false);
+            CAC.MCM.GetTimingGauge()[0].gameObject.SetActive(false);
             IsWaitSwim = false;
             IsWaitPlay = true;
             tutorialMethod = Complete;
@@ -648,7 +647,7 @@ public class TutorialManager : SingletonCustom<TutorialManager>
     {
         yield return new WaitForSeconds(_delay);
 
-        GARLARIA.MGM.TutorialGameActive(false);
+        CAC.MGM.TutorialGameActive(false);
 
         GameUiManager.Instance.Fade(1f, 0.5f);
 
