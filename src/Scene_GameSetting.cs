@@ -212,7 +212,7 @@ public class Scene_GameSetting : MonoBehaviour
         // swaps inside the corrections cannot be relied on at this point.
         ChangeItemSpriteToNoColor(swimmersNumBtnList);
         // ボタンの選択状況更新
-        int selectNum = GameSaveData.GetSelectSwimmersNum();
+        int selectNum = GameSaveData.GetSelectSwimmersNum(true);
         tk2dButtonController btnSprite = swimmersNumBtnList[selectNum];
         ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.SWIMMER_NUM, btnSprite);
 
@@ -225,13 +225,13 @@ public class Scene_GameSetting : MonoBehaviour
 
         ChangeItemSpriteToNoColor(poolSizeBtnList);
         // ボタンの選択状況更新
-        selectNum = GameSaveData.GetSelectPoolSize();
+        selectNum = GameSaveData.GetSelectPoolSize(true);
         btnSprite = poolSizeBtnList[selectNum];
         ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.POOL_SIZE, btnSprite);
 
         ChangeItemSpriteToNoColor(swimmingDistanceBtnList);
         // ボタンの選択状況更新
-        selectNum = GameSaveData.GetSelectSwimmingDistance();
+        selectNum = GameSaveData.GetSelectSwimmingDistance(true);
         btnSprite = swimmingDistanceBtnList[selectNum];
         ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.SWIMMING_DISTANCE, btnSprite);
 
@@ -281,16 +281,16 @@ public class Scene_GameSetting : MonoBehaviour
         switch(itemName)
         {
             case SELECTED_ITEM_NAME.SWIMMER_NUM:
-                selectNum = GameSaveData.GetSelectSwimmersNum();
+                selectNum = GameSaveData.GetSelectSwimmersNum(true);
                 break;
             case SELECTED_ITEM_NAME.EVENT:
                 selectNum = GameSaveData.GetSelectEvent();
                 break;
             case SELECTED_ITEM_NAME.POOL_SIZE:
-                selectNum = GameSaveData.GetSelectPoolSize();
+                selectNum = GameSaveData.GetSelectPoolSize(true);
                 break;
             case SELECTED_ITEM_NAME.SWIMMING_DISTANCE:
-                selectNum = GameSaveData.GetSelectSwimmingDistance();
+                selectNum = GameSaveData.GetSelectSwimmingDistance(true);
                 break;
             default:
                 break;
@@ -323,7 +323,7 @@ public class Scene_GameSetting : MonoBehaviour
             tk2dButtonController btnSprite = swimmersNumBtnList[_no];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.SWIMMER_NUM, btnSprite);
             // ボタンの選択状況更新
-            int selectNum = GameSaveData.GetSelectSwimmersNum();
+            int selectNum = GameSaveData.GetSelectSwimmersNum(true);
             btnSprite = swimmersNumBtnList[selectNum];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.NOT_SELECTED, btnSprite);
 
@@ -443,7 +443,7 @@ public class Scene_GameSetting : MonoBehaviour
             tk2dButtonController btnSprite = poolSizeBtnList[_no];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.POOL_SIZE, btnSprite);
             // ボタンの選択状況更新
-            int selectNum = GameSaveData.GetSelectPoolSize();
+            int selectNum = GameSaveData.GetSelectPoolSize(true);
             btnSprite = poolSizeBtnList[selectNum];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.NOT_SELECTED, btnSprite);
 
@@ -472,7 +472,7 @@ public class Scene_GameSetting : MonoBehaviour
             tk2dButtonController btnSprite = swimmingDistanceBtnList[_no];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.SWIMMING_DISTANCE, btnSprite);
             // ボタンの選択状況更新
-            int selectNum = GameSaveData.GetSelectSwimmingDistance();
+            int selectNum = GameSaveData.GetSelectSwimmingDistance(true);
             btnSprite = swimmingDistanceBtnList[selectNum];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.NOT_SELECTED, btnSprite);
 
@@ -524,7 +524,7 @@ public class Scene_GameSetting : MonoBehaviour
     {
 
         //****************** UIを更新
-        SelectSwimmersNum(GameSaveData.GetSelectSwimmersNum());
+        SelectSwimmersNum(GameSaveData.GetSelectSwimmersNum(true));
     }
 
 
@@ -778,7 +778,7 @@ public class Scene_GameSetting : MonoBehaviour
     {
 
         //****************** UI更新
-        SelectPoolSize(GameSaveData.GetSelectPoolSize());
+        SelectPoolSize(GameSaveData.GetSelectPoolSize(true));
 
 
     }
@@ -822,7 +822,7 @@ public class Scene_GameSetting : MonoBehaviour
     private void InitSwimmingDistanceSetting()
     {
         //****************** UI更新
-        SelectSwimmingDistance(GameSaveData.GetSelectSwimmingDistance());
+        SelectSwimmingDistance(GameSaveData.GetSelectSwimmingDistance(true));
 
     }
 
@@ -880,7 +880,7 @@ public class Scene_GameSetting : MonoBehaviour
             tk2dButtonController btnSprite = swimmingDistanceBtnList[selectNum];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.SWIMMING_DISTANCE, btnSprite);
             // ボタンの選択状況更新
-            selectNum = GameSaveData.GetSelectSwimmingDistance();
+            selectNum = GameSaveData.GetSelectSwimmingDistance(true);
             btnSprite = swimmingDistanceBtnList[selectNum];
             ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.NOT_SELECTED, btnSprite);
 
@@ -897,7 +897,7 @@ public class Scene_GameSetting : MonoBehaviour
                 tk2dButtonController btnSprite = swimmingDistanceBtnList[selectNum];
                 ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.SWIMMING_DISTANCE, btnSprite);
                 // ボタンの選択状況更新
-                selectNum = GameSaveData.GetSelectSwimmingDistance();
+                selectNum = GameSaveData.GetSelectSwimmingDistance(true);
                 btnSprite = swimmingDistanceBtnList[selectNum];
                 ChangeSpriteOfSelectedItem(SELECTED_ITEM_NAME.NOT_SELECTED, btnSprite);
 
