@@ -72,7 +72,8 @@ namespace UnityEngine
                 rt.m_localRotation = st.rotation;
             }
 
-            if (srcGo.m_activeSelf)
+            // A prefab that the host put in Resources.Prefabs is an asset: kept inactive, cloned active.
+            if (srcGo.m_activeSelf || Resources.Prefabs.ContainsValue(srcGo))
             {
                 root.m_activeSelf = true;
                 if (root.activeInHierarchy) Engine.HierarchyActiveChanged(root, true);

@@ -580,6 +580,7 @@ namespace UnityEngine
             s_fixedAcc = 0;
             Time.ResetClock();
             SceneManager.Loader = null;
+            Resources.Prefabs.Clear();
             Input.Clear();
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources, AsyncOperation and ResourceRequest, plain: art types come back as a
 // blank placeholder (made by its public parameterless constructor) named after the path, the same
-// one for the same path; prefabs (GameObject, components) are not here, so those loads give null.
+// one for the same path; prefabs (GameObject, components) are not here, so those loads give null
+// unless the host's part (a test) has put a blank prefab of its own at that path with Prefabs.
 // LoadAsync is done at once.
 using System;
 using System.Collections.Generic;
@@ -11,10 +12,13 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(Type, string), Object> s_loaded = new Dictionary<(Type, string), Object>();
 
-        /// <summary>A prefab load: no prefabs here, so null.</summary>
+        /// <summary>Host hook: prefabs that the host's part built, by path (none unless a test adds one).</summary>
+        public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
+
+        /// <summary>A prefab load: null unless the host's part has put one at that path.</summary>
         public static Object Load(string path)
         {
-            return null;
+            return path != null && Prefabs.TryGetValue(path, out GameObject prefab) ? prefab : null;
         }
 
         public static T Load<T>(string path) where T : Object
@@ -34,6 +38,7 @@ namespace UnityEngine
 
         private static Object Placeholder(Type type, string path)
         {
+            if (type == typeof(GameObject)) return Load(path);
             if (path == null || type == typeof(Object) || type.IsAbstract
                 || typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type)
                 || type.GetConstructor(Type.EmptyTypes) == null)
