@@ -26,7 +26,7 @@ public class PointGetProduction : SingletonRuntime<PointGetProduction>
     private Vector3 posDef = default;
     private System.Action finishCallBack = default;
 
-    void Start()
+    void Awake()
     {
         textRenderer = getPoint.GetComponent<Renderer>();
 

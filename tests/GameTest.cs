@@ -33,7 +33,7 @@ public abstract class GameTest : IDisposable
 			prefab.SetActive(false);
 			Resources.Prefabs[path] = prefab;
 		}
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests");
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		PlayerPrefs.DeleteAll();
 		NCMB.NCMBStore.Clear();
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);

@@ -145,7 +145,9 @@ public static class Boot
 		Set(chara, "boyHandSprite", Child<tk2dSprite>(body.gameObject, "BoyHand"));
 		Set(chara, "shineEffect", Child(go, "ShineEffect"));
 		Set(chara, "exclamationEffect", Child(go, "ExclamationEffect"));
-		Set(chara, "foggyEffect", Child(go, "FoggyEffect"));
+		GameObject foggy = Child(go, "FoggyEffect");
+		Add<ParticleScaler>(Child<ParticleSystem>(foggy, "Foggy").gameObject);   // the lose face's fog (ShowEffect finds "Foggy")
+		Set(chara, "foggyEffect", foggy);
 		tk2dSlicedSprite word = Child<tk2dSlicedSprite>(go, "Word");
 		Set(chara, "wordObj", word);
 		Set(chara, "wordText", Child<TMPro.TextMeshPro>(word.gameObject, "WordText"));
@@ -367,6 +369,7 @@ public static class Boot
 			FillElements(list, elem, _depth);
 			return list;
 		}
+		if (_value == null && typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(_type) && !_type.IsAbstract) return Activator.CreateInstance(_type);   // UnityEvents: never null
 		if (Custom(_type))
 		{
 			object obj = _value;
