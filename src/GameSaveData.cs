@@ -266,9 +266,9 @@ public class GameSaveData
     {
         if (_gameMode == MainGameMode.MAX)
             _gameMode = GetSelectMainGameMode();
-        // _save is ignored here. Nothing is flushed, so the value is written to disk only on a
-        // later Save.
         PlayerPrefs.SetInt(PREF_SELECT_AREA + (int)_gameMode, _areaNo);
+        if (_save)
+            PlayerPrefs.Save();
     }
 
     // CPUで対戦するかどうか

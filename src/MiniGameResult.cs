@@ -187,9 +187,7 @@ public class MiniGameResult : MonoBehaviour
         else if (miniGameManager.GetTotalPoint() <= 899)
         {
             faceType = CharacterManager.FaceType.SP_1;
-            // Upper bound is exclusive and reduced by one, so this draws 2..6 and the GOOD_7 case
-            // here is never reached.
-            number = Random.Range(2, wordList_0.Length - 1);
+            number = Random.Range(2, wordList_0.Length);
             SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_0[number]);
 
             switch (number)
@@ -225,8 +223,7 @@ public class MiniGameResult : MonoBehaviour
         else
         {
             faceType = CharacterManager.FaceType.SP_1;
-            // Draws 0 or 1, so the case 2 below is never reached.
-            number = Random.Range(0, 2);
+            number = Random.Range(0, 3);
             SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_0[number]);
 
             switch (number)

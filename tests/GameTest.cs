@@ -40,6 +40,8 @@ public abstract class GameTest : IDisposable
 		Boot.RegisterLoader();
 		Boot.BuildAudioManager();
 		mainScene = Boot.BuildMainScene(Catalogues);
+		// The game's statics that a new process starts with.
+		GameSaveData.SetEditSchoolData(false);
 		PlayerLoop.Frame();
 	}
 
