@@ -49,8 +49,10 @@ namespace UnityEngine
             string trace = exception.StackTrace;
             if (!string.IsNullOrEmpty(trace))
             {
-                string first = trace.Split('\n')[0].Trim();
-                if (first.Length > 0) where = " (" + first + ")";
+                // The first frame in the game's own code, as Unity's console shows the script line.
+                string[] frames = trace.Split('\n');
+                string first = System.Array.Find(frames, f => !f.Contains(" UnityEngine.")) ?? frames[0];
+                if (first.Trim().Length > 0) where = " (" + first.Trim() + ")";
             }
             Write("Exception", exception.GetType().FullName + ": " + exception.Message.Replace('\n', ' ') + where);
         }
