@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using TMPro;
 
@@ -6,12 +5,8 @@ using TMPro;
 /// トーナメントの開催演出。大会名と大会の種類ごとの「開催」文字を出し、時間が経つか
 /// （_isWaitTouchの時は）タップされたら消える。再生中はIsPlayがtrue。
 /// </summary>
-public class OpenProduction : MonoBehaviour
+public class OpenProduction : ProductionBase
 {
-	[SerializeField, Header("演出のルート（子のオブジェクト）")]
-	GameObject root;
-	[SerializeField, Header("背景フェード")]
-	tk2dSpriteController fade;
 	[SerializeField, Header("大会名")]
 	TextMeshPro headlineText;
 	[SerializeField, Header("開催文字（大会の種類順）")]
@@ -19,12 +14,8 @@ public class OpenProduction : MonoBehaviour
 
 	// 表示時間
 	const float SHOW_TIME = 2.0f;
-	// フェード時間
-	const float FADE_TIME = 0.5f;
 
 	bool isPlay;
-
-	Color colorTemp;
 
 	/// <summary>
 	/// _delay秒後に再生する。_tournamentTypeはGameSaveData.TournamentTypeの値、
@@ -34,7 +25,10 @@ public class OpenProduction : MonoBehaviour
 	{
 		isPlay = true;
 		StopAllCoroutines();
-		StartCoroutine(_Open(_delay, _headline, _tournamentType, _isWaitTouch));
+		StartCoroutine(_Production(_delay, SHOW_TIME, AudioManager.SE_INDEX.TOURNAMENT_OPEN,
+			() => SetText(_headline, _tournamentType),
+			() => isPlay = false,
+			_isWaitTouch));
 	}
 
 	/// <summary>
@@ -45,16 +39,8 @@ public class OpenProduction : MonoBehaviour
 		return isPlay;
 	}
 
-	IEnumerator _Open(float _delay, string _headline, int _tournamentType, bool _isWaitTouch)
+	void SetText(string _headline, int _tournamentType)
 	{
-		if (root != null)
-		{
-			root.SetActive(false);
-		}
-
-		// 待機
-		yield return new WaitForSeconds(_delay);
-
 		if (headlineText != null)
 		{
 			headlineText.text = _headline;
@@ -66,56 +52,5 @@ public class OpenProduction : MonoBehaviour
 				openText[i].SetActive(i == _tournamentType);
 			}
 		}
-		if (fade != null)
-		{
-			fade.ColorA = 0.0f;
-			Fade(fade, 0.5f, FADE_TIME);
-		}
-		if (root != null)
-		{
-			root.SetActive(true);
-		}
-
-		if (SingletonCustom<AudioManager>.Instance != null)
-		{
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.TOURNAMENT_OPEN);
-		}
-
-		yield return new WaitForSeconds(FADE_TIME + SHOW_TIME);
-
-		// タップで閉じる
-		if (_isWaitTouch)
-		{
-			while (!SingletonCustom<TouchManager>.Instance.CheckTouchDown(0))
-			{
-				yield return null;
-			}
-		}
-
-		if (fade != null)
-		{
-			Fade(fade, 0.0f, FADE_TIME);
-		}
-
-		yield return new WaitForSeconds(FADE_TIME);
-
-		if (root != null)
-		{
-			root.SetActive(false);
-		}
-		isPlay = false;
-	}
-
-	/// <summary>
-	/// アルファだけ変える
-	/// </summary>
-	void Fade(tk2dSpriteController _sprite, float _alpha, float _time)
-	{
-		colorTemp = _sprite.Color;
-		colorTemp.a = _alpha;
-		iTween.Stop(_sprite.gameObject);
-		iTween.ColorTo(_sprite.gameObject, iTween.Hash(
-			iTween.PARAM_LIST.COLOR, colorTemp,
-			iTween.PARAM_LIST.TIME, _time));
 	}
 }
