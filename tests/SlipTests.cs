@@ -8,7 +8,10 @@ using Xunit;
 /// is null (7.8, jobs 17/19), the CPU's dive wait comes from its strength table (7.9, job 8),
 /// item select keeps each player's pick (8.3, job 10), and the national-streak title 179 needs
 /// five wins in a row (8.4, jobs 12/13). The gacha's first-item draw (7.3) is in GachaTests and
-/// the mini-game result lines (7.10) in MiniGameTests.
+/// the mini-game result lines (7.10) in MiniGameTests. Then the race's end count-down shows its
+/// skip text and a tap ends it (7.1, job 8), two-player effects sit at 77 (7.7, job 8), a
+/// tournament rival with no record gets a random rate (7.5, job 13), the lobby's login keeps the
+/// profile's draws (7.2, job 12) and the VS badge keeps its z scale (8.7, job 12).
 /// </summary>
 public class SlipTests : GameTest
 {
@@ -100,5 +103,171 @@ public class SlipTests : GameTest
 			Assert.Equal(streak >= 3, OnlineUserData.CheckOpenAchieve(178));
 			Assert.Equal(streak >= 5, OnlineUserData.CheckOpenAchieve(179));
 		}
+	}
+
+	// ---- the race: end count-down and effect anchor (7.1, 7.7) ----
+
+	private static MainGameManager Race()
+	{
+		return Build<MainGameManager>(m =>
+		{
+			Boot.Set(m, "effectAnchor", Boot.Child(m.gameObject, "EffectAnchor").transform);
+			Boot.Set(m, "skipText", Boot.Child<TMPro.TextMeshPro>(m.gameObject, "SkipText"));
+		});
+	}
+
+	[Fact]
+	public void EndCountDownShowsTheSkipTextAndATapEndsIt()
+	{
+		Build<MainCharacterManager>();   // the skip calls its TimeUp
+		MainGameManager mgm = Race();
+		GameObject skip = ((TMPro.TextMeshPro)Get(mgm, "skipText")).gameObject;
+		skip.SetActive(false);
+
+		mgm.StartEndCountDown(true);   // a CPU finished first: up to 30 s
+		Assert.True(skip.activeSelf);
+		for (int i = 0; i < 40; i++)
+		{
+			PlayerLoop.Frame();
+			mgm.UpdateMethod();        // as Scene_MainGame calls it
+		}
+		Assert.NotEqual(MainGameManager.GameState.GAME_END, mgm.gameState);
+
+		// A tap: what TouchManager.Update records for a touch that begins this frame.
+		bool[,] touch = (bool[,])Get(SingletonCustom<TouchManager>.Instance, "mTouchFlg");
+		touch[0, (int)TouchManager.TOUCH_TYPE.DOWN] = true;
+		mgm.UpdateMethod();
+		Assert.Equal(MainGameManager.GameState.GAME_END, mgm.gameState);
+		Assert.False(skip.activeSelf);
+	}
+
+	[Fact]
+	public void TwoPlayerEffectsSitAt77()
+	{
+		MainGameManager mgm = Race();
+		Transform anchor = (Transform)Get(mgm, "effectAnchor");
+
+		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.MULTI);
+		mgm.Init(null);
+		Assert.Equal(77f, anchor.localPosition.y);
+
+		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.SINGLE);
+		mgm.Init(null);
+		Assert.Equal(55f, anchor.localPosition.y);
+	}
+
+	// ---- the tournament's start button (7.5) ----
+
+	[Fact]
+	public void TournamentRivalWithoutARecordGetsARandomRate()
+	{
+		GameSaveData.SetNowTournamentType(GameSaveData.TournamentType.PREFECTURAL_COMPE);
+		GameSaveData.SetTournamentPtNo(0, GameSaveData.TournamentType.PREFECTURAL_COMPE);
+		GameSaveData.SetTournamentBattleNum(0, GameSaveData.TournamentType.PREFECTURAL_COMPE);
+		GameObject go = Boot.Root("Scene_Tournament");   // inactive: only the start button's path
+		Scene_Tournament scene = Boot.Add<Scene_Tournament>(go);
+		Boot.Set(scene, "battleStartProduction", Build<BattleStartProduction>());
+		Boot.Set(scene, "startBtnType", Scene_Tournament.StartBtnType.START_GAME);
+		((List<int[]>)Get(scene, "tournamentSchoolList")).Add(new[] { 0, 1, 2, 3, 4, 5, 6, 7 });
+		Call(scene, "OpenLayer");
+
+		// The first round's rival, school 1, has no record (0-0-0): a rate of 0 to 0.8, as the
+		// bracket simulation gives, not the "no record" -1 that always meant the weakest CPU.
+		scene.ClickStartBtn();
+		Assert.Equal(-1f, SchoolData.GetWinningPercentage(0, SchoolData.DataType.BATTLE_OPPONENT));
+		Assert.InRange((float)Get(scene, "winningPercentage"), 0f, 0.8f);
+	}
+
+	// ---- the online lobby: login and the VS badge (7.2, 8.7) ----
+
+	// A user card as the lobby prefab holds it, inactive (shown later).
+	private static OnlineUser User(GameObject _parent, string _name)
+	{
+		OnlineUser user = Boot.InactiveChild<OnlineUser>(_parent, _name);
+		GameObject go = user.gameObject;
+		foreach (string text in new[] { "textAchieve", "textName", "textAddress", "textFoundationDay" })
+		{
+			Boot.Set(user, text, Boot.Child<TextMesh>(go, text));
+		}
+		Boot.Set(user, "textWeekBattle", Boot.Child<TMPro.TextMeshPro>(go, "WeekBattle"));
+		Boot.Set(user, "textTotalBattle", Boot.Child<TMPro.TextMeshPro>(go, "TotalBattle"));
+		Boot.Set(user, "textTactics", Boot.Child<TextMesh>(Boot.Child(go, "Tactics"), "Text"));
+		Boot.Set(user, "charaAnchor", Boot.Child(go, "CharaAnchor").transform);
+		user.frame = Boot.Child(go, "Frame");
+		user.lobbyFrame = Boot.Child(go, "LobbyFrame");
+		Boot.Child(user.lobbyFrame, "Card");
+		return user;
+	}
+
+	private static OnlineMain Lobby()
+	{
+		Scene_Online scene = Boot.Add<Scene_Online>(Boot.Root("Scene_Online"));
+		scene.myData = Build<OnlineUserData>();
+		scene.rivalData = Build<OnlineUserData>();
+		return Build<OnlineMain>(m =>
+		{
+			GameObject go = m.gameObject;
+			OnlineJapan japan = Boot.Child<OnlineJapan>(go, "Japan");
+			Boot.Set(japan, "target", Boot.Child(japan.gameObject, "Target"));
+			Boot.Set(japan, "targetEffect", Boot.Child<ParticleSystem>(japan.gameObject, "TargetEffect"));
+			japan.fadeEffect = Boot.Child<ParticleSystem>(japan.gameObject, "FadeEffect");
+			japan.japan = Boot.Child<UnityEngine.UI.Image>(japan.gameObject, "Map");
+			Boot.Set(m, "sceneOnline", scene);
+			Boot.Set(m, "japan", japan);
+			foreach (string frame in new[] { "Frame", "vs", "newAchieveIcon", "japanFrame", "rivalUserFrame", "myUserFrame", "buttonFrame" })
+			{
+				Boot.Set(m, frame, Boot.Child(go, frame));
+			}
+			Boot.Set(m, "remainingText", Boot.Child<TextMesh>(go, "Remaining"));
+			Boot.Set(m, "myUser", User(go, "MyUser"));
+			Boot.Set(m, "rivalUser", User(go, "RivalUser"));
+			Boot.Set(m, "onlineRanking", Boot.InactiveChild<OnlineRanking>(go, "Ranking"));
+		});
+	}
+
+	[Fact]
+	public void LobbyLoginKeepsTheProfilesDraws()
+	{
+		NiftyNetwork network = SingletonCustom<NiftyNetwork>.Instance;
+		network.CallSignUp("Minato High", 12, 1990, "my-team", 1, 0, 2, 0, 4, 0, 0, 1, _ => { });
+		PlayerLoop.Run(3.5f, 0.05f);
+		// The server's record after some battles: 10-4-7.
+		NCMB.NCMBQuery<NCMB.NCMBObject> query = new NCMB.NCMBQuery<NCMB.NCMBObject>("WeeklyData");
+		query.WhereEqualTo("schoolId", network.GetSchoolId());
+		query.FindAsync((_rows, _e) => _rows.ForEach(r =>
+		{
+			r["totalWin"] = 10;
+			r["totalLose"] = 4;
+			r["totalDraw"] = 7;
+			r.SaveAsync();
+		}));
+		PlayerLoop.Run(0.1f);
+		PlayerPrefs.SetInt(OnlineMain.DEFINE_BEFORE_LOSE, 4);   // as seen at the last visit: no battles while away
+		PlayerPrefs.SetInt("DEFINE_FIRST_HELP_MAIN", 1);
+		OnlineMain main = Lobby();
+
+		// Back to the lobby from the lobby: Show logs in and keeps the server's profile.
+		((Scene_Online)Get(main, "sceneOnline")).StateType = Scene_Online.STATE_TYPE.MAIN;
+		main.Show();
+		PlayerLoop.Run(3.5f, 0.05f);
+
+		SchoolData.SchoolTeamData profile = SchoolData.GetSchoolData(0, SchoolData.DataType.NETWORK_PROFILE);
+		Assert.Equal(10, profile.gameRecordWin);
+		Assert.Equal(4, profile.gameRecordLose);
+		Assert.Equal(7, profile.gameRecordDraw);
+	}
+
+	[Fact]
+	public void VersusBadgeKeepsItsDepthScale()
+	{
+		OnlineMain main = Lobby();
+		GameObject vs = (GameObject)Get(main, "vs");
+		vs.transform.localPosition = new Vector3(0f, 0f, -30f);
+
+		main.PlayFase1();                  // a rival was found
+		PlayerLoop.Run(8.5f, 0.05f);      // the badge comes in at 8.3 s
+
+		Assert.True(vs.activeSelf);
+		Assert.Equal(1f, vs.transform.localScale.z);
 	}
 }
