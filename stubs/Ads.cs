@@ -291,7 +291,6 @@ public class Maio
 {
 	public enum FailReason
 	{
-		Unknown,
 		AdStockOut,
 	}
 

@@ -81,12 +81,6 @@ namespace TMPro
 				return widest * m_fontSize;
 			}
 		}
-
-		/// <summary>The text's RectTransform (its transform, when that is one).</summary>
-		public RectTransform rectTransform
-		{
-			get { return transform as RectTransform; }
-		}
 	}
 
 	/// <summary>The 3D (mesh renderer) TextMesh Pro text component.</summary>

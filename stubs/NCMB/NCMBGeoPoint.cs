@@ -11,10 +11,5 @@ namespace NCMB
             Latitude = latitude;
             Longitude = longitude;
         }
-
-        public override string ToString()
-        {
-            return "(" + Latitude + ", " + Longitude + ")";
-        }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
             Write("Log", Text(message));
         }
 
-        public static void LogWarning(object message)
-        {
-            Write("Warning", Text(message));
-        }
-
         public static void LogError(object message)
         {
             Write("Error", Text(message));

@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool m_dontDestroyOnLoad;
         private string m_tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

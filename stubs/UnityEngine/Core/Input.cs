@@ -83,8 +83,6 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
     }
 
     public enum KeyCode

@@ -7,7 +7,5 @@ namespace UnityEngine
         public Vector3 size { get; set; }
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-
-        public override string ToString() { return "Center: " + center + ", Extents: " + (size * 0.5f); }
     }
 }

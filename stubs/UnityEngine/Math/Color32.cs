@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Color32: real RGBA byte colour with implicit conversions to and from Color.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -25,10 +24,5 @@ namespace UnityEngine
         }
 
         static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f, MidpointRounding.ToEven); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
-        }
     }
 }

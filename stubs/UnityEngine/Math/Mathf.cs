@@ -17,7 +17,6 @@ namespace UnityEngine
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         /// <summary>1 for zero and positive values, -1 for negative ones (as Unity).</summary>
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
@@ -42,14 +41,6 @@ namespace UnityEngine
         public static float Repeat(float t, float length)
         {
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        /// <summary>Shortest difference between two angles in degrees (-180..180).</summary>
-        public static float DeltaAngle(float current, float target)
-        {
-            float num = Repeat(target - current, 360f);
-            if (num > 180f) num -= 360f;
-            return num;
         }
 
         /// <summary>Lerp between angles in degrees, taking the short way round 360.</summary>

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.Quaternion: real rotations in degrees with Unity's Euler order
 // (Z first, then X, then Y; eulerAngles in 0..360).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -102,8 +101,6 @@ namespace UnityEngine
             return FromMatrix(r.x, u.x, f.x, r.y, u.y, f.y, r.z, u.z, f.z);
         }
 
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
         static Quaternion FromBasisFallback(Vector3 f)
         {
             // forward parallel to up: turn from +z onto it about x.
@@ -171,10 +168,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }

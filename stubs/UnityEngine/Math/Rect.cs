@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Rect: plain x, y, width, height.
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Rect
@@ -13,11 +11,6 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height)
         {
             this.x = x; this.y = y; this.width = width; this.height = height;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
         }
     }
 }

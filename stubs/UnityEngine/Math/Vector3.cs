@@ -45,8 +45,6 @@ namespace UnityEngine
         /// <summary>Component-wise product.</summary>
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             t = Mathf.Clamp01(t);

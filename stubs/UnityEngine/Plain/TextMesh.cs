@@ -6,14 +6,7 @@ namespace UnityEngine
     public enum TextAnchor
     {
         UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
         MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight,
     }
 
     public struct CharacterInfo

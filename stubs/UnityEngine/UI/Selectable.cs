@@ -33,7 +33,6 @@ namespace UnityEngine.UI
         {
             Unrestricted,
             Elastic,
-            Clamped,
         }
 
         private Vector2 m_velocity;   // no drag here: stays zero
