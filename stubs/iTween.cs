@@ -403,25 +403,11 @@ public class iTween : MonoBehaviour
         switch (type)
         {
             case "move":
-            {
-                Vector3 current = isLocal ? tr.localPosition : tr.position;
-                Vector3 target = method == "add" ? current + Amount() : Target(current, "position");
-                if (method == "from")
-                {
-                    fromV = target;
-                    toV = current;
-                }
-                else
-                {
-                    fromV = current;
-                    toV = target;
-                }
-                break;
-            }
             case "scale":
             {
-                Vector3 current = tr.localScale;
-                Vector3 target = method == "add" ? current + Amount() : Target(current, "scale");
+                bool isMove = type == "move";
+                Vector3 current = isMove ? (isLocal ? tr.localPosition : tr.position) : tr.localScale;
+                Vector3 target = method == "add" ? current + Amount() : Target(current, isMove ? "position" : "scale");
                 if (method == "from")
                 {
                     fromV = target;
@@ -472,11 +458,7 @@ public class iTween : MonoBehaviour
     // The x/y/z keys (or "amount") as a vector, 0 where missing.
     private Vector3 Amount()
     {
-        Vector3 v = args["amount"] is Vector3 a ? a : Vector3.zero;
-        if (args.Contains("x")) v.x = ToFloat(args["x"]);
-        if (args.Contains("y")) v.y = ToFloat(args["y"]);
-        if (args.Contains("z")) v.z = ToFloat(args["z"]);
-        return v;
+        return Target(Vector3.zero, "amount");
     }
 
     // The target: the vector key (or a Transform's matching value) if given, then x/y/z override.
