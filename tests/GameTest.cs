@@ -60,6 +60,16 @@ public abstract class GameTest : IDisposable
 		return component;
 	}
 
+	/// <summary>A restart: what was saved is read again from the file.</summary>
+	protected static void Restart()
+	{
+		string path = Application.persistentDataPath;
+		Application.persistentDataPath = path + "-elsewhere";
+		PlayerPrefs.HasKey("");
+		Application.persistentDataPath = path;
+		PlayerPrefs.HasKey("");
+	}
+
 	/// <summary>Reads a private field (a test looks at what the game keeps).</summary>
 	protected static object Get(object _target, string _field)
 	{

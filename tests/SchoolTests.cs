@@ -173,14 +173,4 @@ public class SchoolTests : GameTest
 		Call(screen, "OpenLayer");
 		return screen;
 	}
-
-	/// <summary>A restart: what was saved is read again from the file.</summary>
-	private static void Restart()
-	{
-		string path = Application.persistentDataPath;
-		Application.persistentDataPath = path + "-elsewhere";
-		PlayerPrefs.HasKey("");
-		Application.persistentDataPath = path;
-		PlayerPrefs.HasKey("");
-	}
 }

@@ -203,14 +203,4 @@ public class SettingsTests : GameTest
 		Boot.Set(_s, "pageArrowBtn", Buttons(go, "PageArrow", 2));
 		Boot.Set(_s, "scrollManager", Scroll(go));
 	}
-
-	/// <summary>A restart: what was saved is read again from the file.</summary>
-	private static void Restart()
-	{
-		string path = Application.persistentDataPath;
-		Application.persistentDataPath = path + "-elsewhere";
-		PlayerPrefs.HasKey("");
-		Application.persistentDataPath = path;
-		PlayerPrefs.HasKey("");
-	}
 }
