@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// Job 22 (DM dialogs: text, buttons, callbacks, the back key through SceneManager's layer-close
-/// stack) and job 23 (PauseManager stops and resumes the state machines' updates).
+/// stack), job 23 (PauseManager stops and resumes the state machines' updates) and F7 (the app quit
+/// dialog).
 /// </summary>
 public class DialogTests : GameTest
 {
@@ -17,14 +18,14 @@ public class DialogTests : GameTest
 	[Fact]
 	public void DialogShowsItsTextAndButtonsAndAButtonCallsBackAndCloses()
 	{
-		DM dm = DialogParts.BuildDM();
+		DM dm = SingletonCustom<DM>.Instance;
 		string answer = null;
 
 		dm.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "保存しますか？",
 			DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
 			DM.PARAM_LIST.CALL_BACK, DM.List(new Action(() => answer = "yes"), new Action(() => answer = "no")));
 
-		Assert.True(dm.IsOpen());
+		Assert.True(((GameObject)Get(dm, "mRoot")).activeSelf);
 		Assert.Equal("保存しますか？", ((TMPro.TextMeshPro)Get(dm, "mText")).text);
 		List<DMButton> buttons = DialogParts.Buttons(dm);
 		Assert.Equal(new[] { "はい", "いいえ" }, buttons.ConvertAll(b => b.mText.text));
@@ -39,7 +40,7 @@ public class DialogTests : GameTest
 	[Fact]
 	public void BackKeyClosesTheTopDialogAsItsBackButton()
 	{
-		DM dm = DialogParts.BuildDM();
+		DM dm = SingletonCustom<DM>.Instance;
 		string answer = null;
 		dm.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "終了しますか？",
 			DM.PARAM_LIST.CALL_BACK, DM.List(new Action(() => answer = "yes"), new Action(() => answer = "no")));
@@ -57,6 +58,23 @@ public class DialogTests : GameTest
 		dm.DialogClose(SceneManager.LayerCloseType.CHANGE_SCENE);
 		Assert.False(dm.IsOpen());
 		Assert.Null(answer);
+	}
+
+	[Fact]
+	public void AppQuitDialogOpensAndItsCancelClosesIt()
+	{
+		AppQuitDialog quit = AdManager.Instance.appQuitDialog;
+		GameObject panel = (GameObject)Get(quit, "dialogAnchor");
+		// Show ignores calls for its first 0.1 s.
+		PlayerLoop.Run(0.2f);
+
+		Assert.True(AdManager.Instance.ShowAppQuitDialog());
+		Assert.True(panel.activeSelf);
+		Assert.NotNull(((UnityEngine.UI.RawImage)Get(quit, "adImage")).texture);
+
+		PlayerLoop.Run(0.2f);
+		quit.ClickCancelBtn();
+		Assert.False(panel.activeSelf);
 	}
 
 	[Fact]
@@ -121,42 +139,13 @@ public class DialogTests : GameTest
 	}
 }
 
-/// <summary>The dialog parts of the boot scene that the dialog tests need in full.</summary>
+/// <summary>The open dialog's buttons.</summary>
 internal static class DialogParts
 {
-	/// <summary>
-	/// DM as the scene file holds it: root, text, frame, back fade and the hidden button that it
-	/// copies (it takes the boot scene's bare DM's place).
-	/// </summary>
-	public static DM BuildDM()
-	{
-		UnityEngine.Object.DestroyImmediate(SingletonCustom<DM>.Instance.gameObject);
-		GameObject go = Boot.Root("DM");
-		DM dm = Boot.Add<DM>(go);
-		GameObject root = Boot.Child(go, "Root");
-		Boot.Set(dm, "mRoot", root);
-		Boot.Set(dm, "mText", Boot.Child<TMPro.TextMeshPro>(root, "Text"));
-		Boot.Set(dm, "mFrame", Sliced(root, "Frame"));
-		Boot.Set(dm, "mBackFade", Boot.Child(go, "BackFade"));
-		DMButton button = Boot.Child<DMButton>(root, "DMButtonBase");
-		button.mText = Boot.Child<TMPro.TextMeshPro>(button.gameObject, "Text");
-		button.mTexture = Sliced(button.gameObject, "Back");
-		Boot.Set(dm, "mButtonBase", button);
-		Boot.Activate(go);
-		return dm;
-	}
-
 	/// <summary>The buttons the open dialog shows, in order.</summary>
 	public static List<DMButton> Buttons(DM _dm)
 	{
 		return ((List<DMButton>)typeof(DM).GetField("mButtonList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_dm))
 			.FindAll(b => b.gameObject.activeSelf);
-	}
-
-	private static tk2dSlicedController Sliced(GameObject _parent, string _name)
-	{
-		GameObject go = Boot.Child(_parent, _name);
-		Boot.Add<tk2dSlicedSprite>(go);
-		return Boot.Add<tk2dSlicedController>(go);
 	}
 }

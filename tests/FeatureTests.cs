@@ -119,7 +119,7 @@ public class FeatureTests : GameTest
 	[Fact]
 	public void ReviewPromptShowsAtItsCountsAndNeverAgainOnceRated()
 	{
-		DM dm = DialogParts.BuildDM();
+		DM dm = SingletonCustom<DM>.Instance;
 		// The player has already registered as a LINE friend, so that prompt does not take turns.
 		SingletonCustom<HouseAdManager>.Instance.LineFriendRegister = true;
 		List<int> shown = new List<int>();

@@ -102,7 +102,7 @@ public static class Boot
 		roots.Add(Root("CutomCharacterList", typeof(CutomCharacterList)));
 
 		roots.Add(SceneManagerRoot());
-		roots.Add(Root("DM", typeof(DM)));
+		roots.Add(DMRoot());
 		roots.Add(CharacterManagerRoot());
 		roots.Add(HouseAdManagerRoot());
 		roots.Add(NiftyNetworkRoot());
@@ -130,6 +130,23 @@ public static class Boot
 		Set(loading, "mLoadingObject", picture);
 		Set(loading, "mLoadingText", Child(loadingGo, "LoadingText"));
 		scene.mLoadingManager = loading;
+		return go;
+	}
+
+	/// <summary>DM with its root, text, frame, back fade and the button original (with its text and back) that it copies.</summary>
+	private static GameObject DMRoot()
+	{
+		GameObject go = Root("DM");
+		DM dm = Add<DM>(go);
+		GameObject root = Child(go, "Root");
+		Set(dm, "mRoot", root);
+		Set(dm, "mText", Child<TMPro.TextMeshPro>(root, "Text"));
+		Set(dm, "mFrame", SlicedController(root, "Frame"));
+		Set(dm, "mBackFade", Child(go, "BackFade"));
+		DMButton button = Child<DMButton>(root, "DMButtonBase");
+		button.mText = Child<TMPro.TextMeshPro>(button.gameObject, "Text");
+		button.mTexture = SlicedController(button.gameObject, "Back");
+		Set(dm, "mButtonBase", button);
 		return go;
 	}
 
@@ -211,14 +228,19 @@ public static class Boot
 		return go;
 	}
 
-	/// <summary>AdManager with its two native ad objects (hidden) and the app quit dialog (hidden).</summary>
+	/// <summary>AdManager with its two native ad objects (hidden) and the app quit dialog (active, its panel with the ad image hidden).</summary>
 	private static GameObject AdManagerRoot()
 	{
 		GameObject go = Root("AdManager");
 		AdManager ads = Add<AdManager>(go);
 		ads.imNativeAdParam_0.adObj = InactiveChild<NativeAdManager>(go, "NativeAd_0");
 		ads.imNativeAdParam_1.adObj = InactiveChild<NativeAdManager>(go, "NativeAd_1");
-		ads.appQuitDialog = InactiveChild<AppQuitDialog>(go, "AppQuitDialog");
+		AppQuitDialog quit = Child<AppQuitDialog>(go, "AppQuitDialog");
+		GameObject panel = Child(quit.gameObject, "DialogAnchor");
+		panel.SetActive(false);
+		Set(quit, "dialogAnchor", panel);
+		Set(quit, "adImage", Child<UnityEngine.UI.RawImage>(panel, "AdImage"));
+		ads.appQuitDialog = quit;
 		return go;
 	}
 
@@ -288,6 +310,14 @@ public static class Boot
 		GameObject go = Child(_parent, _name);
 		Add<tk2dSprite>(go);
 		return Add<tk2dSpriteController>(go);
+	}
+
+	/// <summary>A blank child sliced sprite with the game's controller over it (tk2dSlicedSprite + tk2dSlicedController).</summary>
+	private static tk2dSlicedController SlicedController(GameObject _parent, string _name)
+	{
+		GameObject go = Child(_parent, _name);
+		Add<tk2dSlicedSprite>(go);
+		return Add<tk2dSlicedController>(go);
 	}
 
 	/// <summary>A blank asset (texture, sprite, clip...) named as given.</summary>
