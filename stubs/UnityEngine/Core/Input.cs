@@ -1,7 +1,8 @@
-// Stand-in for Unity's Input, Gyroscope, Compass, KeyCode and touches, plain: no device (no touch,
-// no mouse button). The host may feed a
-// key press with Input.SetKeyDown(key): GetKeyDown/GetKey see it until the end of the next frame,
-// GetKeyUp during the frame after.
+// Stand-in for Unity's Input, Gyroscope, Compass, KeyCode and touches, plain: no device (no touch).
+// The host may feed a key press with Input.SetKeyDown(key): GetKeyDown/GetKey see it until the end
+// of the next frame, GetKeyUp during the frame after. It may press, move and release the mouse
+// button 0 at a screen position (PressMouse, MoveMouse, ReleaseMouse): GetMouseButtonDown and
+// GetMouseButtonUp see it during the next frame, GetMouseButton from the press to the release.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,6 +13,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
         private static readonly Gyroscope s_gyro = new Gyroscope();
         private static readonly Compass s_compass = new Compass();
+        private static Vector3 s_mousePosition;
+        private static bool s_mouse, s_mouseDown, s_mouseUp;
 
         public static bool GetKey(KeyCode k) { return s_down.Contains(k); }
 
@@ -23,13 +26,13 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
 
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return s_mousePosition; } }
 
-        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_mouse; }
 
-        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
 
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_mouseUp; }
 
         public static Gyroscope gyro { get { return s_gyro; } }
 
@@ -41,8 +44,29 @@ namespace UnityEngine
             s_down.Add(k);
         }
 
+        /// <summary>Host hook: the mouse button 0 goes down at this screen position (pixels) for the next frame.</summary>
+        public static void PressMouse(Vector3 position)
+        {
+            s_mousePosition = position;
+            s_mouse = s_mouseDown = true;
+        }
+
+        /// <summary>Host hook: the mouse moves to this screen position.</summary>
+        public static void MoveMouse(Vector3 position)
+        {
+            s_mousePosition = position;
+        }
+
+        /// <summary>Host hook: the mouse button 0 goes up for the next frame.</summary>
+        public static void ReleaseMouse()
+        {
+            s_mouse = false;
+            s_mouseUp = true;
+        }
+
         internal static void EndFrame()
         {
+            s_mouseDown = s_mouseUp = false;
             s_up.Clear();
             s_up.UnionWith(s_down);
             s_down.Clear();
@@ -52,6 +76,8 @@ namespace UnityEngine
         {
             s_down.Clear();
             s_up.Clear();
+            s_mouse = s_mouseDown = s_mouseUp = false;
+            s_mousePosition = Vector3.zero;
             s_gyro.enabled = false;
             s_compass.enabled = false;
         }

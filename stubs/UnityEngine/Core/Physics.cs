@@ -1,15 +1,144 @@
-// Stand-in for Unity's Physics and RaycastHit, plain: there is no physics scene, so a raycast hits
-// nothing; gravity keeps the value set.
+// Stand-in for Unity's Physics and RaycastHit, plain: in the frame driver's fixed step each active,
+// non-kinematic Rigidbody gets gravity (useGravity) and moves by its velocity; then the colliders of
+// each body are checked against the other enabled colliders by their world bounds, and a new overlap
+// sends OnTriggerEnter (either is a trigger) or OnCollisionEnter (at least one body not kinematic)
+// to both objects, OnTriggerStay/OnCollisionStay while it lasts. No collision response, friction or
+// rotation dynamics. Raycast finds the nearest enabled collider on the ray (a box as an oriented
+// box, the others by their bounds; not from inside; layer 2, "Ignore Raycast", left out).
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class Physics
     {
+        private static HashSet<(Collider, Collider)> s_contacts = new HashSet<(Collider, Collider)>();
+
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
-            return false;
+            Vector3 dir = direction.normalized;
+            float best = float.PositiveInfinity;
+            if (dir == Vector3.zero) return false;
+            foreach (Collider c in Colliders())
+            {
+                if (c.gameObject.layer == 2) continue;
+                Vector3 min, max, o = origin, d = dir, normal;
+                float t;
+                Transform tr = c.transform;
+                BoxCollider box = c as BoxCollider;
+                if (box != null)
+                {
+                    // In the box's own space: the same ray parameter, the box axis-aligned.
+                    o = tr.InverseTransformPoint(origin);
+                    d = tr.InverseTransformPoint(origin + dir) - o;
+                    box.LocalBox(out min, out max);
+                }
+                else if (!c.WorldBounds(out min, out max)) continue;
+                if (!Slab(o, d, min, max, out t, out normal) || t >= best) continue;
+                best = t;
+                hitInfo = new RaycastHit(c, origin + dir * t, box != null ? (tr.rotation * normal).normalized : normal);
+            }
+            return hitInfo.collider != null;
+        }
+
+        /// <summary>Where the ray o + d t (t ≥ 0, o outside) enters the box, and the face's normal.</summary>
+        private static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t, out Vector3 normal)
+        {
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+            normal = Vector3.zero;
+            t = 0f;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float oa = Axis(o, axis), da = Axis(d, axis), lo = Axis(min, axis), hi = Axis(max, axis);
+                if (Math.Abs(da) < 1E-9f)
+                {
+                    if (oa < lo || oa > hi) return false;
+                    continue;
+                }
+                float t0 = (lo - oa) / da, t1 = (hi - oa) / da;
+                if (Math.Min(t0, t1) > enter)
+                {
+                    enter = Math.Min(t0, t1);
+                    normal = Vector3.zero;
+                    if (axis == 0) normal.x = -Math.Sign(da);
+                    else if (axis == 1) normal.y = -Math.Sign(da);
+                    else normal.z = -Math.Sign(da);
+                }
+                exit = Math.Min(exit, Math.Max(t0, t1));
+            }
+            t = enter;
+            return enter >= 0f && enter <= exit;
+        }
+
+        private static float Axis(Vector3 v, int axis)
+        {
+            return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+        }
+
+        /// <summary>Enabled colliders on active objects.</summary>
+        private static List<Collider> Colliders()
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (go.m_destroyed || !go.activeInHierarchy) continue;
+                foreach (Component c in go.m_components)
+                {
+                    if (c is Collider col && !col.m_destroyed && col.enabled) list.Add(col);
+                }
+            }
+            return list;
+        }
+
+        /// <summary>The frame driver's fixed step: bodies move, then contacts are sent.</summary>
+        internal static void Step(float dt)
+        {
+            foreach (GameObject go in Engine.AllObjects().ToArray())
+            {
+                Rigidbody rb = go.m_destroyed || !go.activeInHierarchy ? null : go.GetComponent<Rigidbody>();
+                if (rb == null || rb.isKinematic) continue;
+                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.transform.position += rb.velocity * dt;
+            }
+            List<Collider> colliders = Colliders();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            foreach (Collider a in colliders)
+            {
+                Rigidbody ra = a.GetComponentInParent<Rigidbody>();
+                Vector3 amin, amax, bmin, bmax;
+                if (ra == null || !a.WorldBounds(out amin, out amax)) continue;
+                foreach (Collider b in colliders)
+                {
+                    Rigidbody rb = b.GetComponentInParent<Rigidbody>();
+                    if (rb == ra || now.Contains((b, a)) || !b.WorldBounds(out bmin, out bmax)) continue;
+                    if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!trigger && ra.isKinematic && (rb == null || rb.isKinematic)) continue;
+                    now.Add((a, b));
+                    bool stay = s_contacts.Contains((a, b)) || s_contacts.Contains((b, a));
+                    Vector3 va = ra.velocity, vb = rb != null ? rb.velocity : Vector3.zero;
+                    Contact(a, ra, b, trigger, stay, vb - va);
+                    Contact(b, rb, a, trigger, stay, va - vb);
+                }
+            }
+            s_contacts = now;
+        }
+
+        /// <summary>OnTrigger*/OnCollision* to the collider's object and its body's.</summary>
+        private static void Contact(Collider self, Rigidbody body, Collider other, bool trigger, bool stay, Vector3 relative)
+        {
+            string message = (trigger ? "OnTrigger" : "OnCollision") + (stay ? "Stay" : "Enter");
+            object arg = trigger ? (object)other : new Collision { gameObject = other.gameObject, relativeVelocity = relative };
+            Engine.SendMessage(self.gameObject, message, arg);
+            if (body != null && body.gameObject != self.gameObject) Engine.SendMessage(body.gameObject, message, arg);
+        }
+
+        internal static void Clear()
+        {
+            s_contacts.Clear();
         }
     }
 
@@ -18,6 +147,13 @@ namespace UnityEngine
         private Collider m_collider;
         private Vector3 m_point;
         private Vector3 m_normal;
+
+        internal RaycastHit(Collider collider, Vector3 point, Vector3 normal)
+        {
+            m_collider = collider;
+            m_point = point;
+            m_normal = normal;
+        }
 
         public Collider collider { get { return m_collider; } }
 

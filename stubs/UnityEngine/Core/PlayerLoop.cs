@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's frame loop. PlayerLoop is the host's driver (the start and the
 // tests call Frame/Run/Reset); Engine keeps the live scene and runs, in Unity's order: scene loads,
-// Start, FixedUpdate, Update, coroutines, Invoke timers, LateUpdate, WaitForEndOfFrame, Destroy.
+// Start, FixedUpdate with the physics step, Update, coroutines, Invoke timers, LateUpdate, WaitForEndOfFrame, Destroy.
 // Magic methods are found by reflection by name, any access level, most-derived declaration first.
 using System;
 using System.Collections;
@@ -103,11 +103,11 @@ namespace UnityEngine
             return m;
         }
 
-        private static object Call(MonoBehaviour mb, MethodInfo m)
+        private static object Call(MonoBehaviour mb, MethodInfo m, object[] args = null)
         {
             try
             {
-                return m.Invoke(mb, null);
+                return m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
@@ -124,6 +124,27 @@ namespace UnityEngine
         {
             MethodInfo m = MagicMethod(mb.GetType(), name);
             return m == null ? null : Call(mb, m);
+        }
+
+        /// <summary>A physics message (one argument) to every awake script of the object, enabled or not, as Unity sends it.</summary>
+        internal static void SendMessage(GameObject go, string name, object arg)
+        {
+            foreach (Component c in go.m_components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (ReferenceEquals(mb, null) || mb.m_destroyed || !mb.m_awoken) continue;
+                var key = (mb.GetType(), name + "(" + arg.GetType().Name);
+                if (!s_magic.TryGetValue(key, out MethodInfo m))
+                {
+                    for (Type t = mb.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    {
+                        m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+                            null, new[] { arg.GetType() }, null);
+                    }
+                    s_magic[key] = m;
+                }
+                if (m != null) Call(mb, m, new[] { arg });
+            }
         }
 
         // ---- activation ----
@@ -467,10 +488,10 @@ namespace UnityEngine
                 s_sceneLoads.RemoveAt(0);
                 Action<string> loader = SceneManager.Loader;
                 if (loader == null) continue;
-                // The old scene goes, apart from DontDestroyOnLoad roots.
+                // The old scene goes, apart from DontDestroyOnLoad roots and the host's prefabs (assets).
                 foreach (GameObject go in s_objects.ToArray())
                 {
-                    if (!go.m_destroyed && ReferenceEquals(go.m_transform.m_parent, null) && !go.m_dontDestroyOnLoad)
+                    if (!go.m_destroyed && ReferenceEquals(go.m_transform.m_parent, null) && !go.m_dontDestroyOnLoad && !Resources.Prefabs.ContainsValue(go))
                         DestroyGameObject(go);
                 }
                 Time.s_levelLoadTime = Time.s_time;
@@ -542,7 +563,11 @@ namespace UnityEngine
                 {
                     s_fixedAcc -= fixedDt;
                     Time.s_inFixed = true;
-                    try { Send(list, "FixedUpdate"); }
+                    try
+                    {
+                        Send(list, "FixedUpdate");
+                        Physics.Step(fixedDt);
+                    }
                     finally { Time.s_inFixed = false; }
                 }
             }
@@ -582,6 +607,7 @@ namespace UnityEngine
             SceneManager.Loader = null;
             Resources.Prefabs.Clear();
             Input.Clear();
+            Physics.Clear();
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for Unity's Resources, AsyncOperation and ResourceRequest, plain: art types come back as a
 // blank placeholder (made by its public parameterless constructor) named after the path, the same
 // one for the same path; prefabs (GameObject, components) are not here, so those loads give null
-// unless the host's part (a test) has put a blank prefab of its own at that path with Prefabs.
-// LoadAsync is done at once.
+// unless the host's part (a test) has put a prefab of its own at that path with Prefabs (built
+// inactive: an asset, which no scene holds; copies come out active); a component type gives that
+// component of the prefab. LoadAsync is done at once.
 using System;
 using System.Collections.Generic;
 
@@ -39,6 +40,7 @@ namespace UnityEngine
         private static Object Placeholder(Type type, string path)
         {
             if (type == typeof(GameObject)) return Load(path);
+            if (typeof(Component).IsAssignableFrom(type)) return Load(path) is GameObject prefab ? prefab.GetComponentOfType(type) : null;
             if (path == null || type == typeof(Object) || type.IsAbstract
                 || typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type)
                 || type.GetConstructor(Type.EmptyTypes) == null)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's AndroidJavaObject and AndroidJavaClass, plain: there is no Java VM here (not on
-// an Android device), so every call is logged and answers default(T) (null for objects, 0 for numbers).
+// an Android device), so every call is logged with its arguments and answers default(T) (null for objects, 0 for numbers).
 using System;
 
 namespace UnityEngine
@@ -13,15 +13,15 @@ namespace UnityEngine
             m_className = className;
         }
 
-        public void Call(string methodName, params object[] args) { Log("Call", methodName); }
+        public void Call(string methodName, params object[] args) { Log("Call", methodName, args); }
 
         public T Call<T>(string methodName, params object[] args)
         {
-            Log("Call", methodName);
+            Log("Call", methodName, args);
             return default(T);
         }
 
-        public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName); }
+        public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName, args); }
 
         public T Get<T>(string fieldName)
         {
@@ -37,9 +37,10 @@ namespace UnityEngine
 
         public void Dispose() { }
 
-        private void Log(string kind, string member)
+        private void Log(string kind, string member, object[] args = null)
         {
-            Debug.Log("AndroidJavaObject " + kind + " " + m_className + "." + member + ": no Java here");
+            string list = args == null ? "" : "(" + string.Join(", ", args) + ")";
+            Debug.Log("AndroidJavaObject " + kind + " " + m_className + "." + member + list + ": no Java here");
         }
     }
 

@@ -1,6 +1,7 @@
-// Stand-in for Unity's Rigidbody, RigidbodyConstraints and ForceMode, plain: there is no physics
-// step, so nothing moves by itself. Values are kept; AddForce changes velocity by the mode's rule
-// over one fixed step; MovePosition/MoveRotation place the transform; a body sleeps at rest.
+// Stand-in for Unity's Rigidbody, RigidbodyConstraints and ForceMode, plain: the fixed step moves
+// the body by its velocity and gravity (see Physics.cs); no rotation dynamics. AddForce changes
+// velocity by the mode's rule over one fixed step; MovePosition/MoveRotation place the transform;
+// a body sleeps at rest.
 using System;
 
 namespace UnityEngine
