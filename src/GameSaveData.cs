@@ -59,7 +59,6 @@ public class GameSaveData
         REGIONAL_COMPE,
         NATIONAL_COMPE,
         MAX,
-        LOCAL_SCRIMMAGE, // 地区内練習試合（MAXの後：保存値を動かさない）
     }
 
     // キャラクターの種類

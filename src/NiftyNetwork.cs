@@ -1938,9 +1938,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
         }
         int _genderNo = SchoolData.GetGenderNo(_schoolSave, SchoolData.DataType.OWN);
 
-        if (tournamentType == GameSaveData.TournamentType.LOCAL_SCRIMMAGE)
+        if (tournamentType == GameSaveData.TournamentType.PREFECTURAL_COMPE)
         {
-            // 地区内練習試合
+            // 県大会（同じ県の学校）
             NCMB.NCMBQuery<NCMB.NCMBObject> rival;
             tournamentIdList = new List<string>();
             PlayerPrefsUtility.SaveList<string>(DEFINE_TOURNAMENT_ID_LIST, tournamentIdList);

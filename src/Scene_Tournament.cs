@@ -362,12 +362,13 @@ public class Scene_Tournament : MonoBehaviour {
 
 					// イベント開始時の場合
 					Debug.Log("イベント開始時の場合 : showTounamentType = " + showTounamentType + " : IsLoadTournamentOpponent = " + GameSaveData.IsLoadTournamentOpponent(showTounamentType));
-					// A prefectural tournament with no bracket loaded yet plays the opening show
-					// first. The bracket is built later through _ShowDescOpenTournament.
+					// A prefectural tournament with no bracket loaded yet plays the opening show and
+					// the navigator, then goes to the team choice; the bracket is built on the way back.
 					if (showTounamentType == GameSaveData.TournamentType.PREFECTURAL_COMPE && !GameSaveData.IsLoadTournamentOpponent(showTounamentType)) {
 						ShowTouenamentName();
-						isPlayOpenProduction = true;
-						openProduction.Play(0.0f, headLineText.text, (int)showTounamentType, true);
+						isPlayOpenProduction = false;
+						isStartRoulette = false;
+						StartCoroutine(_ShowDescOpenTournament());
 					} else {
 						// 対戦相手が保存されていないなら再読み込みする
 						if (showTounamentType != GameSaveData.TournamentType.PREFECTURAL_COMPE && !GameSaveData.CheckTournamentNeedOpponentData(GameSaveData.TournamentType.MAX)) {
@@ -750,6 +751,7 @@ public class Scene_Tournament : MonoBehaviour {
 		}
 
 		if (!isStartRoulette) {
+			isStartRoulette = true;
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT);
 		} else {
 			SingletonCustom<CharacterManager>.Instance.Hide(0.0f, true, 0.5f);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using NCMB;
 using UnityEngine;
 using Xunit;
@@ -6,8 +8,9 @@ using TT = GameSaveData.TournamentType;
 
 /// <summary>
 /// Job 11, event select (Scene_EventSelect: the tournament's state on the server's date and the
-/// sign-up gate), and job 13, tournament (GameSaveData's open-day cycle, Scene_Tournament's bracket
-/// on the way back from a race: the CPU matches, the player's result, the tier reward, a retire).
+/// sign-up gate), and job 13, tournament (GameSaveData's open-day cycle, Scene_Tournament's first
+/// entry through the team choice to the prefecture's bracket, and the bracket on the way back from a
+/// race: the CPU matches, the player's result, the tier reward, a retire).
 /// </summary>
 public class TournamentTests : GameTest, IDisposable
 {
@@ -19,6 +22,7 @@ public class TournamentTests : GameTest, IDisposable
 	{
 		NCMBStore.Clock = () => SERVER_NOW;
 		Resources.Prefabs["Scene_Tournament"] = TournamentPrefab();
+		Resources.Prefabs["Scene_SchoolEditSelect"] = SchoolEditSelectPrefab();
 	}
 
 	void IDisposable.Dispose()
@@ -73,6 +77,16 @@ public class TournamentTests : GameTest, IDisposable
 				GameSaveData.SetTournamentBattleResult(2, 0, y, x, TT.PREFECTURAL_COMPE, false);
 				GameSaveData.SetTournamentBattled(true, y, x, TT.PREFECTURAL_COMPE);
 			}
+		}
+	}
+
+	// A tap: what TouchManager.Update records for a touch that begins this frame (this Update runs after it).
+	private class Tap : MonoBehaviour
+	{
+		private void Update()
+		{
+			((bool[,])Get(SingletonCustom<TouchManager>.Instance, "mTouchFlg"))[0, (int)TouchManager.TOUCH_TYPE.DOWN] = true;
+			Destroy(gameObject);
 		}
 	}
 
@@ -149,16 +163,60 @@ public class TournamentTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void BackFromAWonRaceTheBracketPlaysTheOtherMatches()
+	public void AFirstEntryPicksATeamThenTheBracketOfThePrefecturePlaysOn()
 	{
-		EnteredPrefectural(0);
+		const int PREF = 13;
+		FetchServerTime();
+		int gender = SchoolData.GetGenderNo(1, SchoolData.DataType.OWN);
+		SingletonCustom<NiftyNetwork>.Instance.CallSignUp("Minato High", PREF, 1990, "", 1, 0, 0, gender, 0, 0, 0, 0, _ => { });
+		PlayerLoop.Run(3.5f, 0.05f);
+		foreach ((string name, int pref) in new[] { ("Aoba High", PREF), ("Kita High", PREF), ("Nishi High", PREF), ("Far High", 5) })
+		{
+			NCMBObject row = new NCMBObject("WeeklyData");
+			foreach ((string key, object value) in new (string, object)[] { ("schoolId", name), ("schoolName", name), ("address", pref),
+				("genderNo", gender), ("noBattle", 0), ("ban", 0), ("oldData", 0), ("geoPoint", new NCMBGeoPoint(35, 139)) })
+			{
+				row[key] = value;
+			}
+			row.SaveAsync();
+		}
+		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.TOURNAMENT);   // Event select's tournament button
+
+		// The first entry: the opening show, then the navigator until a tap, then the team choice.
+		GoTo(SceneManager.SceneType.TOURNAMENT, 3.5f);
+		Assert.True(((OpenProduction)Get(UnityEngine.Object.FindObjectOfType<Scene_Tournament>(), "openProduction")).IsPlay());
+		PlayerLoop.Run(6f, 0.05f);
+		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
+		new GameObject("Tap").AddComponent<Tap>();
+		PlayerLoop.Run(2f, 0.05f);
+		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT));
+
+		UnityEngine.Object.FindObjectOfType<Scene_SchoolEditSelect>().ClickSelectBtn(1);
+		PlayerLoop.Run(6f, 0.05f);   // the fade, the search's answer and the navigator
+
+		// Back in the tournament: the player's school, the three of the prefecture and four dummies.
+		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
+		Assert.True(GameSaveData.IsLoadTournamentOpponent(TT.PREFECTURAL_COMPE));
+		int mine = GameSaveData.GetTournamentPtNo(TT.PREFECTURAL_COMPE);
+		var bracket = Enumerable.Range(0, 8).Select(n => SchoolData.GetSchoolData(n, SchoolData.DataType.TOURNAMENT)).ToList();
+		Assert.Equal(SchoolData.GetSchoolData(1).schoolName, bracket[mine].schoolName);
+		Assert.Equal(8, bracket.Select(b => b.schoolName).Distinct().Count());
+		Assert.Subset(bracket.Select(b => b.schoolName).ToHashSet(), new HashSet<string> { "Aoba High", "Kita High", "Nishi High" });
+		Assert.DoesNotContain("Far High", bracket.Select(b => b.schoolName));
+		Assert.All(bracket.Where((b, n) => n != mine), b => Assert.Equal(PREF, b.prefectures));
+
+		// This time a tap on the navigator starts the name roulette, not a second team choice.
+		new GameObject("Tap").AddComponent<Tap>();
+		PlayerLoop.Run(3f, 0.05f);
+		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
+
+		// Back from a won race: the bracket plays the other matches of the round.
 		GoTo(SceneManager.SceneType.MAIN_GAME);
 		GameSaveData.SetTournamentBattleResult(1, 0);   // as ResultManager writes a win
-
 		GoTo(SceneManager.SceneType.TOURNAMENT);
 
 		Assert.Equal(1, GameSaveData.GetTournamentBattleNum(TT.PREFECTURAL_COMPE));
-		for (int x = 1; x < 4; x++)
+		foreach (int x in Enumerable.Range(0, 4).Where(x => x != mine / 2))
 		{
 			int p0 = GameSaveData.GetTournamentResultPoint(0, 0, x, TT.PREFECTURAL_COMPE);
 			int p1 = GameSaveData.GetTournamentResultPoint(1, 0, x, TT.PREFECTURAL_COMPE);
@@ -166,7 +224,7 @@ public class TournamentTests : GameTest, IDisposable
 			Assert.InRange(Math.Min(p0, p1), 0, 1);
 			Assert.True(GameSaveData.IsTournamentBattled(0, x, TT.PREFECTURAL_COMPE));
 		}
-		Assert.Equal(-1, GameSaveData.GetTournamentBattleResult(1, 0, TT.PREFECTURAL_COMPE));
+		Assert.Equal(-1, GameSaveData.GetTournamentBattleResult(1, mine / 4, TT.PREFECTURAL_COMPE));
 		Assert.Equal(Scene_Tournament.StartBtnType.START_GAME, StartButton());
 	}
 
@@ -237,6 +295,7 @@ public class TournamentTests : GameTest, IDisposable
 		Boot.Set(scene, "navigatorAnchor", Boot.Child(root, "NavigatorAnchor").transform);
 		Boot.Set(scene, "victoryTextEffect", Boot.Child<ParticleSystem>(root, "VictoryTextEffect"));
 		Boot.Set(scene, "loseProduction", Boot.Child<LoseProduction>(root, "LoseProduction"));
+		Boot.Set(scene, "openProduction", Boot.Child<OpenProduction>(root, "OpenProduction"));
 
 		VictoryProduction victory = Boot.Child<VictoryProduction>(root, "VictoryProduction");
 		Boot.Set(victory, "fireWorksManagerFade", Boot.SpriteController(victory.gameObject, "FireWorksFade"));
@@ -270,6 +329,43 @@ public class TournamentTests : GameTest, IDisposable
 			lines.Add(new Scene_Tournament.TournamentLineList { line = row });
 		}
 		Boot.Set(scene, "tournamentLineList", lines);
+		return root;
+	}
+
+	// The team choice: the four school buttons (each with its uniform model) and what ResetData sets.
+	private static GameObject SchoolEditSelectPrefab()
+	{
+		GameObject uniform = Boot.Root("CharaUniform");
+		Boot.Set(Boot.Add<CharaUniform>(uniform), "rootBone", uniform.transform);
+		Resources.Prefabs["CharaUniform"] = uniform;
+
+		GameObject root = Boot.Root("Scene_SchoolEditSelect");
+		Scene_SchoolEditSelect select = Boot.Add<Scene_SchoolEditSelect>(root);
+		SchoolSelectBtn[] buttons = new SchoolSelectBtn[4];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i] = Boot.Child<SchoolSelectBtn>(root, "School" + i);
+			Boot.Set(buttons[i], "schoolName", Boot.Child<TMPro.TextMeshPro>(buttons[i].gameObject, "Name"));
+			Boot.Set(buttons[i], "charaAnchor", buttons[i].transform);
+			Boot.Set(buttons[i], "joinObj", new[] { Boot.Child(buttons[i].gameObject, "Join0"), Boot.Child(buttons[i].gameObject, "Join1"), Boot.Child(buttons[i].gameObject, "Join2") });
+		}
+		Boot.Set(select, "selectBtnList", buttons);
+		foreach (string name in new[] { "decisionBtn", "areaSelectBtn" })
+		{
+			Boot.Set(select, name, Boot.Child<tk2dButtonController>(root, name));
+		}
+		foreach (string name in new[] { "layoutAnchor", "selectFrameAnchor", "leaveBtn" })
+		{
+			Boot.Set(select, name, Boot.Child(root, name).transform);
+		}
+		foreach (string name in new[] { "gameWatchingAnchor", "playerBtnAnchor", "pleaseChoiceEditSchool" })
+		{
+			Boot.Set(select, name, Boot.Child(root, name));
+		}
+		Boot.Set(select, "playerMark", new[] { Boot.SpriteController(root, "Mark0"), Boot.SpriteController(root, "Mark1") });
+		Boot.Set(select, "playerBtn", new[] { Boot.Child<tk2dButtonController>(root, "Btn0"), Boot.Child<tk2dButtonController>(root, "Btn1") });
+		Boot.Set(select, "pleaseChoiceSchool", Boot.SpriteController(root, "PleaseChoice"));
+		Boot.Set(select, "pleaseChoiceEditSchoolText", Boot.Child<TMPro.TextMeshPro>(root, "PleaseChoiceText"));
 		return root;
 	}
 }
