@@ -133,9 +133,8 @@ public class SlipTests : GameTest
 		}
 		Assert.NotEqual(MainGameManager.GameState.GAME_END, mgm.gameState);
 
-		// A tap: what TouchManager.Update records for a touch that begins this frame.
-		bool[,] touch = (bool[,])Get(SingletonCustom<TouchManager>.Instance, "mTouchFlg");
-		touch[0, (int)TouchManager.TOUCH_TYPE.DOWN] = true;
+		Input.PressMouse(Vector3.zero);   // a tap
+		PlayerLoop.Frame();
 		mgm.UpdateMethod();
 		Assert.Equal(MainGameManager.GameState.GAME_END, mgm.gameState);
 		Assert.False(skip.activeSelf);

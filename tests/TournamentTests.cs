@@ -80,14 +80,12 @@ public class TournamentTests : GameTest, IDisposable
 		}
 	}
 
-	// A tap: what TouchManager.Update records for a touch that begins this frame (this Update runs after it).
-	private class Tap : MonoBehaviour
+	// A tap anywhere on the screen.
+	private static void Tap()
 	{
-		private void Update()
-		{
-			((bool[,])Get(SingletonCustom<TouchManager>.Instance, "mTouchFlg"))[0, (int)TouchManager.TOUCH_TYPE.DOWN] = true;
-			Destroy(gameObject);
-		}
+		Input.PressMouse(new Vector3(100f, 100f, 0f));
+		PlayerLoop.Frame();
+		Input.ReleaseMouse();
 	}
 
 	private static object StartButton()
@@ -187,7 +185,7 @@ public class TournamentTests : GameTest, IDisposable
 		Assert.True(((OpenProduction)Get(UnityEngine.Object.FindObjectOfType<Scene_Tournament>(), "openProduction")).IsPlay());
 		PlayerLoop.Run(6f, 0.05f);
 		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
-		new GameObject("Tap").AddComponent<Tap>();
+		Tap();
 		PlayerLoop.Run(2f, 0.05f);
 		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT));
 
@@ -206,7 +204,7 @@ public class TournamentTests : GameTest, IDisposable
 		Assert.All(bracket.Where((b, n) => n != mine), b => Assert.Equal(PREF, b.prefectures));
 
 		// This time a tap on the navigator starts the name roulette, not a second team choice.
-		new GameObject("Tap").AddComponent<Tap>();
+		Tap();
 		PlayerLoop.Run(3f, 0.05f);
 		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
 
