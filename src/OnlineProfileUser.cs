@@ -73,8 +73,8 @@ public class OnlineProfileUser : MonoBehaviour
 	}
 	void Update()
 	{
-		// int.Parse throws if the field is empty or not a plain integer, for example after
-		// CommitInvoke appends "年", so the field must hold digits only each frame.
+		// int.Parse throws if the field is empty or not a plain integer, so the field holds the
+		// digits only.
 		workFoundationDay = int.Parse(textfoundationDay.text);
 
 		// A negative year typed in is turned positive and written back to the field.
@@ -130,7 +130,7 @@ public class OnlineProfileUser : MonoBehaviour
 	void CommitInvoke()
 	{
 		textName.text = name;
-		textfoundationDay.text = foundationDay + "年";
+		textfoundationDay.text = foundationDay + "";
 
 		// Every index is clamped to 0 when past the end of its table, so stored values from a
 		// longer list still show a valid entry.
@@ -262,7 +262,7 @@ public class OnlineProfileUser : MonoBehaviour
 	public void SetFoundationDay( int _foundationDay)
 	{
 		foundationDay = _foundationDay;
-		textfoundationDay.text = foundationDay + "年";
+		textfoundationDay.text = foundationDay + "";
 
 		PlayerPrefs.SetInt( PREF_TEMP_FOUNDATION_DAY, foundationDay );
 	}

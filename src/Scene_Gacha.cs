@@ -197,10 +197,8 @@ public class Scene_Gacha : StateBaseClass
 
         havePointDisplay.UpdateDisplay();
 
-        ResetScene();
-
         // When the previous scene was also the capsule scene, the entrance voice is skipped and
-        // input is accepted at once.
+        // input is accepted at once, unless ResetScene below starts a retry's draw.
         if (!SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.GACHA))
         {
             SetState(StateAppearGachaInit, StateAppearGacha);
@@ -209,6 +207,8 @@ public class Scene_Gacha : StateBaseClass
         {
             SetState(StatePushWaitInit, StatePushWait);
         }
+
+        ResetScene();
     }
 
     private void LayerEnd(SceneManager.LayerCloseType _closeType)

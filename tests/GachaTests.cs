@@ -3,9 +3,10 @@ using Xunit;
 
 /// <summary>
 /// Job 14, Gacha: a draw costs its points and is refused without them, what it draws is unlocked,
-/// and the item rarity split of Scene_Gacha.SelectGetItemData. The scene stays inactive: its
-/// Resume builds the race's swimmers (3D content that is not here), so the test opens its layer
-/// and puts it in the push-wait state, as Resume ends, and presses the buttons.
+/// and the item rarity split of Scene_Gacha.SelectGetItemData. There the scene stays inactive: its
+/// Resume builds the race's swimmers, so the test opens its layer and puts it in the push-wait
+/// state, as Resume ends, and presses the buttons. A draw again from the result goes through
+/// SceneManager's reload of the scene prefab with its swimmer prefab (GachaPrefabs).
 /// </summary>
 public class GachaTests : GameTest
 {
@@ -15,12 +16,12 @@ public class GachaTests : GameTest
 
 	// The parts the draw touches: the capsule's move anchors, the result's uniform anchor, the
 	// title logo and the point display.
-	private static Scene_Gacha BuildGacha()
+	private static Scene_Gacha GachaParts(GameObject go)
 	{
-		GameObject go = Boot.Root("Scene_Gacha");
 		Scene_Gacha gacha = Boot.Add<Scene_Gacha>(go);
 		GachaCapsule capsule = Boot.Child<GachaCapsule>(go, "Capsule");
 		Boot.Set(capsule, "moveAnchor", new Transform[] { Boot.Child(go, "Anchor0").transform, Boot.Child(go, "Anchor1").transform });
+		Boot.Set(capsule, "lowerLid", Boot.Child<MeshRenderer>(go, "LowerLid").gameObject);
 		GachaResult result = Boot.Child<GachaResult>(go, "Result");
 		Boot.Set(result, "uniformObjAnchor", Boot.Child(go, "UniformAnchor").transform);
 		Boot.Set(gacha, "capsuleObj", new GachaCapsule[] { capsule, capsule, capsule, capsule, capsule });
@@ -29,9 +30,76 @@ public class GachaTests : GameTest
 		HavePointDisplay display = Boot.Child<HavePointDisplay>(go, "HavePoint");
 		Boot.Set(display, "havePointText", Boot.Child<TMPro.TextMeshPro>(go, "HavePointText"));
 		Boot.Set(gacha, "havePointDisplay", display);
+		return gacha;
+	}
+
+	private static Scene_Gacha BuildGacha()
+	{
+		Scene_Gacha gacha = GachaParts(Boot.Root("Scene_Gacha"));
 		Call(gacha, "OpenLayer");
 		gacha.SetState(gacha.StatePushWaitInit, gacha.StatePushWait);
 		return gacha;
+	}
+
+	// The Scene_Gacha prefab that SceneManager loads, and its swimmer (GachaCharacter): what the
+	// scene's Resume, Start and frames touch besides the draw's parts.
+	private static void GachaPrefabs()
+	{
+		GameObject go = Boot.Root("Scene_Gacha");
+		Scene_Gacha gacha = GachaParts(go);
+		GachaResult result = (GachaResult)Get(gacha, "result");
+		Boot.Set(result, "sceneGacha", gacha);
+		Boot.Set(result, "getPointBtn", Boot.Child<tk2dButtonController>(go, "ResultGetPoint"));
+		Boot.Set(gacha, "getPointBtn", Boot.Child<tk2dButtonController>(go, "GetPoint"));
+		Boot.Set(gacha, "stageCamera", Boot.Child<Camera>(go, "StageCamera"));
+		Boot.Set(gacha, "cutInCharaAnchor", Boot.Child(go, "CutInChara").transform);
+		Boot.Set(gacha, "skipButton", Boot.Child(go, "Skip"));
+		Boot.Set(gacha, "rareCutin", Boot.Child(go, "RareCutin"));
+		Boot.Set(gacha, "rareCutinMask", new[] { Boot.Child(go, "Mask0"), Boot.Child(go, "Mask1") });
+		GameObject dives = Boot.Child(go, "DiveEffects");
+		Boot.Set(gacha, "allDiveEffectAnchor", dives.transform);
+		Transform[] stands = new Transform[5];
+		GameObject[] anchors = new GameObject[5];
+		TMPro.TextMeshPro[] names = new TMPro.TextMeshPro[5];
+		for (int i = 0; i < 5; i++)
+		{
+			Boot.Child<ParticleSystem>(dives, "DiveEffectAnchor" + i);
+			stands[i] = Boot.Child(go, "JumpStand" + i).transform;
+			anchors[i] = Boot.Child(go, "CharaAnchor" + i);
+			names[i] = Boot.Child<TMPro.TextMeshPro>(go, "CharaName" + i);
+		}
+		Boot.Set(gacha, "charaAnchor", anchors);
+		Boot.Set(gacha, "targetCharaNameText", names);
+		Boot.Child<MainCharacterManager>(go, "MainCharacterManager");
+		FieldManager field = Boot.Child<FieldManager>(go, "FieldManager");
+		Boot.Set(field, "anchorList", new[] { new FieldManager.AnchorList { rootAnchor = Boot.Child(go, "Root").transform, jumpStandAnchor = stands } });
+		PoolObj pool = Boot.Child<PoolObj>(go, "Pool");
+		Boot.Set(pool, "waterSurfaceAnchor", Boot.Child(go, "WaterSurface").transform);
+		Boot.Set(field, "poolObj", pool);
+		object data = new FieldManager.FieldData();
+		Boot.Set(data, "centerCircle", Boot.Child(go, "Center").transform);
+		Boot.Set(field, "fieldData", data);
+		Resources.Prefabs["Scene_Gacha"] = go;
+
+		GameObject chara = Boot.Root("GachaCharacter", typeof(Rigidbody));
+		GachaCharacter swimmer = Boot.Add<GachaCharacter>(chara);
+		Boot.Set(Boot.Add<CharaUniform>(chara), "rootBone", chara.transform);
+		CharacterPlayAnimation play = Boot.Child<CharacterPlayAnimation>(chara, "PlayAnimation");
+		ParticleSystem splash = Boot.Child<ParticleSystem>(chara, "Splash");
+		foreach (string effect in new[] { "waterEffectKick", "waterEffectArrivalRight", "waterEffectArrivalLeft", "waterEffectEntryRight", "waterEffectEntryLeft" })
+		{
+			object water = Get(play, effect);
+			Boot.Set(water, "sprashEffect", splash);
+			Boot.Set(water, "swimEffect", splash);
+			Boot.Set(play, effect, water);
+		}
+		Boot.Set(swimmer, "playAni", play);
+		Boot.Set(swimmer, "obj", chara.transform);
+		Boot.Set(swimmer, "charaCollider", Boot.Child<CapsuleCollider>(chara, "Collider"));
+		Boot.Set(swimmer, "swimEffectAnchor", Boot.Child(chara, "SwimEffects"));
+		Boot.Set(swimmer, "bodyParts", new CharacterScript.BodyParts { bodyAnchor = chara, rendererList = new MeshRenderer[0] });
+		Boot.Set(swimmer, "finishSwimTime", 6f);
+		Resources.Prefabs["GachaCharacter"] = chara;
 	}
 
 	private static bool Unlocked(Scene_Gacha.GetItemType _type, int _no)
@@ -112,5 +180,37 @@ public class GachaTests : GameTest
 			Assert.Equal(!GameDataParams.ITEM_REWORD_UNLOCK_DESC.ContainsKey(i), count[i] > 0);
 		}
 		Assert.Equal(count[10], GameSaveData.GetItemHaveNum(10));   // each draw is kept
+	}
+
+	// The result's 1x button reloads the scene through SceneManager; the new scene's Resume
+	// starts the draw (ResetScene), which keeps its state.
+	[Fact]
+	public void DrawingAgainFromTheResultStartsTheDraw()
+	{
+		GachaPrefabs();
+		GameSaveData.AddHavePoint(Scene_Gacha.PLAY_POINT);
+		SceneManager scenes = SingletonCustom<SceneManager>.Instance;
+		GameObject[] loaded = (GameObject[])Get(scenes, "mSceneObject");
+		void Fade()
+		{
+			while (scenes.GetFadeFlg())
+			{
+				PlayerLoop.Frame();
+			}
+		}
+		Fade();
+		scenes.NextScene(SceneManager.SceneType.GACHA);
+		Fade();
+		GameObject first = loaded[(int)SceneManager.SceneType.GACHA];
+
+		first.GetComponentInChildren<GachaResult>().ClickGacha1Btn();
+		for (int i = 0; i < 600 && loaded[(int)SceneManager.SceneType.GACHA] == first; i++)
+		{
+			PlayerLoop.Frame();
+		}
+
+		Scene_Gacha retry = loaded[(int)SceneManager.SceneType.GACHA].GetComponent<Scene_Gacha>();
+		Assert.True(retry.IsState(retry.StateCharaMove));
+		Assert.Equal(0, GameSaveData.GetHavePoint());
 	}
 }

@@ -7,8 +7,8 @@ using Xunit;
 /// <summary>
 /// Job 12, online battle: NiftyNetwork over the NCMB stand-in (sign-up, login, rival search, a
 /// battle result on both records), the result points of OnlineBattleDialog, the five battles of a
-/// day (OnlineMain/OnlinePointDialog), the weekly ranking reward (OnlineRankingRewardManager) and
-/// the access-failed dialog when the server answers an error.
+/// day (OnlineMain/OnlinePointDialog), the weekly ranking reward (OnlineRankingRewardManager), a
+/// profile edit (OnlineProfile) and the access-failed dialog when the server answers an error.
 /// </summary>
 public class OnlineTests : GameTest, IDisposable
 {
@@ -125,6 +125,69 @@ public class OnlineTests : GameTest, IDisposable
 		Assert.Equal(11L, thisWeek["totalBattle"]);
 		Assert.Equal(1L, thisWeek["weeklyLose"]);
 		Assert.Equal(1L, thisWeek["weeklyBattle"]);
+	}
+
+	// The profile screen as the prefab holds it: the form (OnlineProfileUser) and the fields the
+	// edit lock greys out.
+	private static OnlineProfile ProfileScreen(Scene_Online _scene)
+	{
+		GameObject chara = Boot.Root("CharaUniform", typeof(CharaUniform));
+		Boot.Set(chara.GetComponent<CharaUniform>(), "rootBone", chara.transform);
+		Resources.Prefabs[ResourceName.CHARA_UNIFORM] = chara;
+		OnlineProfileUser user = Build<OnlineProfileUser>(u =>
+		{
+			GameObject go = u.gameObject;
+			foreach (string text in new[] { "textName", "textAddress", "textTactics", "textAchieve1", "textAchieve2", "textAchieveLink" })
+			{
+				Boot.Set(u, text, Boot.Child<UnityEngine.UI.Text>(go, text));
+			}
+			Boot.Set(u, "textfoundationDay", Boot.Child<UnityEngine.UI.InputField>(go, "FoundationDay"));
+			Boot.Set(u, "noBattleButton", Boot.Child<tk2dSlicedSprite>(go, "NoBattle"));
+			Boot.Set(u, "noBattleTextSentence", Boot.Child<TMPro.TextMeshPro>(go, "NoBattleSentence"));
+			Boot.Set(u, "noBattleTextOnOff", Boot.Child<TMPro.TextMeshPro>(go, "NoBattleOnOff"));
+			Boot.Set(u, "charaAnchor", Boot.Child(go, "CharaAnchor").transform);
+			Boot.Set(u, "sceneOnline", _scene);
+		});
+		return Build<OnlineProfile>(p =>
+		{
+			GameObject go = p.gameObject;
+			Boot.Set(p, "sceneOnline", _scene);
+			Boot.Set(p, "profileUser", user);
+			foreach (string frame in new[] { "Frame", "touchBlock", "eraserFrame", "profileFrame", "buttonFrame", "changeButtonFrame" })
+			{
+				Boot.Set(p, frame, Boot.Child(go, frame));
+			}
+			foreach (string button in new[] { "tactics", "achieve1", "achieve2", "achieveLink" })
+			{
+				Boot.Set(p, button, Boot.Child<UnityEngine.UI.Button>(go, button));
+			}
+			UnityEngine.UI.Button address = Boot.Child<UnityEngine.UI.Button>(go, "Address");
+			Boot.Child<UnityEngine.UI.Text>(address.gameObject, "AddressText");
+			Boot.Set(p, "address", address);
+			UnityEngine.UI.InputField founding = Boot.Child<UnityEngine.UI.InputField>(go, "SchoolFounding");
+			Boot.Child<UnityEngine.UI.Text>(founding.gameObject, "SchoolFoundingText");
+			Boot.Set(p, "schoolFounding", founding);
+			tk2dSlicedSprite team = Boot.Child<tk2dSlicedSprite>(go, "TeamSelect");
+			Boot.Child<TMPro.TextMeshPro>(team.gameObject, "Text");
+			Boot.Set(p, "teamSelect", team);
+		});
+	}
+
+	[Fact]
+	public void AProfileEditSendsItsFoundingYear()
+	{
+		// Signed up, the profile help seen; the lobby's login left the school's year in myData.
+		PlayerPrefs.SetInt(NiftyNetwork.DEFINE_SIGN_UP, 1);
+		PlayerPrefs.SetInt("DEFINE_FIRST_HELP_PROFILE", 1);
+		Scene_Online scene = SceneOnline();
+		scene.myData.foundationDay = 1987;
+		OnlineProfile profile = ProfileScreen(scene);
+
+		profile.Show();
+		PlayerLoop.Run(0.5f, 0.05f);
+		profile.Entry();
+
+		Assert.Equal(1987, Network.myData.foundationDay);   // what CallUpdateUserData sends
 	}
 
 	[Fact]
