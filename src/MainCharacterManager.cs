@@ -662,6 +662,12 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	/// <summary>  タイムアップの時 </summary>
 	public void TimeUp()
 	{
+		// ゴールしていない泳者を止める
+		for (int i = 0; i < controlChara.Length; i++)
+		{
+			if (!controlChara[i].CheckActionState(CharacterScript.ActionState.GOAL))
+				controlChara[i].TimeUp();
+		}
 	}
 
 	#endregion

@@ -59,7 +59,7 @@ public class ResultManager : MonoBehaviour
 		}
 		else {
 			// The GoalChara index of team 0 is its placing, with 0 as first. If team 0 is not
-			// found, the time shows as dashes.
+			// found, the time shows as dashes and the placing is the last.
 			for (int _i = 0; _i < CAC.MCM.GoalChara.Length; _i++) {
 				if (CAC.MCM.GoalChara[_i] != null && CAC.MCM.GoalChara[_i].TeamNo == 0) {
 					rankNum = _i;
@@ -67,6 +67,7 @@ public class ResultManager : MonoBehaviour
 					break;
 				}
 				else if (_i == CAC.MCM.GoalChara.Length - 1) {
+					rankNum = _i;
 					SetSwimTime(timeText[1], 0);
 				}
 			}

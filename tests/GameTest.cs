@@ -110,6 +110,9 @@ public abstract class GameTest : IDisposable
 				{
 					uniforms.uniforms.Add(new UniformListManager.Uniform { boyMaterial = new Material(), girlMaterial = new Material(), colorTypeBoy = i % 10, colorTypeGirl = i % 10 });
 				}
+				// The swimmers' shoulder meshes, left and right.
+				uniforms.boyShoulderMesh = uniforms.boyShoulderMeshNoneOutLine = new[] { new Mesh(), new Mesh() };
+				uniforms.girlShoulderMesh = uniforms.girlShoulderMeshNoneOutLine = new[] { new Mesh(), new Mesh() };
 			}
 			ItemListManager items = root.GetComponent<ItemListManager>();
 			if (items != null)

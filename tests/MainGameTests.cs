@@ -4,19 +4,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 8 (main game) without the race's 3D content: the CPU strength table, the record times, the
-/// result that ResultManager and MainGameManager take from the goal order, and a tournament result.
+/// Job 8 (main game): a single race run to its result through the game's own code (the race's
+/// prefabs from RaceScene, started by SceneManager, the player tapping the timing gauge), the CPU
+/// strength table, the record times, and a tournament result.
 /// </summary>
 public class MainGameTests : GameTest
 {
-	private static readonly string[] RESULT_EFFECTS = { "Scene_Title", "WinEffect", "LoseEffect", "DrawEffect", "ReMatchEffect" };
-
-	public MainGameTests() : base(RESULT_EFFECTS)
+	public MainGameTests() : base("Scene_Title")
 	{
-		foreach (string effect in RESULT_EFFECTS)
-		{
-			Boot.Add<ParticleSystem>(Resources.Prefabs[effect]);
-		}
+		RaceScene.Put("Scene_MainGame", RaceScene.MainGame);
 	}
 
 	[Fact]
@@ -64,22 +60,70 @@ public class MainGameTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(new[] { 0, 1, 2, 3 }, ResultManager.ResultData.WIN, ResultManager.ResultData.WIN, "rank0")]
-	[InlineData(new[] { 3, 1, 0, 2 }, ResultManager.ResultData.LOSE, ResultManager.ResultData.DRAW, "rank2")]
-	[InlineData(new[] { 1, 2, 3, 0 }, ResultManager.ResultData.LOSE, ResultManager.ResultData.LOSE, "rank3")]
-	public void SingleResultComesFromTheGoalOrder(int[] _goalOrder, ResultManager.ResultData _mainGame, ResultManager.ResultData _shown, string _rank)
+	[InlineData(0f, true)]     // the first record: saved
+	[InlineData(1f, true)]     // slower than the record: the record stays
+	[InlineData(0f, false)]    // the player waits, then taps the end count-down away: time-up (7.1)
+	public void SingleRaceRunsToItsResult(float _record, bool _plays)
 	{
+		int free = (int)GameDataParams.SwimType.FREE;
 		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.SINGLE);
-		Race(_goalOrder, 65.5f);
-		ResultManager result = Build<ResultManager>(ResultScreen);
+		GameSaveData.SetSelectEventIndex(free);
+		if (_record > 0f)
+		{
+			GameSaveData.SetRecordTime(_record, 1, free, 50, 25);
+		}
+		PlayerLoop.Run(1.2f);      // the boot fade
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.MAIN_GAME);
+		PlayerLoop.Run(1f);
+		MainCharacterManager mcm = SingletonCustom<MainCharacterManager>.Instance;
+		GameObject skip = ((TMPro.TextMeshPro)Get(CAC.MGM, "skipText")).gameObject;
+		float cpuGoal = -1f;
+		while (Object.FindObjectOfType<ResultManager>() == null && Time.time < 120f)
+		{
+			if (_plays)
+			{
+				RaceScene.Play(mcm.GetTimingGauge()[0]);
+				continue;
+			}
+			if (cpuGoal < 0f && mcm.GoalChara[0] != null)
+			{
+				cpuGoal = Time.time;
+			}
+			if (cpuGoal > 0f && Time.time > cpuGoal + 1f && skip.activeSelf)
+			{
+				RaceScene.Tap(skip);       // the skip text shown through the end count-down
+				Assert.False(skip.activeSelf);
+			}
+			PlayerLoop.Frame();
+		}
+		ResultManager result = Object.FindObjectOfType<ResultManager>();
 
-		result.Open();
-
-		Assert.Equal(_mainGame, SingletonCustom<MainGameManager>.Instance.GetResultData());
-		Assert.Equal(_shown, Get(result, "resultData"));
-		Assert.Equal(_rank, ((tk2dSpriteController)Get(result, "rank")).TextureName);
-		Assert.Equal("1:00:00", ((TextMeshPro[])Get(result, "timeText"))[1].text);   // team 0's total
-		Assert.Equal("1:05:50", ((TextMeshPro)Get(result, "bestTimeText")).text);
+		// The goal order is the order of the swim times; the others stopped where the time ran out.
+		CharacterScript[] goal = System.Array.FindAll(mcm.GoalChara, c => c != null);
+		for (int i = 1; i < goal.Length; i++)
+		{
+			Assert.True(goal[i - 1].SwimTime <= goal[i].SwimTime);
+		}
+		foreach (MainCharacterManager.CharacterList team in mcm.CharaList)
+		{
+			Assert.True(team.charas[0].CheckActionState(CharacterScript.ActionState.GOAL) || team.charas[0].CheckActionState(CharacterScript.ActionState.FREEZE));
+		}
+		float time = mcm.GetTotalTime(0);
+		if (_plays)
+		{
+			Assert.Equal(0, goal[0].TeamNo);
+			Assert.Equal(ResultManager.ResultData.WIN, Get(result, "resultData"));
+			Assert.Equal("rank0", ((tk2dSpriteController)Get(result, "rank")).TextureName);
+			Assert.Equal(_record > 0f ? _record : time, GameSaveData.GetRecordTime(1, free, 50, 25));
+		}
+		else
+		{
+			Assert.DoesNotContain(goal, c => c.TeamNo == 0);
+			Assert.True(mcm.CharaList[0].charas[0].CheckActionState(CharacterScript.ActionState.FREEZE));
+			Assert.Equal(ResultManager.ResultData.LOSE, Get(result, "resultData"));
+			Assert.Equal("rank7", ((tk2dSpriteController)Get(result, "rank")).TextureName);
+			Assert.Equal(GameSaveData.NOT_PLAY_TIME, GameSaveData.GetRecordTime(1, free, 50, 25));
+		}
 	}
 
 	[Theory]
@@ -91,7 +135,7 @@ public class MainGameTests : GameTest
 		GameSaveData.SetNowTournamentType(GameSaveData.TournamentType.PREFECTURAL_COMPE);
 		GameSaveData.SetTournamentPtNo(1);     // first round, match 0, bench 1
 		Race(_goalOrder, 0f);
-		ResultManager result = Build<ResultManager>(ResultScreen);
+		ResultManager result = Build<ResultManager>(RaceScene.ResultScreen);
 
 		result.Open();
 
@@ -123,25 +167,5 @@ public class MainGameTests : GameTest
 		Boot.Set(mcm, "memberNum", 1);
 		Boot.Set(mcm, "swimDistance", 100);
 		Boot.Set(mcm, "recordTotalTime", _record);
-	}
-
-	private static void ResultScreen(ResultManager _r)
-	{
-		GameObject go = _r.gameObject;
-		Boot.Set(_r, "btnAnchor", new[] { Boot.Child(go, "Buttons0").transform, Boot.Child(go, "Buttons1").transform });
-		foreach (string button in new[] { "rtnButton", "reMatchButton", "titleButton", "retryButton" })
-		{
-			Boot.Set(_r, button, Boot.Child(go, button));
-		}
-		Boot.Set(_r, "raceDataText", Boot.Child<TextMeshPro>(go, "RaceData"));
-		Boot.Set(_r, "bestTimeText", Boot.Child<TextMeshPro>(go, "BestTime"));
-		Boot.Set(_r, "bestTimeMark", Boot.Child<TextMeshPro>(go, "BestTimeMark"));
-		Boot.Set(_r, "timeText", new[] { Boot.Child<TextMeshPro>(go, "Time0"), Boot.Child<TextMeshPro>(go, "Time1") });
-		Boot.Set(_r, "dataText", new[] { Boot.Child<TextMeshPro>(go, "Data0"), Boot.Child<TextMeshPro>(go, "Data1") });
-		tk2dSpriteController rank = Boot.SpriteController(go, "Rank");
-		rank.TextureName = "rank0";
-		Boot.Set(_r, "rank", rank);
-		Boot.Set(_r, "effectAnchor", Boot.Child(go, "EffectAnchor").transform);
-		Boot.Set(_r, "playerMarkBig", Boot.SpriteController(go, "PlayerMark"));
 	}
 }

@@ -8,8 +8,8 @@ using Xunit;
 /// is null (7.8, jobs 17/19), the CPU's dive wait comes from its strength table (7.9, job 8),
 /// item select keeps each player's pick (8.3, job 10), and the national-streak title 179 needs
 /// five wins in a row (8.4, jobs 12/13). The gacha's first-item draw (7.3) is in GachaTests and
-/// the mini-game result lines (7.10) in MiniGameTests. Then the race's end count-down shows its
-/// skip text and a tap ends it (7.1, job 8), two-player effects sit at 77 (7.7, job 8), a
+/// the mini-game result lines (7.10) in MiniGameTests, the end count-down's skip text and tap
+/// (7.1) in MainGameTests' race. Then two-player effects sit at 77 (7.7, job 8), a
 /// tournament rival with no record gets a random rate (7.5, job 13), the lobby's login keeps the
 /// profile's draws (7.2, job 12) and the VS badge keeps its z scale (8.7, job 12).
 /// </summary>
@@ -105,7 +105,7 @@ public class SlipTests : GameTest
 		}
 	}
 
-	// ---- the race: end count-down and effect anchor (7.1, 7.7) ----
+	// ---- the race: effect anchor (7.7) ----
 
 	private static MainGameManager Race()
 	{
@@ -114,31 +114,6 @@ public class SlipTests : GameTest
 			Boot.Set(m, "effectAnchor", Boot.Child(m.gameObject, "EffectAnchor").transform);
 			Boot.Set(m, "skipText", Boot.Child<TMPro.TextMeshPro>(m.gameObject, "SkipText"));
 		});
-	}
-
-	[Fact]
-	public void EndCountDownShowsTheSkipTextAndATapEndsIt()
-	{
-		Build<MainCharacterManager>();   // the skip calls its TimeUp
-		MainGameManager mgm = Race();
-		GameObject skip = ((TMPro.TextMeshPro)Get(mgm, "skipText")).gameObject;
-		skip.SetActive(false);
-
-		mgm.StartEndCountDown(true);   // a CPU finished first: up to 30 s
-		Assert.True(skip.activeSelf);
-		for (int i = 0; i < 40; i++)
-		{
-			PlayerLoop.Frame();
-			mgm.UpdateMethod();        // as Scene_MainGame calls it
-		}
-		Assert.NotEqual(MainGameManager.GameState.GAME_END, mgm.gameState);
-
-		// A tap: what TouchManager.Update records for a touch that begins this frame.
-		bool[,] touch = (bool[,])Get(SingletonCustom<TouchManager>.Instance, "mTouchFlg");
-		touch[0, (int)TouchManager.TOUCH_TYPE.DOWN] = true;
-		mgm.UpdateMethod();
-		Assert.Equal(MainGameManager.GameState.GAME_END, mgm.gameState);
-		Assert.False(skip.activeSelf);
 	}
 
 	[Fact]
