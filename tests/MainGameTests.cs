@@ -60,10 +60,10 @@ public class MainGameTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0f, true)]     // the first record: saved
-	[InlineData(1f, true)]     // slower than the record: the record stays
-	[InlineData(0f, false)]    // the player waits, then taps the end count-down away: time-up (7.1)
-	public void SingleRaceRunsToItsResult(float _record, bool _plays)
+	[InlineData(2, 0f, ResultManager.ResultData.WIN, "rank0")]    // dive and strokes tapped: first; the first record is saved
+	[InlineData(1, 1f, ResultManager.ResultData.DRAW, "rank1")]   // strokes only: second; slower than the record, which stays
+	[InlineData(0, 0f, ResultManager.ResultData.LOSE, "rank7")]   // no taps, then the end count-down's skip (7.1): time-up, last
+	public void SingleRaceRunsToItsResult(int _taps, float _record, ResultManager.ResultData _shown, string _rank)
 	{
 		int free = (int)GameDataParams.SwimType.FREE;
 		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.SINGLE);
@@ -72,6 +72,9 @@ public class MainGameTests : GameTest
 		{
 			GameSaveData.SetRecordTime(_record, 1, free, 50, 25);
 		}
+		GameSaveData.SetCpuStrength(GameDataParams.AiStrength.WEAK);
+		GameSaveData.SetCpuTacticsType(GameDataParams.AiTacticsType.BALANCE);
+		Random.InitState(1);       // the CPUs' strokes
 		PlayerLoop.Run(1.2f);      // the boot fade
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.MAIN_GAME);
 		PlayerLoop.Run(1f);
@@ -80,9 +83,9 @@ public class MainGameTests : GameTest
 		float cpuGoal = -1f;
 		while (Object.FindObjectOfType<ResultManager>() == null && Time.time < 120f)
 		{
-			if (_plays)
+			if (_taps > 0)
 			{
-				RaceScene.Play(mcm.GetTimingGauge()[0]);
+				RaceScene.Play(mcm.GetTimingGauge()[0], _taps > 1);
 				continue;
 			}
 			if (cpuGoal < 0f && mcm.GoalChara[0] != null)
@@ -108,20 +111,17 @@ public class MainGameTests : GameTest
 		{
 			Assert.True(team.charas[0].CheckActionState(CharacterScript.ActionState.GOAL) || team.charas[0].CheckActionState(CharacterScript.ActionState.FREEZE));
 		}
-		float time = mcm.GetTotalTime(0);
-		if (_plays)
+		Assert.Equal(_shown, Get(result, "resultData"));
+		Assert.Equal(_rank, ((tk2dSpriteController)Get(result, "rank")).TextureName);
+		if (_taps > 0)
 		{
-			Assert.Equal(0, goal[0].TeamNo);
-			Assert.Equal(ResultManager.ResultData.WIN, Get(result, "resultData"));
-			Assert.Equal("rank0", ((tk2dSpriteController)Get(result, "rank")).TextureName);
-			Assert.Equal(_record > 0f ? _record : time, GameSaveData.GetRecordTime(1, free, 50, 25));
+			Assert.Equal(0, goal[int.Parse(_rank.Substring(4))].TeamNo);
+			Assert.Equal(_record > 0f ? _record : mcm.GetTotalTime(0), GameSaveData.GetRecordTime(1, free, 50, 25));
 		}
 		else
 		{
 			Assert.DoesNotContain(goal, c => c.TeamNo == 0);
 			Assert.True(mcm.CharaList[0].charas[0].CheckActionState(CharacterScript.ActionState.FREEZE));
-			Assert.Equal(ResultManager.ResultData.LOSE, Get(result, "resultData"));
-			Assert.Equal("rank7", ((tk2dSpriteController)Get(result, "rank")).TextureName);
 			Assert.Equal(GameSaveData.NOT_PLAY_TIME, GameSaveData.GetRecordTime(1, free, 50, 25));
 		}
 	}

@@ -264,13 +264,13 @@ public static class RaceScene
 
 	/// <summary>
 	/// A frame (or a tap's two) of a player who watches the timing gauge: while diving, the push
-	/// button is tapped every fourth frame; while swimming, the gauge is tapped when the cursor is
-	/// over an impact area.
+	/// button is tapped every fourth frame (unless _dives is false); while swimming, the gauge is
+	/// tapped when the cursor is over an impact area.
 	/// </summary>
-	public static void Play(TimingGauge _gauge)
+	public static void Play(TimingGauge _gauge, bool _dives = true)
 	{
 		BoxCollider push = (BoxCollider)Get(_gauge, "touchAreaDiving");
-		if (_gauge.nowGaugemode == TimingGauge.GaugeMode.DIVING && push.enabled && Time.frameCount % 4 == 0)
+		if (_dives && _gauge.nowGaugemode == TimingGauge.GaugeMode.DIVING && push.enabled && Time.frameCount % 4 == 0)
 		{
 			Tap(push.gameObject);
 			return;
