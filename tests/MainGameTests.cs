@@ -74,7 +74,7 @@ public class MainGameTests : GameTest
 		}
 		GameSaveData.SetCpuStrength(GameDataParams.AiStrength.WEAK);
 		GameSaveData.SetCpuTacticsType(GameDataParams.AiTacticsType.BALANCE);
-		Random.InitState(1);       // the CPUs' strokes
+		Random.InitState(7);       // the CPUs' strokes
 		PlayerLoop.Run(1.2f);      // the boot fade
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.MAIN_GAME);
 		PlayerLoop.Run(1f);

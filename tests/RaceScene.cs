@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public static class RaceScene
 {
-	public const float POOL_LENGTH = 6f;
+	public const float POOL_LENGTH = 12f;
 	private const int LANES = 8;
 
 	/// <summary>Puts the race's prefabs at their Resources paths; the scene itself at _scenePath, built by _scene.</summary>
@@ -37,6 +37,26 @@ public static class RaceScene
 	public static StateBaseClass MainGame(GameObject _go)
 	{
 		return Fill(Boot.Add<Scene_MainGame>(_go), "uiAnchor");
+	}
+
+	/// <summary>Scene_Tutorial as its prefab holds it, with its TutorialManager (talk, hints, touch block and fade).</summary>
+	public static StateBaseClass Tutorial(GameObject _go)
+	{
+		TutorialManager tm = Boot.Child<TutorialManager>(_go, "TutorialManager");
+		Fill(tm, "spCursor", "charaAnchor", "tutorialTouchBlock", "tutorialFade", "themeDescBack", "themeDescText");
+		((GameObject)Get(tm, "tutorialFade")).SetActive(false);   // the talk's fade and its button, shown with the talk
+		TutorialAnimation hints = Fill(Boot.Child<TutorialAnimation>(tm.gameObject, "Animation"), "arrow", "finger", "cursor", "bar", "diveButton", "diveText");
+		FillArray(hints, "arrowAnchor", 1);
+		FillArray(hints, "fingerAnchor", 1);
+		FillArray(hints, "gaugeTex", 2);
+		TutorialAnimation.GaugeArrow[] arrows = new TutorialAnimation.GaugeArrow[3];
+		for (int i = 0; i < arrows.Length; i++)
+		{
+			arrows[i].arrow = new[] { Boot.SpriteController(hints.gameObject, "GaugeArrow" + i) };
+		}
+		Boot.Set(hints, "gaugeArrow", arrows);
+		Boot.Set(tm, "animation", hints);
+		return Fill(Boot.Add<Scene_Tutorial>(_go), "uiAnchor");
 	}
 
 	private static void Prefab(string _path, Action<GameObject> _build)
@@ -77,13 +97,17 @@ public static class RaceScene
 		CharacterName name = Fill(Boot.Child<CharacterName>(teamAnchor[0].gameObject, "Name"), "charaName", "charaNameBack", "playerMark", "centerAnchor");
 		Boot.Set(name, "gauge", new[] { SlicedController(name.gameObject, "Gauge") });
 		Boot.Set(name, "gaugeColor", new[] { Color.white, Color.white, Color.white });
+		for (int i = 1; i < LANES; i++)
+		{
+			nameList[i].characterName = new CharacterName[0];
+		}
 		nameList[0].characterName = new[] { name };
-		nameList[1].characterName = new CharacterName[0];
 		Boot.Set(names, "characterNameList", nameList);
 		Boot.Set(names, "teamAnchor", teamAnchor);
 
 		GameUiManager gum = Boot.Child<GameUiManager>(go, "GameUiManager");
 		Fill(gum, "pauseBtn", "pauseBtnTournament", "singleSchoolNameText", "uiObject", "singleUiAnchor", "multiUiAnchor", "networkUiAnchor", "fade", "goalCameraBorderLine", "nowRank", "effectAnchor");
+		((tk2dSpriteController)Get(gum, "nowRank")).gameObject.SetActive(false);   // shown by Init in SINGLE
 		FillArray(gum, "schoolNameText", 2);
 		FillArray(gum, "schoolNameTextNetwork", 2);
 		FillArray(gum, "raceData", 3);

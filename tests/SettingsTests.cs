@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs 4 (game settings), 5 (ball select), 7 (area select) and 9 (tutorial): each screen is built
-/// as its prefab holds it and driven through its buttons after the boot fade has reached the title.
+/// as its prefab holds it and driven through its buttons after the boot fade has reached the title;
+/// the tutorial (the race's prefabs, RaceScene) also by taps on its push button and gauge.
 /// </summary>
 public class SettingsTests : GameTest
 {
@@ -79,7 +80,7 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
-	public void TutorialSetsItsOwnModeBallAreaAndCpuAndSkipMarksItDone()
+	public void TutorialSetsItsOwnModeBallAreaAndCpuAndEndsByTaps()
 	{
 		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.SINGLE);
 		GameSaveData.SetCpuStrength(GameDataParams.AiStrength.VERY_STRONG);
@@ -87,21 +88,29 @@ public class SettingsTests : GameTest
 		GameSaveData.SetSelectBallNo(5, (int)GameSaveData.MainGameMode.TUTORIAL);
 		GameSaveData.SetSelectArea(2, GameSaveData.MainGameMode.TUTORIAL);
 		Assert.True(GameSaveData.GetTutorial());
+		RaceScene.Put("Scene_Tutorial", RaceScene.Tutorial);
 
-		// Without the race's 3D content Resume stops at the first race manager (logged, as Unity
-		// does); the tutorial's own settings come before it.
-		Scene_Tutorial scene = Build<Scene_Tutorial>();
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.TUTORIAL);
+		PlayerLoop.Run(1f);
 		Assert.Equal(GameSaveData.MainGameMode.TUTORIAL, GameSaveData.GetSelectMainGameMode());
 		Assert.Equal(0, GameSaveData.GetSelectBallNo((int)GameSaveData.MainGameMode.TUTORIAL));
 		Assert.Equal(0, GameSaveData.GetSelectArea(GameSaveData.MainGameMode.TUTORIAL));
-
 		// The tutorial CPU is COMMON and BALANCE whatever the saved strength and tactics.
-		Build<MainCharacterManager>();
-		CpuArtificialIntelligence ai = new CpuArtificialIntelligence();
-		ai.Init();
-		Assert.Equal(GameDataParams.AiStrength.COMMON, ai.ListAiStrength[1]);
+		Assert.Equal(GameDataParams.AiStrength.COMMON, CAC.CAI.ListAiStrength[1]);
 
-		scene.ClickTutorialSkip();
+		// The talk's fade is its button: tapped on while shown (dive talk, swim talk, the end);
+		// between the talks the player dives (push button) and swims (the gauge) to the goal.
+		TutorialManager tm = SingletonCustom<TutorialManager>.Instance;
+		GameObject talk = (GameObject)Get(tm, "tutorialFade");
+		while (GameSaveData.GetTutorial() && Time.time < 120f)
+		{
+			if (talk.activeInHierarchy && Time.frameCount % 30 == 0)
+			{
+				tm.ClickTutorial();
+			}
+			RaceScene.Play(CAC.MCM.GetTimingGauge()[0]);
+		}
+		Assert.True(CAC.MCM.GetControlChara(0).CheckActionState(CharacterScript.ActionState.GOAL));
 		Assert.False(GameSaveData.GetTutorial());
 		Assert.Equal(SceneManager.SceneType.TITLE, Get(SingletonCustom<SceneManager>.Instance, "mNextScene"));
 	}
