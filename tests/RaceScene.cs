@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -213,7 +212,7 @@ public static class RaceScene
 	private static void Character(GameObject _go)
 	{
 		Rigidbody body = Boot.Add<Rigidbody>(_go);
-		body.useGravity = false;
+		body.useGravity = false;   // it stands on its jump stand; JumpInAction turns gravity on for the dive
 		CapsuleCollider capsule = Boot.Add<CapsuleCollider>(_go);
 		capsule.radius = 0.25f;
 		capsule.height = 1f;
