@@ -103,25 +103,29 @@ namespace UnityEngine
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
             }
-            List<Collider> colliders = Colliders();
-            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            foreach (Collider a in colliders)
+            // Each shaped collider once: its body (the first Rigidbody up its parents) and world bounds.
+            var shapes = new List<(Collider col, Rigidbody body, Vector3 min, Vector3 max)>();
+            foreach (Collider c in Colliders())
             {
-                Rigidbody ra = a.GetComponentInParent<Rigidbody>();
-                Vector3 amin, amax, bmin, bmax;
-                if (ra == null || !a.WorldBounds(out amin, out amax)) continue;
-                foreach (Collider b in colliders)
+                Vector3 min, max;
+                if (c.WorldBounds(out min, out max)) shapes.Add((c, c.GetComponentInParent<Rigidbody>(), min, max));
+            }
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                for (int j = i + 1; j < shapes.Count; j++)
                 {
-                    Rigidbody rb = b.GetComponentInParent<Rigidbody>();
-                    if (rb == ra || now.Contains((b, a)) || !b.WorldBounds(out bmin, out bmax)) continue;
-                    if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && ra.isKinematic && (rb == null || rb.isKinematic)) continue;
-                    now.Add((a, b));
-                    bool stay = s_contacts.Contains((a, b)) || s_contacts.Contains((b, a));
-                    Vector3 va = ra.velocity, vb = rb != null ? rb.velocity : Vector3.zero;
-                    Contact(a, ra, b, trigger, stay, vb - va);
-                    Contact(b, rb, a, trigger, stay, va - vb);
+                    var a = shapes[i];
+                    var b = shapes[j];
+                    if (a.body == b.body) continue;   // one body, or neither has one
+                    if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
+                    bool trigger = a.col.isTrigger || b.col.isTrigger;
+                    if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
+                    now.Add((a.col, b.col));
+                    bool stay = s_contacts.Contains((a.col, b.col));
+                    Vector3 va = a.body != null ? a.body.velocity : Vector3.zero, vb = b.body != null ? b.body.velocity : Vector3.zero;
+                    Contact(a.col, a.body, b.col, trigger, stay, vb - va);
+                    Contact(b.col, b.body, a.col, trigger, stay, va - vb);
                 }
             }
             s_contacts = now;
