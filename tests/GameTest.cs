@@ -70,8 +70,25 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.HasKey("");
 	}
 
+	/// <summary>A tap: the mouse pressed at the screen position (pixels) for a frame, then released for a frame.</summary>
+	protected internal static void Tap(Vector3 _screen)
+	{
+		Input.PressMouse(_screen);
+		PlayerLoop.Frame();
+		Input.ReleaseMouse();
+		PlayerLoop.Frame();
+	}
+
+	/// <summary>The blank swimmer model prefab (CharaUniform) that screens showing a school's uniform load.</summary>
+	protected static void CharaUniformPrefab()
+	{
+		GameObject uniform = Boot.Root(ResourceName.CHARA_UNIFORM);
+		Boot.Set(Boot.Add<CharaUniform>(uniform), "rootBone", uniform.transform);
+		Resources.Prefabs[ResourceName.CHARA_UNIFORM] = uniform;
+	}
+
 	/// <summary>Reads a private field (a test looks at what the game keeps).</summary>
-	protected static object Get(object _target, string _field)
+	protected internal static object Get(object _target, string _field)
 	{
 		for (Type t = _target.GetType(); t != null; t = t.BaseType)
 		{

@@ -131,9 +131,7 @@ public class OnlineTests : GameTest, IDisposable
 	// edit lock greys out.
 	private static OnlineProfile ProfileScreen(Scene_Online _scene)
 	{
-		GameObject chara = Boot.Root("CharaUniform", typeof(CharaUniform));
-		Boot.Set(chara.GetComponent<CharaUniform>(), "rootBone", chara.transform);
-		Resources.Prefabs[ResourceName.CHARA_UNIFORM] = chara;
+		CharaUniformPrefab();
 		OnlineProfileUser user = Build<OnlineProfileUser>(u =>
 		{
 			GameObject go = u.gameObject;

@@ -43,7 +43,7 @@ public static class RaceScene
 	{
 		TutorialManager tm = Boot.Child<TutorialManager>(_go, "TutorialManager");
 		Fill(tm, "spCursor", "charaAnchor", "tutorialTouchBlock", "tutorialFade", "themeDescBack", "themeDescText");
-		((GameObject)Get(tm, "tutorialFade")).SetActive(false);   // the talk's fade and its button, shown with the talk
+		((GameObject)GameTest.Get(tm, "tutorialFade")).SetActive(false);   // the talk's fade and its button, shown with the talk
 		TutorialAnimation hints = Fill(Boot.Child<TutorialAnimation>(tm.gameObject, "Animation"), "arrow", "finger", "cursor", "bar", "diveButton", "diveText");
 		FillArray(hints, "arrowAnchor", 1);
 		FillArray(hints, "fingerAnchor", 1);
@@ -82,7 +82,7 @@ public static class RaceScene
 			cursors[i] = Fill(Boot.Child<CharacterCursor>(mcm.gameObject, "Cursor" + i), "shootGauge", "arrow", "arrowAnchor", "cursorCircle");
 		}
 		Boot.Set(mcm, "cursor", cursors);
-		Transform ui = (Transform)Get(_scene, "uiAnchor");
+		Transform ui = (Transform)GameTest.Get(_scene, "uiAnchor");
 		Boot.Set(mcm, "timingGauge", new[] { Gauge(ui.gameObject, 0), Gauge(ui.gameObject, 1) });
 
 		CharacterNameManager names = Boot.Child<CharacterNameManager>(go, "CharacterNameManager");
@@ -94,7 +94,7 @@ public static class RaceScene
 			teamAnchor[i] = Boot.Child(names.gameObject, "Team" + i).transform;
 		}
 		CharacterName name = Fill(Boot.Child<CharacterName>(teamAnchor[0].gameObject, "Name"), "charaName", "charaNameBack", "playerMark", "centerAnchor");
-		Boot.Set(name, "gauge", new[] { SlicedController(name.gameObject, "Gauge") });
+		Boot.Set(name, "gauge", new[] { Boot.SlicedController(name.gameObject, "Gauge") });
 		Boot.Set(name, "gaugeColor", new[] { Color.white, Color.white, Color.white });
 		for (int i = 1; i < LANES; i++)
 		{
@@ -106,7 +106,7 @@ public static class RaceScene
 
 		GameUiManager gum = Boot.Child<GameUiManager>(go, "GameUiManager");
 		Fill(gum, "pauseBtn", "pauseBtnTournament", "singleSchoolNameText", "uiObject", "singleUiAnchor", "multiUiAnchor", "networkUiAnchor", "fade", "goalCameraBorderLine", "nowRank", "effectAnchor");
-		((tk2dSpriteController)Get(gum, "nowRank")).gameObject.SetActive(false);   // shown by Init in SINGLE
+		((tk2dSpriteController)GameTest.Get(gum, "nowRank")).gameObject.SetActive(false);   // shown by Init in SINGLE
 		FillArray(gum, "schoolNameText", 2);
 		FillArray(gum, "schoolNameTextNetwork", 2);
 		FillArray(gum, "raceData", 3);
@@ -124,7 +124,7 @@ public static class RaceScene
 	{
 		GameObject go = _fm.gameObject;
 		Fill(_fm, "objAnchor", "backgroundAnchor", "floor", "fieldLight");
-		((Transform)Get(_fm, "objAnchor")).localPosition = new Vector3(0f, -2f, 0f);
+		((Transform)GameTest.Get(_fm, "objAnchor")).localPosition = new Vector3(0f, -2f, 0f);
 		PoolObj pool = Fill(Boot.Child<PoolObj>(go, "Pool"), "waterSurfaceAnchor", "poolObj", "water", "backJumpStandBaseAnchor");
 		Transform[] bases = FillArray<Transform>(pool, "jumpStandBaseObj", 2);
 		bases[0].localPosition = new Vector3(0f, -2f, 0f);
@@ -143,7 +143,7 @@ public static class RaceScene
 		field.frontLeft.localPosition = new Vector3(-7f, 0f, 0f);
 		field.backRight = Boot.Child(go, "BackRight").transform;
 		field.backRight.localPosition = new Vector3(7f, 0f, POOL_LENGTH);
-		field.waterSurfaceAnchor = (Transform)Get(pool, "waterSurfaceAnchor");
+		field.waterSurfaceAnchor = (Transform)GameTest.Get(pool, "waterSurfaceAnchor");
 		field.divingLimitAnchor = Boot.Child(go, "DivingLimit").transform;
 		field.divingLimitAnchor.localPosition = new Vector3(0f, 0f, 1.5f);
 		field.turnStartAnchor = Boot.Child(go, "TurnStart").transform;
@@ -221,7 +221,7 @@ public static class RaceScene
 		Boot.Set(chara, "charaCollider", capsule);
 		Boot.Set(chara, "playAni", Fill(Boot.Add<CharacterPlayAnimation>(_go), "waterEffectKick", "waterEffectArrivalRight", "waterEffectArrivalLeft", "waterEffectEntryRight", "waterEffectEntryLeft"));
 		CharacterScript.BodyParts parts = new CharacterScript.BodyParts();
-		parts.bodyAnchor = Boot.Child(((Transform)Get(chara, "obj")).gameObject, "Body");
+		parts.bodyAnchor = Boot.Child(((Transform)GameTest.Get(chara, "obj")).gameObject, "Body");
 		parts.rendererList = new MeshRenderer[Enum.GetValues(typeof(CharacterScript.BodyPartsList)).Length];
 		parts.filterList = new MeshFilter[parts.rendererList.Length];
 		for (int i = 0; i < parts.rendererList.Length; i++)
@@ -240,13 +240,13 @@ public static class RaceScene
 		Fill(gauge, "traAreaBase", "traCursor", "tk2dCursor", "tk2dGaugeBase", "tk2dImpactArea", "tk2dCommonArea", "objArea",
 			"objSwimmingMode", "objDivingMode", "tk2dPushText", "tk2dPushArrow", "traEffectAnchor", "traEffectPushAnchor",
 			"effectImpact", "effectCommon", "effectBad", "effectMiss", "effectPush", "tk2dCursorAfterimage");
-		((tk2dSlicedSprite)Get(gauge, "tk2dGaugeBase")).dimensions = new Vector2(330f, 40f);
-		GameObject swimming = (GameObject)Get(gauge, "objSwimmingMode");
+		((tk2dSlicedSprite)GameTest.Get(gauge, "tk2dGaugeBase")).dimensions = new Vector2(330f, 40f);
+		GameObject swimming = (GameObject)GameTest.Get(gauge, "objSwimmingMode");
 		BoxCollider touch = Boot.Child<BoxCollider>(swimming, "TouchArea");
 		touch.size = new Vector3(4f, 1f, 0.1f);
 		Boot.Set(gauge, "touchAreaSwimmingMode", touch.gameObject);
 		Boot.Set(gauge, "touchArea", new[] { touch });
-		tk2dSprite push = Boot.Child<tk2dSprite>((GameObject)Get(gauge, "objDivingMode"), "PushButton");
+		tk2dSprite push = Boot.Child<tk2dSprite>((GameObject)GameTest.Get(gauge, "objDivingMode"), "PushButton");
 		BoxCollider pushArea = Boot.Add<BoxCollider>(push.gameObject);
 		pushArea.size = new Vector3(4f, 1f, 0.1f);
 		Boot.Set(gauge, "tk2dPushButton", push);
@@ -270,7 +270,7 @@ public static class RaceScene
 		{
 			ranks.spriteDefinitions[i] = new tk2dSpriteDefinition { name = "rank" + i };
 		}
-		((tk2dSpriteController)Get(_r, "rank")).GetComponent<tk2dSprite>().Collection = ranks;
+		((tk2dSpriteController)GameTest.Get(_r, "rank")).GetComponent<tk2dSprite>().Collection = ranks;
 	}
 
 	// ---- the player's hand ----
@@ -278,11 +278,7 @@ public static class RaceScene
 	/// <summary>A tap on the object: the mouse pressed at its screen position (the boot scene's main camera) for a frame, then released for a frame.</summary>
 	public static void Tap(GameObject _target)
 	{
-		Camera camera = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera();
-		Input.PressMouse(camera.WorldToScreenPoint(_target.transform.position));
-		PlayerLoop.Frame();
-		Input.ReleaseMouse();
-		PlayerLoop.Frame();
+		GameTest.Tap(SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().WorldToScreenPoint(_target.transform.position));
 	}
 
 	/// <summary>
@@ -292,19 +288,19 @@ public static class RaceScene
 	/// </summary>
 	public static void Play(TimingGauge _gauge, bool _dives = true)
 	{
-		BoxCollider push = (BoxCollider)Get(_gauge, "touchAreaDiving");
+		BoxCollider push = (BoxCollider)GameTest.Get(_gauge, "touchAreaDiving");
 		if (_dives && _gauge.nowGaugemode == TimingGauge.GaugeMode.DIVING && push.enabled && Time.frameCount % 4 == 0)
 		{
 			Tap(push.gameObject);
 			return;
 		}
-		Transform cursor = (Transform)Get(_gauge, "traCursor");
+		Transform cursor = (Transform)GameTest.Get(_gauge, "traCursor");
 		foreach (tk2dSlicedSprite area in _gauge.GetComponentsInChildren<tk2dSlicedSprite>())
 		{
 			if (_gauge.nowGaugemode == TimingGauge.GaugeMode.SWIMMING && area.name.StartsWith("tk2dImpactArea(")
 				&& Mathf.Abs(cursor.position.x - area.transform.position.x) < area.dimensions.x * 0.5f - 3f)
 			{
-				Tap((GameObject)Get(_gauge, "touchAreaSwimmingMode"));
+				Tap((GameObject)GameTest.Get(_gauge, "touchAreaSwimmingMode"));
 				return;
 			}
 		}
@@ -346,7 +342,7 @@ public static class RaceScene
 		if (_type == typeof(GameObject)) return Boot.Child(_parent, _name);
 		if (_type == typeof(Transform)) return Boot.Child(_parent, _name).transform;
 		if (_type == typeof(tk2dSpriteController)) return Boot.SpriteController(_parent, _name);
-		if (_type == typeof(tk2dSlicedController)) return SlicedController(_parent, _name);
+		if (_type == typeof(tk2dSlicedController)) return Boot.SlicedController(_parent, _name);
 		if (_type == typeof(Renderer)) _type = typeof(MeshRenderer);
 		if (_type.IsValueType)
 		{
@@ -361,13 +357,6 @@ public static class RaceScene
 		return typeof(Boot).GetMethod("Child", 1, new[] { typeof(GameObject), typeof(string) }).MakeGenericMethod(_type).Invoke(null, new object[] { _parent, _name });
 	}
 
-	private static tk2dSlicedController SlicedController(GameObject _parent, string _name)
-	{
-		GameObject go = Boot.Child(_parent, _name);
-		Boot.Add<tk2dSlicedSprite>(go);
-		return Boot.Add<tk2dSlicedController>(go);
-	}
-
 	private static FieldInfo Field(object _c, string _field)
 	{
 		for (Type t = _c.GetType(); t != null; t = t.BaseType)
@@ -376,10 +365,5 @@ public static class RaceScene
 			if (f != null) return f;
 		}
 		throw new MissingFieldException(_c.GetType().Name, _field);
-	}
-
-	private static object Get(object _c, string _field)
-	{
-		return Field(_c, _field).GetValue(_c);
 	}
 }

@@ -80,14 +80,6 @@ public class TournamentTests : GameTest, IDisposable
 		}
 	}
 
-	// A tap anywhere on the screen.
-	private static void Tap()
-	{
-		Input.PressMouse(new Vector3(100f, 100f, 0f));
-		PlayerLoop.Frame();
-		Input.ReleaseMouse();
-	}
-
 	private static object StartButton()
 	{
 		return Get(UnityEngine.Object.FindObjectOfType<Scene_Tournament>(), "startBtnType");
@@ -185,7 +177,7 @@ public class TournamentTests : GameTest, IDisposable
 		Assert.True(((OpenProduction)Get(UnityEngine.Object.FindObjectOfType<Scene_Tournament>(), "openProduction")).IsPlay());
 		PlayerLoop.Run(6f, 0.05f);
 		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
-		Tap();
+		Tap(new Vector3(100f, 100f, 0f));
 		PlayerLoop.Run(2f, 0.05f);
 		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT));
 
@@ -204,7 +196,7 @@ public class TournamentTests : GameTest, IDisposable
 		Assert.All(bracket.Where((b, n) => n != mine), b => Assert.Equal(PREF, b.prefectures));
 
 		// This time a tap on the navigator starts the name roulette, not a second team choice.
-		Tap();
+		Tap(new Vector3(100f, 100f, 0f));
 		PlayerLoop.Run(3f, 0.05f);
 		Assert.True(Scenes.CheckNowScene(SceneManager.SceneType.TOURNAMENT));
 
@@ -271,20 +263,13 @@ public class TournamentTests : GameTest, IDisposable
 
 	// ---- the scene prefab: what Resume and the bracket update touch, as blank objects ----
 
-	private static tk2dSlicedController Sliced(GameObject _parent, string _name)
-	{
-		GameObject go = Boot.Child(_parent, _name);
-		Boot.Add<tk2dSlicedSprite>(go);
-		return Boot.Add<tk2dSlicedController>(go);
-	}
-
 	private static GameObject TournamentPrefab()
 	{
 		GameObject root = Boot.Root("Scene_Tournament");
 		Scene_Tournament scene = Boot.Add<Scene_Tournament>(root);
 		Boot.Set(scene, "backGround", Boot.Child<tk2dTiledSprite>(root, "BackGround"));
 		Boot.Set(scene, "headlineBack", Boot.Child<tk2dSlicedSprite>(root, "HeadlineBack"));
-		Boot.Set(scene, "headLineBack", Sliced(root, "HeadLineBack"));
+		Boot.Set(scene, "headLineBack", Boot.SlicedController(root, "HeadLineBack"));
 		Boot.Set(scene, "headLineBall", Boot.Child(root, "HeadLineBall").transform);
 		Boot.Set(scene, "headLineText", Boot.Child<TMPro.TextMeshPro>(root, "HeadLineText"));
 		Boot.Set(scene, "block", Boot.Child(root, "Block"));
@@ -298,7 +283,7 @@ public class TournamentTests : GameTest, IDisposable
 		VictoryProduction victory = Boot.Child<VictoryProduction>(root, "VictoryProduction");
 		Boot.Set(victory, "fireWorksManagerFade", Boot.SpriteController(victory.gameObject, "FireWorksFade"));
 		Boot.Set(victory, "navigatorBack", Boot.SpriteController(victory.gameObject, "NavigatorBack"));
-		Boot.Set(victory, "victorySchoolNameBack", Sliced(victory.gameObject, "SchoolNameBack"));
+		Boot.Set(victory, "victorySchoolNameBack", Boot.SlicedController(victory.gameObject, "SchoolNameBack"));
 		Boot.Set(victory, "victorySchoolName", Boot.Child<TMPro.TextMeshPro>(victory.gameObject, "SchoolName"));
 		Boot.Set(scene, "victoryProduction", victory);
 
@@ -310,7 +295,7 @@ public class TournamentTests : GameTest, IDisposable
 			tk2dButtonController button = Boot.Child<tk2dButtonController>(school.gameObject, "Button");
 			button.clickEvent = button.clickEvent ?? new UnityEngine.UI.Button.ButtonClickedEvent();
 			Boot.Set(school, "button", button);
-			Boot.Set(school, "dataBack", Sliced(school.gameObject, "DataBack"));
+			Boot.Set(school, "dataBack", Boot.SlicedController(school.gameObject, "DataBack"));
 			Boot.Set(school, "dataText", Boot.Child<TMPro.TextMeshPro>(school.gameObject, "DataText"));
 			schools[i] = school;
 		}
@@ -333,10 +318,7 @@ public class TournamentTests : GameTest, IDisposable
 	// The team choice: the four school buttons (each with its uniform model) and what ResetData sets.
 	private static GameObject SchoolEditSelectPrefab()
 	{
-		GameObject uniform = Boot.Root("CharaUniform");
-		Boot.Set(Boot.Add<CharaUniform>(uniform), "rootBone", uniform.transform);
-		Resources.Prefabs["CharaUniform"] = uniform;
-
+		CharaUniformPrefab();
 		GameObject root = Boot.Root("Scene_SchoolEditSelect");
 		Scene_SchoolEditSelect select = Boot.Add<Scene_SchoolEditSelect>(root);
 		SchoolSelectBtn[] buttons = new SchoolSelectBtn[4];

@@ -313,7 +313,7 @@ public static class Boot
 	}
 
 	/// <summary>A blank child sliced sprite with the game's controller over it (tk2dSlicedSprite + tk2dSlicedController).</summary>
-	private static tk2dSlicedController SlicedController(GameObject _parent, string _name)
+	public static tk2dSlicedController SlicedController(GameObject _parent, string _name)
 	{
 		GameObject go = Child(_parent, _name);
 		Add<tk2dSlicedSprite>(go);
