@@ -68,16 +68,16 @@ namespace UnityEngine
 
         // ---- reflection ----
 
-        /// <summary>The most-derived parameterless method of that name declared below MonoBehaviour.</summary>
-        internal static MethodInfo MagicMethod(Type type, string name)
+        /// <summary>The most-derived method of that name declared below MonoBehaviour: parameterless, or taking one arg.</summary>
+        internal static MethodInfo MagicMethod(Type type, string name, Type arg = null)
         {
-            var key = (type, name);
+            var key = (type, arg == null ? name : name + "(" + arg.Name);
             if (s_magic.TryGetValue(key, out MethodInfo m)) return m;
             m = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
-                    null, Type.EmptyTypes, null);
+                    null, arg == null ? Type.EmptyTypes : new[] { arg }, null);
                 if (m != null) break;
             }
             s_magic[key] = m;
@@ -133,16 +133,7 @@ namespace UnityEngine
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (ReferenceEquals(mb, null) || mb.m_destroyed || !mb.m_awoken) continue;
-                var key = (mb.GetType(), name + "(" + arg.GetType().Name);
-                if (!s_magic.TryGetValue(key, out MethodInfo m))
-                {
-                    for (Type t = mb.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    {
-                        m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
-                            null, new[] { arg.GetType() }, null);
-                    }
-                    s_magic[key] = m;
-                }
+                MethodInfo m = MagicMethod(mb.GetType(), name, arg.GetType());
                 if (m != null) Call(mb, m, new[] { arg });
             }
         }
