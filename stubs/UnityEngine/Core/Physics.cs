@@ -2,9 +2,12 @@
 // non-kinematic Rigidbody gets gravity (useGravity) and moves by its velocity; then the colliders of
 // each body are checked against the other enabled colliders by their world bounds, and a new overlap
 // sends OnTriggerEnter (either is a trigger) or OnCollisionEnter (at least one body not kinematic)
-// to both objects, OnTriggerStay/OnCollisionStay while it lasts. No collision response, friction or
-// rotation dynamics. Raycast finds the nearest enabled collider on the ray (a box as an oriented
-// box, the others by their bounds; not from inside; layer 2, "Ignore Raycast", left out).
+// to both objects, OnTriggerStay/OnCollisionStay while it lasts. A moving body's solid collider that
+// overlaps a solid one with no body or a kinematic one is pushed out along the axis of the smallest
+// overlap of their bounds, its velocity toward the other on that axis set to 0; nothing else (no
+// response between moving bodies, no friction, bounce or rotation dynamics). Raycast finds the
+// nearest enabled collider on the ray (a box as an oriented box, the others by their bounds; not
+// from inside; layer 2, "Ignore Raycast", left out).
 using System;
 using System.Collections.Generic;
 
@@ -115,7 +118,7 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < shapes.Count; j++)
                 {
-                    var a = shapes[i];
+                    var a = shapes[i];   // read again: a push-out moves the bounds
                     var b = shapes[j];
                     if (a.body == b.body) continue;   // one body, or neither has one
                     if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
@@ -124,11 +127,49 @@ namespace UnityEngine
                     now.Add((a.col, b.col));
                     bool stay = s_contacts.Contains((a.col, b.col));
                     Vector3 va = a.body != null ? a.body.velocity : Vector3.zero, vb = b.body != null ? b.body.velocity : Vector3.zero;
+                    if (!trigger && Moving(a.body) != Moving(b.body))
+                    {
+                        if (Moving(a.body)) PushOut(shapes, i, j);
+                        else PushOut(shapes, j, i);
+                    }
                     Contact(a.col, a.body, b.col, trigger, stay, vb - va);
                     Contact(b.col, b.body, a.col, trigger, stay, va - vb);
                 }
             }
             s_contacts = now;
+        }
+
+        private static bool Moving(Rigidbody _body)
+        {
+            return _body != null && !_body.isKinematic;
+        }
+
+        /// <summary>The moving shape's body out of the other shape along the axis of least overlap (the shorter way out); its shapes' bounds move with it.</summary>
+        private static void PushOut(List<(Collider col, Rigidbody body, Vector3 min, Vector3 max)> _shapes, int _moving, int _other)
+        {
+            var m = _shapes[_moving];
+            var o = _shapes[_other];
+            int axis = 0;
+            float depth = float.PositiveInfinity, sign = 1f;
+            for (int k = 0; k < 3; k++)
+            {
+                // The shorter way out on this axis: up past the other's max or down past its min.
+                float up = Axis(o.max, k) - Axis(m.min, k), down = Axis(m.max, k) - Axis(o.min, k);
+                if (Math.Min(up, down) >= depth) continue;
+                depth = Math.Min(up, down);
+                axis = k;
+                sign = up <= down ? 1f : -1f;
+            }
+            Vector3 unit = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
+            Vector3 shift = unit * (sign * depth);
+            m.body.transform.position += shift;
+            Vector3 v = m.body.velocity;
+            if (Axis(v, axis) * sign < 0f) m.body.velocity = v - unit * Axis(v, axis);
+            for (int k = 0; k < _shapes.Count; k++)
+            {
+                var s = _shapes[k];
+                if (s.body == m.body) _shapes[k] = (s.col, s.body, s.min + shift, s.max + shift);
+            }
         }
 
         /// <summary>OnTrigger*/OnCollision* to the collider's object and its body's.</summary>
