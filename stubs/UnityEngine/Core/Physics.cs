@@ -65,10 +65,7 @@ namespace UnityEngine
                 if (Math.Min(t0, t1) > enter)
                 {
                     enter = Math.Min(t0, t1);
-                    normal = Vector3.zero;
-                    if (axis == 0) normal.x = -Math.Sign(da);
-                    else if (axis == 1) normal.y = -Math.Sign(da);
-                    else normal.z = -Math.Sign(da);
+                    normal = Unit(axis) * -Math.Sign(da);
                 }
                 exit = Math.Min(exit, Math.Max(t0, t1));
             }
@@ -79,6 +76,12 @@ namespace UnityEngine
         private static float Axis(Vector3 v, int axis)
         {
             return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+        }
+
+        /// <summary>The world axis of that number (0 x, 1 y, 2 z).</summary>
+        private static Vector3 Unit(int axis)
+        {
+            return axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
         }
 
         /// <summary>Enabled colliders on active objects.</summary>
@@ -102,7 +105,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.AllObjects().ToArray())
             {
                 Rigidbody rb = go.m_destroyed || !go.activeInHierarchy ? null : go.GetComponent<Rigidbody>();
-                if (rb == null || rb.isKinematic) continue;
+                if (!Moving(rb)) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
             }
@@ -123,7 +126,7 @@ namespace UnityEngine
                     if (a.body == b.body) continue;   // one body, or neither has one
                     if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
                     bool trigger = a.col.isTrigger || b.col.isTrigger;
-                    if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
+                    if (!trigger && !Moving(a.body) && !Moving(b.body)) continue;
                     now.Add((a.col, b.col));
                     bool stay = s_contacts.Contains((a.col, b.col));
                     Vector3 va = a.body != null ? a.body.velocity : Vector3.zero, vb = b.body != null ? b.body.velocity : Vector3.zero;
@@ -160,7 +163,7 @@ namespace UnityEngine
                 axis = k;
                 sign = up <= down ? 1f : -1f;
             }
-            Vector3 unit = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
+            Vector3 unit = Unit(axis);
             Vector3 shift = unit * (sign * depth);
             m.body.transform.position += shift;
             Vector3 v = m.body.velocity;
