@@ -127,8 +127,8 @@ public class MiniGameTests : GameTest
 		Boot.Set(manager, "character", rider);
 		Boot.Set(scene, "character", rider);
 
-		Pool(field, "Water", "Field", -6f, 8f);
-		Pool(field, "Finish", "CheckCollider", -2.5f, 1f);
+		RaceScene.Box(field, "Water", "Field", true, new Vector3(0f, -6f, SLIDE_LENGTH + 10f), new Vector3(4f * HALF_WIDTH, 8f, 20f));
+		RaceScene.Box(field, "Finish", "CheckCollider", true, new Vector3(0f, -2.5f, SLIDE_LENGTH + 10f), new Vector3(4f * HALF_WIDTH, 1f, 20f));
 		field.transform.localPosition = FIELD_POS;   // its parts keep their places under it
 		MiniGameResult result = Result(Boot.Child<MiniGameResult>(prefab, "MiniGameResult"));
 		Boot.Set(result, "miniGameManager", manager);
@@ -157,16 +157,6 @@ public class MiniGameTests : GameTest
 		Boot.Child(ring.gameObject, "Model");
 		Resources.Prefabs["MiniGame/PointPanel"] = panel;   // an asset: kept inactive, its copies active
 		return panel;
-	}
-
-	// A trigger of the pool past the slide's end, tagged _tag: _height high around _centerY.
-	private static void Pool(GameObject _field, string _name, string _tag, float _centerY, float _height)
-	{
-		BoxCollider box = Boot.Child<BoxCollider>(_field, _name);
-		box.gameObject.tag = _tag;
-		box.isTrigger = true;
-		box.transform.localPosition = new Vector3(0f, _centerY, SLIDE_LENGTH + 10f);
-		box.size = new Vector3(4f * HALF_WIDTH, _height, 20f);
 	}
 
 	[Fact]
@@ -213,11 +203,12 @@ public class MiniGameTests : GameTest
 		Vector3[] ringPos = Array.ConvertAll(rings, r => r.transform.position);
 		float[] riderX = new float[rings.Length];   // the rider's x as it reaches each ring
 		Array.Fill(riderX, float.NaN);
-		GameObject result = (GameObject)Get(Get(scene, "miniGameResult"), "resultObj");
+		MiniGameResult screen = (MiniGameResult)Get(scene, "miniGameResult");
+		GameObject result = (GameObject)Get(screen, "resultObj");
 
 		scene.ClickStartButton();
 		GameObject left = ((GameObject[])Get(rider, "touchAreaAnchors"))[0];
-		Input.PressMouse(SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().WorldToScreenPoint(left.transform.position));
+		Input.PressMouse(RaceScene.ScreenPoint(left));
 		while (!result.activeSelf && Time.time < 30f)
 		{
 			PlayerLoop.Frame();
@@ -245,7 +236,7 @@ public class MiniGameTests : GameTest
 		Assert.Equal(FIELD_POS.x - HALF_WIDTH / 2f, rider.transform.position.x, 1);
 		Assert.InRange(passed, 1, rings.Length - 1);
 		int shown = Math.Max(50, points);
-		Assert.StartsWith("<color=#FFE648>" + shown + "<", ((TMPro.TextMeshPro)Get(Get(scene, "miniGameResult"), "scoreText")).text);
+		Assert.StartsWith("<color=#FFE648>" + shown + "<", ((TMPro.TextMeshPro)Get(screen, "scoreText")).text);
 		Assert.Equal(1000 + shown, GameSaveData.GetHavePoint());
 	}
 

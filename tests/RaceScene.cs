@@ -132,8 +132,8 @@ public static class RaceScene
 		for (int end = 0; end < 2; end++)
 		{
 			float dir = end == 0 ? -1f : 1f;
-			Goal(bases[end].gameObject, "Wall", false, new Vector3(0f, 1.5f, dir * 0.5f), new Vector3(20f, 3f, 1f));
-			Goal(bases[end].gameObject, "TurnTrigger", true, new Vector3(0f, 1.5f, -dir * 0.075f), new Vector3(20f, 3f, 0.15f));
+			Box(bases[end].gameObject, "Wall", "Goal", false, new Vector3(0f, 1.5f, dir * 0.5f), new Vector3(20f, 3f, 1f));
+			Box(bases[end].gameObject, "TurnTrigger", "Goal", true, new Vector3(0f, 1.5f, -dir * 0.075f), new Vector3(20f, 3f, 0.15f));
 		}
 		Boot.Set(_fm, "poolObj", pool);
 
@@ -183,12 +183,12 @@ public static class RaceScene
 		go.transform.localPosition = new Vector3(100f, 0f, 0f);
 	}
 
-	// A wall or turn trigger tagged "Goal" at an end of the pool.
-	private static void Goal(GameObject _end, string _name, bool _trigger, Vector3 _center, Vector3 _size)
+	/// <summary>A box collider (a wall or a trigger) tagged _tag on its own child at the parent's place: the pool's ends, the mini game's pool.</summary>
+	public static void Box(GameObject _parent, string _name, string _tag, bool _trigger, Vector3 _center, Vector3 _size)
 	{
-		BoxCollider box = Boot.Child<BoxCollider>(_end, _name);
+		BoxCollider box = Boot.Child<BoxCollider>(_parent, _name);
 		box.transform.localPosition = Vector3.zero;
-		box.gameObject.tag = "Goal";
+		box.gameObject.tag = _tag;
 		box.isTrigger = _trigger;
 		box.center = _center;
 		box.size = _size;
@@ -278,7 +278,13 @@ public static class RaceScene
 	/// <summary>A tap on the object: the mouse pressed at its screen position (the boot scene's main camera) for a frame, then released for a frame.</summary>
 	public static void Tap(GameObject _target)
 	{
-		GameTest.Tap(SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().WorldToScreenPoint(_target.transform.position));
+		GameTest.Tap(ScreenPoint(_target));
+	}
+
+	/// <summary>Where the object is on the screen (the boot scene's main camera), in pixels.</summary>
+	public static Vector3 ScreenPoint(GameObject _target)
+	{
+		return SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera().WorldToScreenPoint(_target.transform.position);
 	}
 
 	/// <summary>
