@@ -109,6 +109,7 @@ public class AccessAnimation : MonoBehaviour
                 StopCoroutine(moveChara);
                 moveChara = null;
             }
+            moveDir = 1 - moveDir;
         } while (playFlg);
 
 
@@ -184,6 +185,21 @@ public class AccessAnimation : MonoBehaviour
         {
             StopCoroutine(accessAnimation);
             accessAnimation = null;
+        }
+        if (moveChara != null)
+        {
+            StopCoroutine(moveChara);
+            moveChara = null;
+        }
+        if (charaAni != null)
+        {
+            StopCoroutine(charaAni);
+            charaAni = null;
+        }
+        if (splashAni != null)
+        {
+            StopCoroutine(splashAni);
+            splashAni = null;
         }
     }
 
