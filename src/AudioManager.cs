@@ -57,6 +57,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 			mType		= AUDIO_TYPE.SE;
 			mSeIndex 	= _index;
 			mActive 	= _active;
+			mLoopFlg	= _loop;
 			mWaitTime	= _waitTime;
 			mSetTime	= _setTime;
 			mVolume		= _volume;
@@ -68,6 +69,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 			mType 		= AUDIO_TYPE.BGM;
 			mBgmIndex 	= _index;
 			mActive 	= _active;
+			mLoopFlg	= _loop;
 			mWaitTime	= _waitTime;
 			mSetTime	= _setTime;
 			mVolume		= _volume;
@@ -75,9 +77,10 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 		public void tagVoicePlayList( VOICE_GIRL_INDEX _index, bool _active=true, float _waitTime=0.0f, bool _loop=false, float _setTime=0.0f, float _volume=1.0f )
 		{
-			mType 				= AUDIO_TYPE.BGM;
+			mType 				= AUDIO_TYPE.VOICE_GIRL;
 			mVoiceGirlIndex 	= _index;
 			mActive 			= _active;
+			mLoopFlg			= _loop;
 			mWaitTime			= _waitTime;
 			mSetTime			= _setTime;
 			mVolume				= _volume;
@@ -85,9 +88,10 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 		public void tagVoicePlayList( VOICE_BOY_INDEX _index, bool _active=true, float _waitTime=0.0f, bool _loop=false, float _setTime=0.0f, float _volume=1.0f )
 		{
-			mType 			= AUDIO_TYPE.BGM;
+			mType 			= AUDIO_TYPE.VOICE_BOY;
 			mVoiceBoyIndex 	= _index;
 			mActive 		= _active;
+			mLoopFlg		= _loop;
 			mWaitTime		= _waitTime;
 			mSetTime		= _setTime;
 			mVolume			= _volume;
@@ -1124,7 +1128,10 @@ public class AudioManager : SingletonCustom<AudioManager>
 			mVoiceGirlObjs [(int)_voiceIndex].Play ();
 			mVoiceGirlObjs [(int)_voiceIndex].loop	= _loop;
 			lastVoiceGirlNo = (int)_voiceIndex;
-			selectVoiceGirlNo = (int)_voiceIndex;
+			if( _fade )
+			{
+				selectVoiceGirlNo = (int)_voiceIndex;
+			}
 		}
 		else
 		{
