@@ -1420,8 +1420,7 @@ public class CharacterPlayAnimation : MonoBehaviour
         kickSoundTimer = 0.0f;
         // -1 marks an endless loop. Only then is the kick effect made to loop and the timer-driven
         // kick sound used.
-        if (_numLoop == -1)
-            isMotionLoop = true;
+        isMotionLoop = _numLoop == -1;
         // The kick effect is first set to not loop, then only the looping swims turn it back on,
         // so a fixed-count swim never keeps a looping splash from an earlier swim.
         SetEffectLoop();
