@@ -608,6 +608,8 @@ public class CharacterScript : MonoBehaviour
 		{
 			moveVec *= (statusData.moveSpeed * CAC.MCM.CpuAi.GetMoveSpeedAdjustment(teamNo) * _moveSpeed) * _speedMag;
         }
+		moveVec.y = Rigid.velocity.y;
+		Rigid.velocity = moveVec;
 	}
 
 	/// <summary>
