@@ -465,7 +465,7 @@ public class CpuArtificialIntelligence
             if (TimingGauge.SWIM_AREA_INFO[(int)_swimType,j].GetSize() > 0.0f)
             {
                 posData[i] = TimingGauge.SWIM_AREA_INFO[(int)_swimType,j].GetPosX();
-                num_max = j;
+                num_max = i;
                 i++;
             }
             if(num_max >0)

@@ -40,6 +40,10 @@ public class MainGameTests : GameTest
 		var table = (CpuArtificialIntelligence.StrengthParams[])Get(ai, "strengthParams");
 		Assert.Equal(85f, table[1].swimData.perfectOdds, 3);
 		Assert.Equal(87.5f, table[0].swimData.perfectOdds, 3);
+
+		// Backstroke's gauge has no first or fourth area: the checks are spaced by the sized areas alone.
+		ai.SetSwimParam(1, GameDataParams.SwimType.BACK);
+		Assert.True(ai.GetGaugeCheckInterval(1) > 0f);
 	}
 
 	[Fact]
