@@ -76,7 +76,7 @@ public class DebugManager : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        if( mDebugText != null )
+        if( mDebugText == null )
         {
             mDebugText = this.transform.Find( "DebugText" );
             mDebugText.gameObject.SetActive( true );//大丈夫か

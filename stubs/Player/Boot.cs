@@ -109,7 +109,7 @@ public static class Boot
 		roots.Add(Root("TouchManager", typeof(TouchManager)));
 		roots.Add(GlobalCameraManagerRoot());
 		roots.Add(AdManagerRoot());
-		roots.Add(Root("DebugManager", typeof(DebugManager)));
+		roots.Add(DebugManagerRoot());
 
 		_beforeAwake?.Invoke(roots.ToArray());
 		return Activate(roots.ToArray());
@@ -225,6 +225,14 @@ public static class Boot
 		GameObject go = Root("GlobalCameraManager");
 		GlobalCameraManager cameras = Add<GlobalCameraManager>(go);
 		Set(cameras, "mainCamera", Child<Camera>(go, "MainCamera"));
+		return go;
+	}
+
+	/// <summary>DebugManager with its "DebugText" child, which Start finds by name and Update shows while DEBUG is on.</summary>
+	private static GameObject DebugManagerRoot()
+	{
+		GameObject go = Root("DebugManager", typeof(DebugManager));
+		Child(go, "DebugText");
 		return go;
 	}
 
