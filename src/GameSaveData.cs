@@ -1664,9 +1664,9 @@ public class GameSaveData
 
     public static bool UpdateRecordScore(int _score, bool _save = true)
     {
-        // Lower is better here. The default is 0, so no score can beat an unset record unless it
-        // is negative.
-        if (_score < GetRecordScore())
+        // Higher is better here. An unset record reads NOT_PLAY_SCORE (0), so any score above it is
+        // stored.
+        if (_score > GetRecordScore())
         {
             SetRecordScore(_score, _save);
             return true;
