@@ -392,7 +392,7 @@ public class GenerationWaterslide : MonoBehaviour
             + depthVerticesNum * 2 - 4 - 1;
 
         // The bottom is a single quad over the four ring corners.
-        int bottomRightTop = bottomLeftTop - sideVerticesNum - 1;
+        int bottomRightTop = bottomLeftTop - sideVerticesNum + 1;
 
         int bottomLeftDown = sideVerticesNum * depthVerticesNum;
         int bottomRightDown = bottomLeftDown + sideVerticesNum - 1;
