@@ -93,6 +93,7 @@ public class InfiniteScrollManager : MonoBehaviour
             }
 
             // アイテムのセットを行う
+            scrollObjList[i].gameObject.SetActive(scrollObjNoList[i] < scrollItemNum);
             UpdateItemData(i, scrollObjList[i], scrollObjNoList[i] < scrollItemNum);
         }
 
