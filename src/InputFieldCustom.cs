@@ -126,6 +126,15 @@ public class InputFieldCustom : MonoBehaviour
 
     }
 
+    void OnDisable()
+    {
+        if (isOpen == true)
+        {
+            isOpen = false;
+            isOpenAnyKeyboard = false;
+        }
+    }
+
     void Update()
     {
         // Opening needs the down and the up of touch 0 both on this object; lifting elsewhere
@@ -398,7 +407,7 @@ public class InputFieldCustom : MonoBehaviour
     public void CloseKeyboard()
     {
         // A cancel brings back the text from before opening. If the keyboard closed neither
-        // cancelled nor done, the live text is kept with no filtering and OnInputDone is not
+        // cancelled nor done, the live text is filtered the same way but OnInputDone is not
         // called.
         if (CheckInputCancel() == true)
         {
@@ -408,7 +417,7 @@ public class InputFieldCustom : MonoBehaviour
                 OnInputCancel(decisionText);
             }
         }
-        else if (CheckInputDone() == true)
+        else
         {
             // Split by text elements, so surrogate pairs and combining marks are checked as one
             // unit instead of single chars.
@@ -461,7 +470,7 @@ public class InputFieldCustom : MonoBehaviour
                 }
             }
 
-            if (OnInputDone != null)
+            if (OnInputDone != null && CheckInputDone() == true)
             {
                 OnInputDone(decisionText);
             }
