@@ -31,10 +31,28 @@ public class MiniGameRingMover : MonoBehaviour
     /// </summary>
     private float moveTime = 0.0f;
 
+    /// <summary>
+    /// 各リングの定位置
+    /// </summary>
+    private Vector3[] defPositions;
+
+    void Start()
+    {
+        defPositions = new Vector3[transform.childCount];
+        for (int i = 0; i < defPositions.Length; i++)
+        {
+            defPositions[i] = transform.GetChild(i).localPosition;
+        }
+    }
+
     // Update is called once per frame
     void Update()
     {
         moveTime += moveSpeed * Time.deltaTime;
+        for (int i = 0; i < defPositions.Length && i < transform.childCount; i++)
+        {
+            transform.GetChild(i).localPosition = ConvertLocalPos(defPositions[i], moveTime, i);
+        }
     }
 
     /// <summary>
