@@ -104,9 +104,9 @@ public class NumberSpriteManager : MonoBehaviour
                     if (mSprite[i] != null)
 					{
 						mSprite[i].gameObject.SetActive(false);
-                        // Dividing the whole scale by its x sets x back to 1, so the multiply
-                        // further down does not compound over repeated calls.
-                        mSprite[i].Scale /= mSprite[i].Scale.x;
+                        // Resetting to the prefab's scale keeps the multiply further down from
+                        // compounding over repeated calls.
+                        mSprite[i].Scale = mSpritePref.Scale;
 					}
 				}
 			}
@@ -328,7 +328,7 @@ public class NumberSpriteManager : MonoBehaviour
 						{
 							return transform.position;
 						}
-						return mSprite[0].transform.position - ( ( mSprite[0].transform.position - mSprite[i].transform.position ) / 2 );
+						return mSprite[0].transform.position - ( ( mSprite[0].transform.position - mSprite[i-1].transform.position ) / 2 );
 					}
 					else if( i == mSprite.Length - 1 )
 					{
@@ -348,7 +348,8 @@ public class NumberSpriteManager : MonoBehaviour
 	/// </summary>
 	public void SetWidthScale( float _scale )
 	{
-		for( int i = 0; i < mSprite.Length; i++ )
+		int count = mDigitsNum > 0 ? mDigitsNum : mSprite.Length;
+		for( int i = 0; i < count; i++ )
 		{
 			mCalcVector3 = mSprite[i].transform.position;
 			switch( mAnchorType )
@@ -358,34 +359,34 @@ public class NumberSpriteManager : MonoBehaviour
 				break;
 
 			case ANCHOR_TYPE.CENTER:
-				if( mSprite.Length % 2 == 0 )
+				if( count % 2 == 0 )
 				{
 					// 中心指定, かつ左右対称になるように
-					if( i <= ( mSprite.Length / 2 ) - 1 )
+					if( i <= ( count / 2 ) - 1 )
 					{
-						mCalcVector3.x += ( ( mSprite.Length / 2 ) - 1 - i + 0.5f ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
+						mCalcVector3.x += ( ( count / 2 ) - 1 - i + 0.5f ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
 					}
 					else
 					{
-						mCalcVector3.x -= ( i - ( mSprite.Length / 2 ) + 0.5f ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
+						mCalcVector3.x -= ( i - ( count / 2 ) + 0.5f ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
 					}
 				}
 				else
 				{
 					// 中心指定, かつ左右対称になるように
-					if( i < ( mSprite.Length / 2 ) )
+					if( i < ( count / 2 ) )
 					{
-						mCalcVector3.x += ( ( mSprite.Length / 2 ) - i ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
+						mCalcVector3.x += ( ( count / 2 ) - i ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
 					}
-					else if( i > ( mSprite.Length / 2 ) )
+					else if( i > ( count / 2 ) )
 					{
-						mCalcVector3.x -= ( i - ( mSprite.Length / 2 ) ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
+						mCalcVector3.x -= ( i - ( count / 2 ) ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) );
 					}
 				}
 				break;
 
 			case ANCHOR_TYPE.RIGHT:
-				mCalcVector3.x += ( ( mSprite.Length - 1 - i ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) ) );
+				mCalcVector3.x += ( ( count - 1 - i ) * ( mSprite[i].Size.x - ( mSprite[i].Size.x * _scale ) ) );
 				break;
 			}
 			
