@@ -59,6 +59,7 @@ public class OnlineAccessFailedDialog : MonoBehaviour
     public void ClickHide()
     {
         //ポーズ解除
+        CancelInvoke("ShowInvoke");
         Time.timeScale = 1;
 
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);

@@ -335,5 +335,15 @@ public class OnlineTests : GameTest, IDisposable
 		Assert.Equal(OnlineAccessFailedDialog.FAILED_TYPE.TITLE, failed.FailedType);
 		Assert.False(Network.GetAccessFlg());
 		Assert.Equal(0, PlayerPrefs.GetInt(OnlineMain.DEFINE_BATTLE, 1));
+
+		// A lost connection pauses the game once its dialog is open; closing it before then still
+		// unpauses, closes the dialog and goes back to the title.
+		failed.Show(OnlineAccessFailedDialog.FAILED_TYPE.DISCONNECT);
+		PlayerLoop.Run(0.1f, 0.05f);
+		failed.ClickHide();
+		PlayerLoop.Run(0.5f, 0.05f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(((GameObject)Get(failed, "dialog")).activeSelf);
+		Assert.Equal(SceneManager.SceneType.TITLE, Get(SingletonCustom<SceneManager>.Instance, "mNextScene"));
 	}
 }

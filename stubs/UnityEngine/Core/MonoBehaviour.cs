@@ -75,5 +75,11 @@ namespace UnityEngine
         {
             Engine.CancelInvokes(this);
         }
+
+        /// <summary>Cancels the pending Invoke calls of the named method.</summary>
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvokes(this, methodName);
+        }
     }
 }

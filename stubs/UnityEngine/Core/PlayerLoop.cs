@@ -344,11 +344,11 @@ namespace UnityEngine
             s_invokes.Add(new InvokeTimer { owner = mb, method = m, at = Time.s_time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour mb)
+        internal static void CancelInvokes(MonoBehaviour mb, string methodName = null)
         {
             foreach (InvokeTimer t in s_invokes)
             {
-                if (ReferenceEquals(t.owner, mb)) t.done = true;
+                if (ReferenceEquals(t.owner, mb) && (methodName == null || t.method.Name == methodName)) t.done = true;
             }
         }
 
