@@ -75,7 +75,7 @@ public class OnlineAchieveList : MonoBehaviour
         // Starts from zero width so the dialog grows horizontally into view over 0.2 seconds.
         dialog.transform.localScale = new Vector3(0, dialog.transform.localScale.y, dialog.transform.localScale.z);
         iTween.ScaleTo(dialog, iTween.Hash(
-            "x", 0.5f,
+            "x", 1,
             "time", 0.2f,
             "islocal", true,
             "easetype", iTween.EaseType.easeOutQuad
