@@ -452,8 +452,12 @@ public class OnlineBattleDialog : MonoBehaviour
     private void DoublePointDirection()
     {
         // Counts the displayed points from base up to double over 1 s; the onupdate name must
-        // match the method below.
-        iTween.ValueTo(gameObject, iTween.Hash("from", getPointNum, "to", getPointNum * 2, "time", 1.0f, "onupdate", "OnUpdateDoublePoint"));
+        // match the float handler below.
+        iTween.ValueTo(gameObject, iTween.Hash("from", (float)getPointNum, "to", (float)(getPointNum * 2), "time", 1.0f, "onupdate", "OnUpdateDoublePointValue"));
+    }
+    private void OnUpdateDoublePointValue(float _value)
+    {
+        OnUpdateDoublePoint(Mathf.RoundToInt(_value));
     }
     private void OnUpdateDoublePoint(int _point)
     {
