@@ -52,6 +52,8 @@ public class OnlineRankingRewardListManager : MonoBehaviour {
         {
             return;
         }
+        //閉じる演出中のコルーチンを止める
+        StopAllCoroutines();
         // Always restarts at the first page when reopened.
         nowPageNo=0;
         ShowPage();
