@@ -148,6 +148,16 @@ public class OnlineResultManager : MonoBehaviour {
 
 			Debug.Log("勝利");
 		}
+		//引き分けの場合
+		else if (_getResult == (int)NiftyNetwork.BATTLE_RESULT.DRAW) {
+			resultSprite.SetSprite("text_draw");
+			PlayerPrefs.SetInt("DEFINE_BATTLE_RESULT", (int)NiftyNetwork.BATTLE_RESULT.DRAW);
+			PlayDrawProduction();
+			StartCoroutine(PlayResultEffect(1f, (int)RESULT_EFFECT_TYPE.DRAW));
+			backEffect.gameObject.SetActive(true);
+
+			Debug.Log("引き分け");
+		}
 		else {
 			resultSprite.SetSprite("text_lose");
 			PlayerPrefs.SetInt("DEFINE_BATTLE_RESULT", (int)NiftyNetwork.BATTLE_RESULT.LOSE);
