@@ -106,7 +106,7 @@ public class OnlineRewardManager : MonoBehaviour
 
       //国際大会出場校を取得
       int _internationalNo = 0;
-      // If no slot matches, the index ends at 4 and the gender lookup is made with it.
+      // If no slot matches, the first slot is used for the gender lookup.
       for (_internationalNo = 0; _internationalNo < 4; _internationalNo++)
       {
         //自身の国際分で比較
@@ -114,6 +114,10 @@ public class OnlineRewardManager : MonoBehaviour
         {
           break;
         }
+      }
+      if (_internationalNo >= 4)
+      {
+        _internationalNo = 0;
       }
 
       //ユニフォームデータをセットしてFX変更
