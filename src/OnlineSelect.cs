@@ -452,6 +452,7 @@ public class OnlineSelect : MonoBehaviour {
 
 
         racketNameText.text = GameDataParams.GetRacketData(_no).name;
+        selectObjRenderer.enabled = true;
 
         for (int i = 0; i < rarity.Length; i++)
         {
