@@ -39,6 +39,7 @@ public class PointGetProduction : SingletonRuntime<PointGetProduction>
     public void Play(int _getPoint, bool _addPoint = false, System.Action _action = null, float _posY = 0, bool _isPlaySe = true)
     {
         getPoint.text = _getPoint.ToString() + "P";
+        getPoint.ForceMeshUpdate();
         // Moves the text by half its change in width from the baseline width, so longer numbers
         // such as 1000P shift by half the extra width.
         textAnchor.transform.SetLocalPositionX((textRenderer.bounds.size.x - wSizeDef) * 0.5f);

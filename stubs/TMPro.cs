@@ -30,6 +30,11 @@ namespace TMPro
 			text = _text;
 		}
 
+		/// <summary>Rebuilds the text mesh now. Nothing to do: the stand-in keeps no mesh.</summary>
+		public void ForceMeshUpdate()
+		{
+		}
+
 		/// <summary>Vertex colour of the text.</summary>
 		public Color color
 		{
