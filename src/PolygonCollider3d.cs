@@ -48,6 +48,9 @@ public class PolygonCollider3d : MonoBehaviour {
 
 		parent = transform.parent;
 
+		if ( mesh != null ) {
+			Destroy( mesh );
+		}
 		mesh = new Mesh();
 		mesh.name = "Polygon Collider";
 
@@ -72,8 +75,11 @@ public class PolygonCollider3d : MonoBehaviour {
 
 		meshFilter = GetComponent<MeshFilter>();
 		meshFilter.sharedMesh = mesh;
-		// Each call adds another MeshCollider.
-		meshCollider = gameObject.AddComponent<MeshCollider>();
+		// The MeshCollider is added once and reused on later calls.
+		if ( meshCollider == null ) {
+			meshCollider = gameObject.AddComponent<MeshCollider>();
+		}
+		meshCollider.sharedMesh = mesh;
 
 		transform.parent = parent;
 
