@@ -241,6 +241,11 @@ public class Scene_AreaSelect : MonoBehaviour
                 // 右矢印非表示
                 pageArrowBtn[1].gameObject.SetActive( false);
             }
+            else
+            {
+                // 右矢印表示
+                pageArrowBtn[1].gameObject.SetActive( true);
+            }
         }
         // スクロール位置が右側
         else if( scrollPer > 0.9)
@@ -287,10 +292,10 @@ public class Scene_AreaSelect : MonoBehaviour
     //===============================================
     private void DataSetting()
     {
-        // Selection is reset to area 0 on first start, before the frame is placed on that button.
-        GameSaveData.SetSelectArea( 0, GameSaveData.MainGameMode.MAX);
+        // Selection is saved as the area shown on start, before the frame is placed on that button.
+        GameSaveData.SetSelectArea( befAreaNo == SingletonCustom<StageListManager>.Instance.GetStageNum() ? -1 : befAreaNo, GameSaveData.MainGameMode.MAX);
 
-        selectFrameAnchor.parent = selectBtnList[GameSaveData.GetSelectArea( GameSaveData.MainGameMode.MAX)].Button().transform;
+        selectFrameAnchor.parent = selectBtnList[befAreaNo].Button().transform;
         selectFrameAnchor.transform.SetLocalPosition( 0.0f, 0.0f, 0.0f);
         selectFrameAnchor.transform.SetLocalScale( 1.0f, 1.0f, 1.0f);
     }

@@ -61,10 +61,15 @@ public class SettingsTests : GameTest
 	public void AreaSelectSavesTheAreaPerModeAndTheRandomButtonAsMinusOne()
 	{
 		GameSaveData.SetSelectArea(1, GameSaveData.MainGameMode.MULTI);
+		GameSaveData.SetSelectArea(3, GameSaveData.MainGameMode.SINGLE);
 		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.SINGLE);
 		Scene_AreaSelect screen = Build<Scene_AreaSelect>(AreaSelectScreen);
 		AreaSelectButton[] buttons = (AreaSelectButton[])Get(screen, "selectBtnList");
 		PlayerLoop.Frame();
+
+		// The first start keeps the saved area, with the frame on its button.
+		Assert.Equal(3, GameSaveData.GetSelectArea());
+		Assert.Same(buttons[3].Button().transform, ((Transform)Get(screen, "selectFrameAnchor")).parent);
 
 		screen.ClickAreaBtn(2, false);
 		Assert.Equal(2, GameSaveData.GetSelectArea());
