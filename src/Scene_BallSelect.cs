@@ -245,6 +245,7 @@ public class Scene_BallSelect : MonoBehaviour
     /// </summary>
     void MoveSceneGachaCheck()
     {
+        SetSelectNo(ballNoBuf);
         MoveSceneGacha();
     }
 
@@ -262,6 +263,7 @@ public class Scene_BallSelect : MonoBehaviour
     /// </summary>
     void MoveSceneOnlineBattleCheck()
     {
+        SetSelectNo(ballNoBuf);
         MoveSceneOnlineBattle();
     }
 
@@ -279,6 +281,7 @@ public class Scene_BallSelect : MonoBehaviour
     /// </summary>
     void MoveSceneTournamentCheck()
     {
+        SetSelectNo(ballNoBuf);
         MoveSceneTournament();
     }
 
