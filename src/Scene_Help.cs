@@ -194,13 +194,14 @@ public class Scene_Help : SingletonRuntime<Scene_Help>
 	public void CloseComplete(){
 		backGround.gameObject.SetActive( false );
 		isDialogAnimation = false;
-		if ( closeCallBack != null ){
-			// The callback runs before the layer is closed and is cleared so it fires once.
-			closeCallBack();
-			closeCallBack = null;
-		}
+		System.Action callBack = closeCallBack;
+		closeCallBack = null;
 		//レイヤーを閉じる
 		SingletonCustom<SceneManager>.Instance.CloseComplete();
+		if ( callBack != null ){
+			// The callback runs after the layer is closed and is cleared first so it fires once.
+			callBack();
+		}
 	}
 
 	//開始時はtrueに、終了時はfalse
