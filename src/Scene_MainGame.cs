@@ -266,7 +266,7 @@ public class Scene_MainGame : StateBaseClass
             //復帰時
             //通信対戦時
             if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.NETWORK) &&
-                !isShowCutNetworkDialog) {
+                !isShowCutNetworkDialog && saveTime != default(DateTime)) {
 
                 //１分以上放置は切断したという風に扱ってあげよう
                 if ((System.DateTime.Now - saveTime).TotalSeconds >= 60f) {
