@@ -203,11 +203,12 @@ public class Scene_SchoolEdit : MonoBehaviour
 			prevSceneType = SingletonCustom<SceneManager>.Instance.GetPrevScene();
 			scrollManager.MovePos(0f, 0f, 0f);
 		}
-		// A swap tween can be cut off by leaving the scene. Stopping it and restoring the z of
-		// -i*50 from the init step puts each plate back into its layout.
+		// A swap tween can be cut off by leaving the scene. Stopping it and restoring the y and
+		// the z of -i*50 from the init step puts each plate back into its layout.
 		for (int i = 0; i < characterDataPlates.Length; i++)
 		{
 			iTween.Stop(characterDataPlates[i].gameObject);
+			characterDataPlates[i].transform.SetLocalPositionY(characterDataPlatePref.transform.localPosition.y - (float)i * BUTTON_SPACE);
 			characterDataPlates[i].transform.SetLocalPositionZ((float)(-i) * 50f);
 		}
 		// Any swap animation that was stopped no longer calls FinishReplaceAnimation, so the
