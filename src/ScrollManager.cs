@@ -808,10 +808,10 @@ public class ScrollManager : StateBaseClass
 		// 現在の座標を元に判定を行います
         for (int index = 0; index < autoScrollAnchor.Length; index++)
         {
-			// Anchors are offsets from startPos, so the start position is added here. Axes that do
+			// Anchors are local positions, the same ones used as snap targets. Axes that do
 			// not scroll take the object's current coordinate, so only the scrolled axes count
 			// towards the distance.
-			autoScrollAnchorBuf[index] = autoScrollAnchor[index] + startPos;
+			autoScrollAnchorBuf[index] = autoScrollAnchor[index];
 			if (scrollTypeVertical == SCROLL_TYPE.NONE)
 			{
 				autoScrollAnchorBuf[index].y = scrollObj.transform.localPosition.y;
