@@ -247,7 +247,7 @@ public class TutorialAnimation : MonoBehaviour {
 		if (moveBar != null) {
 			this.isMoveBar = false;
 			StopCoroutine(moveBar);
-			this.cursor.ColorA = 0f;
+			this.bar.ColorA = 0f;
 			this.finger.ColorA = 0f;
 			this.moveBar = null;
 		}
