@@ -16,9 +16,15 @@ public class WallSwitcher : MonoBehaviour
 
     private WaitForSeconds wait = new WaitForSeconds(0.1f);
 
+    private bool started = false;
+
     private void OnEnable()
     {
         mainCameraTr = Camera.main.transform;
+        if (started)
+        {
+            StartCoroutine(Start());
+        }
     }
 
     private void OnDisable()
@@ -32,6 +38,7 @@ public class WallSwitcher : MonoBehaviour
     /// </summary>
     private IEnumerator Start()
     {
+        started = true;
         while (true)
         {
             yield return wait;
