@@ -263,9 +263,11 @@ public class tk2dClippedController : tk2dSpriteController
 		}
 		set
 		{
-			// Goes through the base SetScale, which writes to the tk2dSprite found by
-			// GetComponent<tk2dSprite>, not to Clipped.
-			SetScale(value);
+			// Writes to Clipped. Only x and y change; z keeps its current scale.
+			Vector3	wScale = this.Clipped.scale;
+			wScale.x = value.x;
+			wScale.y = value.y;
+			this.Clipped.scale = wScale;
 		}
 	}
 
