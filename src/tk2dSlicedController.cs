@@ -288,8 +288,8 @@ public class tk2dSlicedController : tk2dSpriteController
 		}
 		set
 		{
-			// Writes through the base tk2dSprite reference, not through Sliced.
-			SetScale(value);
+			// Writes through Sliced, keeping the current z scale.
+			this.Sliced.scale = new Vector3(value.x, value.y, this.Sliced.scale.z);
 		}
 	}
 
