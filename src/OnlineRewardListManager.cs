@@ -61,6 +61,8 @@ public class OnlineRewardListManager : MonoBehaviour
 		{
 			return;
 		}
+		//閉じる演出中のコルーチンを止める
+		StopAllCoroutines();
 
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 
