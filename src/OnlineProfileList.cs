@@ -62,10 +62,10 @@ public class OnlineProfileList : MonoBehaviour
 		profileList.SetListType( (LIST_TYPE)index, onlineProfileUser );
 
 		dialog.SetActive( true );
-		// Width starts at zero so the dialog grows open horizontally to half scale over 0.2
+		// Width starts at zero so the dialog grows open horizontally to full scale over 0.2
 		// seconds.
 		dialog.transform.localScale = new Vector3( 0, dialog.transform.localScale.y, dialog.transform.localScale.z );
-		iTween.ScaleTo( dialog, iTween.Hash( "x", 0.5f, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutQuad ) );
+		iTween.ScaleTo( dialog, iTween.Hash( "x", 1, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutQuad ) );
 
 
 		int selectIndex = 0;
