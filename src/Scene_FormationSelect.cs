@@ -350,6 +350,8 @@ public class Scene_FormationSelect : MonoBehaviour
     private void MoveSceneGacha()
     {
 
+        // Leaving through an unlock dialog drops the locked preview, as the back button does.
+        SetSelectFormationNo(formationNoBuf);
         SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA);
         // The edit flag is cleared after the scene change is requested, so the next scene does not
         // open in team-edit mode.
@@ -380,6 +382,8 @@ public class Scene_FormationSelect : MonoBehaviour
     public void MoveSceneOnlineBattle()
     {
 
+        // Leaving through an unlock dialog drops the locked preview, as the back button does.
+        SetSelectFormationNo(formationNoBuf);
         SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.ONLINE_BATTLE);
         GameSaveData.SetEditSchoolData(false);
 
@@ -405,6 +409,8 @@ public class Scene_FormationSelect : MonoBehaviour
 	public void MoveSceneTournament()
     {
 
+        // Leaving through an unlock dialog drops the locked preview, as the back button does.
+        SetSelectFormationNo(formationNoBuf);
         SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.TOURNAMENT);
         GameSaveData.SetEditSchoolData(false);
 

@@ -392,6 +392,8 @@ public class Scene_ItemSelect : MonoBehaviour
 
     void MoveSceneGacha()
     {
+        // Leaving through an unlock dialog drops the locked preview, as the back button does.
+        SetSelectItemData(0, itemNoBuf);
         //ガチャシーンに遷移
         SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA, LoadingManager.FADE_TYPE.OUT);
         // The edit flag is cleared only after the scene change has been requested.
@@ -413,6 +415,8 @@ public class Scene_ItemSelect : MonoBehaviour
 
     public void MoveSceneOnlineBattle()
     {
+        // Leaving through an unlock dialog drops the locked preview, as the back button does.
+        SetSelectItemData(0, itemNoBuf);
         // The ranking view is reset to 0 before the mode is switched to network play.
         PlayerPrefs.SetInt("DEFINE_OPEN_RANKING", 0);
         GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.NETWORK);
@@ -435,6 +439,8 @@ public class Scene_ItemSelect : MonoBehaviour
 
     public void MoveSceneTournament()
     {
+        // Leaving through an unlock dialog drops the locked preview, as the back button does.
+        SetSelectItemData(0, itemNoBuf);
         // Players who have not signed up go to event select first; only signed-up players enter
         // the tournament mode and scene directly.
         if (PlayerPrefs.GetInt("DEFINE_SIGN_UP", 0) == 0)

@@ -316,6 +316,8 @@ public class Scene_UniformSelect : MonoBehaviour
 	}
     private void MoveSceneGacha()
     {
+		// Leaving through an unlock dialog drops the locked preview, as the back button does.
+		SetSelectUniformNo(uniformNoBuf);
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA);
 		// The edit flag is cleared after the scene change is requested so the next screen starts
 		// outside edit mode.
@@ -341,6 +343,8 @@ public class Scene_UniformSelect : MonoBehaviour
 	//オンライン対戦へ移動
 	public void MoveSceneOnlineBattle()
 	{
+		// Leaving through an unlock dialog drops the locked preview, as the back button does.
+		SetSelectUniformNo(uniformNoBuf);
 		PlayerPrefs.SetInt("DEFINE_OPEN_RANKING", 0);
 		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.NETWORK);
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.ONLINE_BATTLE);
@@ -366,6 +370,8 @@ public class Scene_UniformSelect : MonoBehaviour
 	//1VS1対戦へ移動
 	public void MoveSceneRandomMatch()
 	{
+		// Leaving through an unlock dialog drops the locked preview, as the back button does.
+		SetSelectUniformNo(uniformNoBuf);
 		// Without sign-up the player is sent to the event select screen instead of the match.
 		if (PlayerPrefs.GetInt("DEFINE_SIGN_UP",0) == 0)
 		{
@@ -398,6 +404,8 @@ public class Scene_UniformSelect : MonoBehaviour
 	//トーナメント中断部屋へ移動
 	public void MoveSceneTournament()
 	{
+		// Leaving through an unlock dialog drops the locked preview, as the back button does.
+		SetSelectUniformNo(uniformNoBuf);
 		if (PlayerPrefs.GetInt("DEFINE_SIGN_UP", 0) == 0)
 		{
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.EVENT_SELECT);
