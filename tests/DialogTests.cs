@@ -4,9 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22 (DM dialogs: text, buttons, callbacks, the back key through SceneManager's layer-close
-/// stack), job 23 (PauseManager stops and resumes the state machines' updates) and F7 (the app quit
-/// dialog).
+/// DM dialogs (text, buttons, callbacks, the back key through SceneManager's layer-close stack),
+/// PauseManager (stops and resumes the state machines' updates) and the app quit dialog.
 /// </summary>
 public class DialogTests : GameTest
 {

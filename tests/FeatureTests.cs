@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 16 (options), 17 (video-ad reward through PointGetManager), 18 (review prompt), 19 (first-play
-/// help), 20 (house ads and the LINE friend present) and 21 (share texts and URLs).
+/// Options, the video-ad reward through PointGetManager, the review prompt, the first-play help,
+/// house ads and the LINE friend present, and the share texts and URLs.
 /// </summary>
 public class FeatureTests : GameTest
 {
@@ -15,7 +15,7 @@ public class FeatureTests : GameTest
 		Resources.Prefabs["PointGetProduction"] = PointGetProductionPrefab();
 	}
 
-	// ---- 16 Options ----
+	// ---- Options ----
 
 	[Fact]
 	public void OptionSwitchesAreSavedAndReadBack()
@@ -60,7 +60,7 @@ public class FeatureTests : GameTest
 		return (OptionDialog)Get(_option, "dialog");
 	}
 
-	// ---- 17 Video-ad reward ----
+	// ---- Video-ad reward ----
 
 	[Fact]
 	public void CompletedVideoGivesItsPointsOnceThenWaitsItsCoolDown()
@@ -114,7 +114,7 @@ public class FeatureTests : GameTest
 			.CreateDelegate(typeof(AdManager.CompleteVideoAdCallBack), _points);
 	}
 
-	// ---- 18 Review prompt ----
+	// ---- Review prompt ----
 
 	[Fact]
 	public void ReviewPromptShowsAtItsCountsAndNeverAgainOnceRated()
@@ -139,7 +139,7 @@ public class FeatureTests : GameTest
 		Assert.False(ReviewDialog.IsOpen());
 	}
 
-	// ---- 19 Help ----
+	// ---- Help ----
 
 	[Fact]
 	public void FirstPlayHelpShowsOnceThenCallsBackAtOnce()
@@ -161,7 +161,7 @@ public class FeatureTests : GameTest
 		Assert.Equal(2, closed);
 	}
 
-	// ---- 20 House ads and the LINE friend present ----
+	// ---- House ads and the LINE friend present ----
 
 	[Fact]
 	public void LineFriendHouseAdGivesItsPresentOnce()
@@ -197,7 +197,7 @@ public class FeatureTests : GameTest
 		}
 	}
 
-	// ---- 21 Share ----
+	// ---- Share ----
 
 	[Fact]
 	public void LineShareOpensTheShareTextWithTheStoreUrl()

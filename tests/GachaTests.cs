@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 14, Gacha: a draw costs its points and is refused without them, what it draws is unlocked,
+/// Gacha: a draw costs its points and is refused without them, what it draws is unlocked,
 /// and the item rarity split of Scene_Gacha.SelectGetItemData. There the scene stays inactive: its
 /// Resume builds the race's swimmers, so the test opens its layer and puts it in the push-wait
 /// state, as Resume ends, and presses the buttons. A draw again from the result goes through

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 8 (main game): a single race run to its result through the game's own code (the race's
+/// The main game: a single race run to its result through the game's own code (the race's
 /// prefabs from RaceScene, started by SceneManager, the player tapping the timing gauge), the CPU
 /// strength table, the record times, and a tournament result.
 /// </summary>
@@ -66,7 +66,7 @@ public class MainGameTests : GameTest
 	[Theory]
 	[InlineData(2, 0f, ResultManager.ResultData.WIN, "rank0")]    // dive and strokes tapped: first; the first record is saved
 	[InlineData(1, 1f, ResultManager.ResultData.DRAW, "rank1")]   // strokes only: second; slower than the record, which stays
-	[InlineData(0, 0f, ResultManager.ResultData.LOSE, "rank7")]   // no taps, then the end count-down's skip (7.1): time-up, last
+	[InlineData(0, 0f, ResultManager.ResultData.LOSE, "rank7")]   // no taps, then the end count-down's skip: time-up, last
 	public void SingleRaceRunsToItsResult(int _taps, float _record, ResultManager.ResultData _shown, string _rank)
 	{
 		int free = (int)GameDataParams.SwimType.FREE;

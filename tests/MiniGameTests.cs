@@ -3,10 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 15, Mini game: a ride from the title to its result (the scene prefab's slide holds the
+/// Mini game: a ride from the title to its result (the scene prefab's slide holds the
 /// rider, taps steer it through rings), the five-hour gate of Scene_MiniGame (from the time saved
 /// at start), the score total of MiniGameManager with its minimum, and the points
-/// MiniGameResult.ShowResult adds; also the result's lines over each score band (issue 7.10).
+/// MiniGameResult.ShowResult adds; also the result's lines over each score band.
 /// </summary>
 public class MiniGameTests : GameTest
 {
@@ -261,7 +261,7 @@ public class MiniGameTests : GameTest
 		Assert.True(((GameObject)Get(result, "resultObj")).activeSelf);
 	}
 
-	// Issue 7.10: each score band's line is drawn over all of its cases: 700-899 lines 2-7,
+	// Each score band's line is drawn over all of its cases: 700-899 lines 2-7,
 	// 900 and up lines 0-2 (the last case of each was never drawn).
 	[Fact]
 	public void ResultLinesCoverTheirWholeBand()

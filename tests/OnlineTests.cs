@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 12, online battle: NiftyNetwork over the NCMB stand-in (sign-up, login, rival search, a
+/// Online battle: NiftyNetwork over the NCMB stand-in (sign-up, login, rival search, a
 /// battle result on both records), the result points of OnlineBattleDialog, the five battles of a
 /// day (OnlineMain/OnlinePointDialog), the weekly ranking reward (OnlineRankingRewardManager), a
 /// profile edit (OnlineProfile) and the access-failed dialog when the server answers an error.

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 (school edit and school select), 10 (uniform, team status and item select) and 24
-/// (formation select and position check).
+/// School edit and school select; uniform, team status and item select; formation select and
+/// position check.
 /// </summary>
 public class SchoolTests : GameTest
 {

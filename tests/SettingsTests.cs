@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 (game settings), 5 (ball select), 7 (area select) and 9 (tutorial): each screen is built
+/// Game settings, ball select, area select and the tutorial: each screen is built
 /// as its prefab holds it and driven through its buttons after the boot fade has reached the title;
 /// the tutorial (the race's prefabs, RaceScene) also by taps on its push button and gauge.
 /// </summary>

@@ -3,15 +3,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Plain slips mended on the jobs' paths (issues 7 and 8), each shown through the game's own code:
-/// the rank badge fade of the race UI ends (7.6, job 8), a runtime singleton without its prefab
-/// is null (7.8, jobs 17/19), the CPU's dive wait comes from its strength table (7.9, job 8),
-/// item select keeps each player's pick (8.3, job 10), and the national-streak title 179 needs
-/// five wins in a row (8.4, jobs 12/13). The gacha's first-item draw (7.3) is in GachaTests and
-/// the mini-game result lines (7.10) in MiniGameTests, the end count-down's skip text and tap
-/// (7.1) in MainGameTests' race. Then two-player effects sit at 77 (7.7, job 8), a
-/// tournament rival with no record gets a random rate (7.5, job 13), the lobby's login keeps the
-/// profile's draws (7.2, job 12) and the VS badge keeps its z scale (8.7, job 12).
+/// Plain slips mended on the game's paths, each shown through the game's own code: the rank badge
+/// fade of the race UI ends, a runtime singleton without its prefab is null, the CPU's dive wait
+/// comes from its strength table, item select keeps each player's pick, and the national-streak
+/// title 179 needs five wins in a row. The gacha's first-item draw is in GachaTests and the
+/// mini-game result lines in MiniGameTests, the end count-down's skip text and tap in
+/// MainGameTests' race. Then two-player effects sit at 77, a tournament rival with no record gets
+/// a random rate, the lobby's login keeps the profile's draws and the VS badge keeps its z scale.
 /// </summary>
 public class SlipTests : GameTest
 {
@@ -105,7 +103,7 @@ public class SlipTests : GameTest
 		}
 	}
 
-	// ---- the race: effect anchor (7.7) ----
+	// ---- the race: effect anchor ----
 
 	private static MainGameManager Race()
 	{
@@ -131,7 +129,7 @@ public class SlipTests : GameTest
 		Assert.Equal(55f, anchor.localPosition.y);
 	}
 
-	// ---- the tournament's start button (7.5) ----
+	// ---- the tournament's start button ----
 
 	[Fact]
 	public void TournamentRivalWithoutARecordGetsARandomRate()
@@ -153,7 +151,7 @@ public class SlipTests : GameTest
 		Assert.InRange((float)Get(scene, "winningPercentage"), 0f, 0.8f);
 	}
 
-	// ---- the online lobby: login and the VS badge (7.2, 8.7) ----
+	// ---- the online lobby: login and the VS badge ----
 
 	// A user card as the lobby prefab holds it, inactive (shown later).
 	private static OnlineUser User(GameObject _parent, string _name)

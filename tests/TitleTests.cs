@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 2 (title first start: the pre-registration points once, the first-start mark) and job 3 (the
-/// login bonus over the server's time answer). The title and the login bonus dialog are prefabs the
+/// The title's first start (the pre-registration points once, the first-start mark) and the login
+/// bonus over the server's time answer. The title and the login bonus dialog are prefabs the
 /// game loads (Scene_Title through SceneManager, LoginBonusDialog from Scene_Title.Start).
 /// </summary>
 public class TitleTests : GameTest

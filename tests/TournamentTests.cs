@@ -7,8 +7,8 @@ using Xunit;
 using TT = GameSaveData.TournamentType;
 
 /// <summary>
-/// Job 11, event select (Scene_EventSelect: the tournament's state on the server's date and the
-/// sign-up gate), and job 13, tournament (GameSaveData's open-day cycle, Scene_Tournament's first
+/// Event select (Scene_EventSelect: the tournament's state on the server's date and the sign-up
+/// gate) and the tournament (GameSaveData's open-day cycle, Scene_Tournament's first
 /// entry through the team choice to the prefecture's bracket, and the bracket on the way back from a
 /// race: the CPU matches, the player's result, the tier reward, a retire).
 /// </summary>
