@@ -164,35 +164,35 @@ public class MiniGameCharacter : CharacterScript
 		// Offset from the edge, divided by half the slide width, clamped to -1..1. Cos(pi*t) gives
 		// full push at the edge (t = 0) and a reversed push at the opposite side (t = ±2 clamps to
 		// ±1).
-		float num = edge.x - base.transform.position.x;
-		float num2 = Mathf.Abs(centerAnchor.position.x - leftEdgeAnchor.position.x);
-		float num3 = Mathf.Max(Mathf.Min(num / num2, 1f), -1f);
-		num3 = Mathf.Cos(num3 * Mathf.PI);
-		Vector3 vector = direction * 40f * num3;
+		float offsetFromEdge = edge.x - base.transform.position.x;
+		float halfWidth = Mathf.Abs(centerAnchor.position.x - leftEdgeAnchor.position.x);
+		float pushFactor = Mathf.Max(Mathf.Min(offsetFromEdge / halfWidth, 1f), -1f);
+		pushFactor = Mathf.Cos(pushFactor * Mathf.PI);
+		Vector3 targetVelocity = direction * 40f * pushFactor;
 		Vector3 velocity = rigid.velocity;
 		velocity.y = 0f;
 		velocity.z = 0f;
 		// Steers the horizontal velocity toward the target, scaled by movementForce; y and z are
 		// left alone.
-		Vector3 force = movementForce * (vector - velocity);
+		Vector3 force = movementForce * (targetVelocity - velocity);
 		rigid.AddForce(force, ForceMode.Acceleration);
 	}
 
 	private void CalcRot()
 	{
 		float x = base.transform.localPosition.x;
-		Vector3 zero = Vector3.zero;
+		Vector3 targetEuler = Vector3.zero;
 		// The sign of the local x picks the roll direction; at x = 0 the roll is zero.
 		switch (Math.Sign(x))
 		{
 		default:
-			zero = Vector3.zero;
+			targetEuler = Vector3.zero;
 			break;
 		case -1:
-			zero = Vector3.back;
+			targetEuler = Vector3.back;
 			break;
 		case 1:
-			zero = Vector3.forward;
+			targetEuler = Vector3.forward;
 			break;
 		}
 		if (Physics.Raycast(base.transform.position, Vector3.down, out raycastHit) && (bool)raycastHit.collider.GetComponent<MeshCollider>())
@@ -201,13 +201,13 @@ public class MiniGameCharacter : CharacterScript
 			normal.x = 0f;
 			// The pitch is the surface tilt in the y-z plane. The roll is the tilt in the x-y
 			// plane times ±1 from the side sign.
-			zero.x = Vector3.Angle(Vector3.up, normal);
+			targetEuler.x = Vector3.Angle(Vector3.up, normal);
 			normal = raycastHit.normal;
 			normal.z = 0f;
-			zero.z *= Vector3.Angle(Vector3.up, normal);
+			targetEuler.z *= Vector3.Angle(Vector3.up, normal);
 		}
 		// Eases 30% toward the target each frame, so the result depends on frame rate.
-		rigid.rotation = Quaternion.Lerp(rigid.rotation, Quaternion.Euler(zero), 0.3f);
+		rigid.rotation = Quaternion.Lerp(rigid.rotation, Quaternion.Euler(targetEuler), 0.3f);
 	}
 
 	private void OnTriggerEnter(Collider _col)
@@ -255,8 +255,8 @@ public class MiniGameCharacter : CharacterScript
 	private void SlpashEffectUpdate()
 	{
 		// Tilts both splashes around x by the lateral speed times -3.
-		Vector3 vector = new Vector3(rigid.velocity.x * -3f, 0f, 0f);
-		splashEffectRight.transform.localRotation = Quaternion.Euler(vector);
-		splashEffectLeft.transform.localRotation = Quaternion.Euler(vector);
+		Vector3 splashEuler = new Vector3(rigid.velocity.x * -3f, 0f, 0f);
+		splashEffectRight.transform.localRotation = Quaternion.Euler(splashEuler);
+		splashEffectLeft.transform.localRotation = Quaternion.Euler(splashEuler);
 	}
 }
