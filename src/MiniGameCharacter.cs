@@ -117,7 +117,7 @@ public class MiniGameCharacter : CharacterScript
 			return;
 		}
 		// Constant forward push each frame; the z velocity is then capped at 15.
-		rigid.AddForce(base.transform.forward * 0.2f, ForceMode.VelocityChange);
+		rigid.AddForce(base.transform.forward * PLAY_FORCE_STRENGTH, ForceMode.VelocityChange);
 		base.prevPos = base.nowPos;
 		base.nowPos = base.transform.position;
 		MoveLeftOrRight();
@@ -127,14 +127,14 @@ public class MiniGameCharacter : CharacterScript
 		// The slide loop sound starts once per Init, on the first moving frame.
 		if (!isPlaySliderMoveSe)
 		{
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.SRIPPING_WATER, _loop: true, 0f, 0.5f, 1f, 0f);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.SRIPPING_WATER, _loop: true, 0f, PLAY_SE_SRIPPING_WATER_VOLUME, 1f, 0f);
 			isPlaySliderMoveSe = true;
 		}
 	}
 
 	public void MoveToWaterslide()
 	{
-		rigid.AddForce(base.transform.forward * 2f, ForceMode.VelocityChange);
+		rigid.AddForce(base.transform.forward * START_FORCE_STRENGTH, ForceMode.VelocityChange);
 	}
 
 	private void MoveLeftOrRight()
@@ -142,7 +142,7 @@ public class MiniGameCharacter : CharacterScript
 		if (miniGameManager.CanPlay)
 		{
 			// Extra downward acceleration (55) keeps the rider pressed onto the slide surface.
-			rigid.AddForce(Vector3.down * 55f, ForceMode.Acceleration);
+			rigid.AddForce(Vector3.down * DOWN_FORCE_STRENGTH, ForceMode.Acceleration);
 			if (SingletonCustom<TouchManager>.Instance.TouchFlg())
 			{
 				// The left half pushes right from the left edge and the right half pushes left;
@@ -168,7 +168,7 @@ public class MiniGameCharacter : CharacterScript
 		float halfWidth = Mathf.Abs(centerAnchor.position.x - leftEdgeAnchor.position.x);
 		float pushFactor = Mathf.Max(Mathf.Min(offsetFromEdge / halfWidth, 1f), -1f);
 		pushFactor = Mathf.Cos(pushFactor * Mathf.PI);
-		Vector3 targetVelocity = direction * 40f * pushFactor;
+		Vector3 targetVelocity = direction * FORCE_STRENGTH * pushFactor;
 		Vector3 velocity = rigid.velocity;
 		velocity.y = 0f;
 		velocity.z = 0f;
@@ -207,7 +207,7 @@ public class MiniGameCharacter : CharacterScript
 			targetEuler.z *= Vector3.Angle(Vector3.up, normal);
 		}
 		// Eases 30% toward the target each frame, so the result depends on frame rate.
-		rigid.rotation = Quaternion.Lerp(rigid.rotation, Quaternion.Euler(targetEuler), 0.3f);
+		rigid.rotation = Quaternion.Lerp(rigid.rotation, Quaternion.Euler(targetEuler), ROTATE_SPEED);
 	}
 
 	private void OnTriggerEnter(Collider _col)
@@ -230,13 +230,13 @@ public class MiniGameCharacter : CharacterScript
 			SingletonCustom<AudioManager>.Instance.SeStop(AudioManager.SE_INDEX.FALLING_WATER);
 			SingletonCustom<AudioManager>.Instance.SeStop(AudioManager.SE_INDEX.SRIPPING_WATER);
 			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.DIVE, _loop: false, 0f, 1f, 1f, 0f, _overlap: true);
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _loop: true, 0f, 0.45f, 1f, 0f);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _loop: true, 0f, PLAY_SE_FALLING_WATER_VOLUME_SMALL, 1f, 0f);
 			isGoal = true;
 		}
 		// Plays the falling sound only when it is not already playing.
 		if (_col.gameObject.tag == "MiniGameTarget" && !isGoal && !SingletonCustom<AudioManager>.Instance.IsSePlaying(AudioManager.SE_INDEX.FALLING_WATER))
 		{
-			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _loop: true, 0f, 0.7f, 1f, 0f);
+			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.FALLING_WATER, _loop: true, 0f, PLAY_SE_FALLING_WATER_VOLUME, 1f, 0f);
 		}
 	}
 
@@ -255,7 +255,7 @@ public class MiniGameCharacter : CharacterScript
 	private void SlpashEffectUpdate()
 	{
 		// Tilts both splashes around x by the lateral speed times -3.
-		Vector3 splashEuler = new Vector3(rigid.velocity.x * -3f, 0f, 0f);
+		Vector3 splashEuler = new Vector3(rigid.velocity.x * ROT_SPLASH_EFFECT_REVISION, 0f, 0f);
 		splashEffectRight.transform.localRotation = Quaternion.Euler(splashEuler);
 		splashEffectLeft.transform.localRotation = Quaternion.Euler(splashEuler);
 	}
