@@ -131,177 +131,177 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 	{
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)12, (byte)106, (byte)105, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue)
+			new Color32(12, 106, 105, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)119, (byte)72, (byte)165, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue)
+			new Color32(119, 72, 165, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)191, (byte)27, (byte)39, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)116, (byte)165, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)116, (byte)165, byte.MaxValue)
+			new Color32(191, 27, 39, byte.MaxValue),
+			new Color32(byte.MaxValue, 116, 165, byte.MaxValue),
+			new Color32(byte.MaxValue, 116, 165, byte.MaxValue)
 		},
 		{
-			new Color32((byte)115, (byte)194, (byte)249, byte.MaxValue),
-			new Color32((byte)41, (byte)81, (byte)174, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue)
-		},
-		{
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)115, (byte)13, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)66, (byte)66, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)115, (byte)13, byte.MaxValue)
+			new Color32(115, 194, 249, byte.MaxValue),
+			new Color32(41, 81, 174, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)39, (byte)126, (byte)45, byte.MaxValue),
-			new Color32((byte)95, (byte)231, (byte)104, byte.MaxValue),
-			new Color32((byte)39, (byte)126, (byte)45, byte.MaxValue)
-		},
-		{
-			new Color32((byte)212, (byte)41, (byte)41, byte.MaxValue),
-			new Color32((byte)42, (byte)60, (byte)98, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)57, (byte)49, byte.MaxValue),
-			new Color32((byte)212, (byte)41, (byte)41, byte.MaxValue)
-		},
-		{
-			new Color32((byte)byte.MaxValue, (byte)188, (byte)235, byte.MaxValue),
-			new Color32((byte)130, (byte)26, (byte)92, byte.MaxValue),
-			new Color32((byte)231, (byte)90, (byte)179, byte.MaxValue),
-			new Color32((byte)231, (byte)90, (byte)179, byte.MaxValue)
+			new Color32(byte.MaxValue, 115, 13, byte.MaxValue),
+			new Color32(byte.MaxValue, 66, 66, byte.MaxValue),
+			new Color32(byte.MaxValue, 115, 13, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)47, (byte)47, (byte)47, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue)
+			new Color32(39, 126, 45, byte.MaxValue),
+			new Color32(95, 231, 104, byte.MaxValue),
+			new Color32(39, 126, 45, byte.MaxValue)
 		},
 		{
-			new Color32((byte)249, (byte)248, (byte)141, byte.MaxValue),
-			new Color32((byte)149, (byte)59, (byte)19, byte.MaxValue),
-			new Color32((byte)233, (byte)121, (byte)22, byte.MaxValue),
-			new Color32((byte)233, (byte)121, (byte)22, byte.MaxValue)
+			new Color32(212, 41, 41, byte.MaxValue),
+			new Color32(42, 60, 98, byte.MaxValue),
+			new Color32(byte.MaxValue, 57, 49, byte.MaxValue),
+			new Color32(212, 41, 41, byte.MaxValue)
 		},
 		{
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)103, (byte)0, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)103, (byte)0, byte.MaxValue)
-		},
-		{
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)236, (byte)17, (byte)17, byte.MaxValue),
-			new Color32((byte)66, (byte)112, (byte)byte.MaxValue, byte.MaxValue),
-			new Color32((byte)190, (byte)23, (byte)23, byte.MaxValue)
-		},
-		{
-			new Color32((byte)147, (byte)70, (byte)191, byte.MaxValue),
-			new Color32((byte)70, (byte)40, (byte)103, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue)
-		},
-		{
-			new Color32((byte)53, (byte)205, (byte)byte.MaxValue, byte.MaxValue),
-			new Color32((byte)38, (byte)92, (byte)221, byte.MaxValue),
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)63, (byte)89, (byte)225, byte.MaxValue)
-		},
-		{
-			new Color32((byte)38, (byte)107, (byte)69, byte.MaxValue),
-			new Color32((byte)23, (byte)68, (byte)52, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)24, (byte)24, byte.MaxValue),
-			new Color32((byte)212, (byte)37, (byte)37, byte.MaxValue)
-		},
-		{
-			new Color32((byte)148, (byte)148, (byte)148, byte.MaxValue),
-			new Color32((byte)38, (byte)35, (byte)35, byte.MaxValue),
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)38, (byte)35, (byte)35, byte.MaxValue)
+			new Color32(byte.MaxValue, 188, 235, byte.MaxValue),
+			new Color32(130, 26, 92, byte.MaxValue),
+			new Color32(231, 90, 179, byte.MaxValue),
+			new Color32(231, 90, 179, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)0, (byte)75, (byte)212, byte.MaxValue),
-			new Color32((byte)18, (byte)98, (byte)244, byte.MaxValue),
-			new Color32((byte)18, (byte)98, (byte)244, byte.MaxValue)
+			new Color32(47, 47, 47, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue)
 		},
 		{
-			new Color32((byte)204, (byte)60, (byte)73, byte.MaxValue),
-			new Color32((byte)113, (byte)36, (byte)43, byte.MaxValue),
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)223, (byte)33, (byte)49, byte.MaxValue)
-		},
-		{
-			new Color32((byte)14, (byte)55, (byte)112, byte.MaxValue),
-			new Color32((byte)35, (byte)45, (byte)71, byte.MaxValue),
-			new Color32((byte)74, (byte)210, (byte)byte.MaxValue, byte.MaxValue),
-			new Color32((byte)74, (byte)210, (byte)byte.MaxValue, byte.MaxValue)
-		},
-		{
-			new Color32((byte)byte.MaxValue, (byte)56, (byte)162, byte.MaxValue),
-			new Color32((byte)225, (byte)36, (byte)76, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)171, (byte)byte.MaxValue, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)120, (byte)240, byte.MaxValue)
-		},
-		{
-			new Color32((byte)byte.MaxValue, (byte)225, (byte)56, byte.MaxValue),
-			new Color32((byte)38, (byte)38, (byte)38, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)101, (byte)0, byte.MaxValue),
-			new Color32((byte)248, (byte)124, (byte)43, byte.MaxValue)
-		},
-		{
-			new Color32((byte)153, (byte)213, (byte)25, byte.MaxValue),
-			new Color32((byte)7, (byte)33, (byte)87, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue),
-			new Color32((byte)252, (byte)214, (byte)60, byte.MaxValue)
-		},
-		{
-			new Color32((byte)byte.MaxValue, (byte)142, (byte)0, byte.MaxValue),
-			new Color32((byte)65, (byte)81, (byte)184, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)211, (byte)34, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)211, (byte)34, byte.MaxValue)
-		},
-		{
-			new Color32((byte)51, (byte)51, (byte)51, byte.MaxValue),
-			new Color32((byte)35, (byte)35, (byte)35, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue)
-		},
-		{
-			new Color32((byte)46, (byte)45, (byte)45, byte.MaxValue),
-			new Color32((byte)24, (byte)135, (byte)144, byte.MaxValue),
-			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue)
-		},
-		{
-			new Color32((byte)250, (byte)209, (byte)65, byte.MaxValue),
-			new Color32((byte)225, (byte)52, (byte)105, byte.MaxValue),
-			new Color32((byte)46, (byte)132, (byte)251, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue)
+			new Color32(249, 248, 141, byte.MaxValue),
+			new Color32(149, 59, 19, byte.MaxValue),
+			new Color32(233, 121, 22, byte.MaxValue),
+			new Color32(233, 121, 22, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)27, (byte)51, (byte)113, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)213, (byte)60, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue)
-		},
-		{
-			new Color32((byte)32, (byte)32, (byte)32, byte.MaxValue),
-			new Color32((byte)56, (byte)55, (byte)55, byte.MaxValue),
-			new Color32((byte)byte.MaxValue, (byte)234, (byte)6, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue)
+			new Color32(byte.MaxValue, 103, 0, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(byte.MaxValue, 103, 0, byte.MaxValue)
 		},
 		{
 			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
-			new Color32((byte)49, (byte)21, (byte)191, byte.MaxValue),
-			new Color32((byte)248, (byte)16, (byte)16, byte.MaxValue),
-			new Color32((byte)167, (byte)167, (byte)167, byte.MaxValue)
+			new Color32(236, 17, 17, byte.MaxValue),
+			new Color32(66, 112, byte.MaxValue, byte.MaxValue),
+			new Color32(190, 23, 23, byte.MaxValue)
+		},
+		{
+			new Color32(147, 70, 191, byte.MaxValue),
+			new Color32(70, 40, 103, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue)
+		},
+		{
+			new Color32(53, 205, byte.MaxValue, byte.MaxValue),
+			new Color32(38, 92, 221, byte.MaxValue),
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(63, 89, 225, byte.MaxValue)
+		},
+		{
+			new Color32(38, 107, 69, byte.MaxValue),
+			new Color32(23, 68, 52, byte.MaxValue),
+			new Color32(byte.MaxValue, 24, 24, byte.MaxValue),
+			new Color32(212, 37, 37, byte.MaxValue)
+		},
+		{
+			new Color32(148, 148, 148, byte.MaxValue),
+			new Color32(38, 35, 35, byte.MaxValue),
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(38, 35, 35, byte.MaxValue)
+		},
+		{
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(0, 75, 212, byte.MaxValue),
+			new Color32(18, 98, 244, byte.MaxValue),
+			new Color32(18, 98, 244, byte.MaxValue)
+		},
+		{
+			new Color32(204, 60, 73, byte.MaxValue),
+			new Color32(113, 36, 43, byte.MaxValue),
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(223, 33, 49, byte.MaxValue)
+		},
+		{
+			new Color32(14, 55, 112, byte.MaxValue),
+			new Color32(35, 45, 71, byte.MaxValue),
+			new Color32(74, 210, byte.MaxValue, byte.MaxValue),
+			new Color32(74, 210, byte.MaxValue, byte.MaxValue)
+		},
+		{
+			new Color32(byte.MaxValue, 56, 162, byte.MaxValue),
+			new Color32(225, 36, 76, byte.MaxValue),
+			new Color32(byte.MaxValue, 171, byte.MaxValue, byte.MaxValue),
+			new Color32(byte.MaxValue, 120, 240, byte.MaxValue)
+		},
+		{
+			new Color32(byte.MaxValue, 225, 56, byte.MaxValue),
+			new Color32(38, 38, 38, byte.MaxValue),
+			new Color32(byte.MaxValue, 101, 0, byte.MaxValue),
+			new Color32(248, 124, 43, byte.MaxValue)
+		},
+		{
+			new Color32(153, 213, 25, byte.MaxValue),
+			new Color32(7, 33, 87, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue),
+			new Color32(252, 214, 60, byte.MaxValue)
+		},
+		{
+			new Color32(byte.MaxValue, 142, 0, byte.MaxValue),
+			new Color32(65, 81, 184, byte.MaxValue),
+			new Color32(byte.MaxValue, 211, 34, byte.MaxValue),
+			new Color32(byte.MaxValue, 211, 34, byte.MaxValue)
+		},
+		{
+			new Color32(51, 51, 51, byte.MaxValue),
+			new Color32(35, 35, 35, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue)
+		},
+		{
+			new Color32(46, 45, 45, byte.MaxValue),
+			new Color32(24, 135, 144, byte.MaxValue),
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue)
+		},
+		{
+			new Color32(250, 209, 65, byte.MaxValue),
+			new Color32(225, 52, 105, byte.MaxValue),
+			new Color32(46, 132, 251, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue)
+		},
+		{
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(27, 51, 113, byte.MaxValue),
+			new Color32(byte.MaxValue, 213, 60, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue)
+		},
+		{
+			new Color32(32, 32, 32, byte.MaxValue),
+			new Color32(56, 55, 55, byte.MaxValue),
+			new Color32(byte.MaxValue, 234, 6, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue)
+		},
+		{
+			new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue),
+			new Color32(49, 21, 191, byte.MaxValue),
+			new Color32(248, 16, 16, byte.MaxValue),
+			new Color32(167, 167, 167, byte.MaxValue)
 		}
 	};
 
