@@ -700,21 +700,21 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 		iTween.Stop(wordObj.gameObject);
 		wordObj.gameObject.SetActive(false);
 		wordText.text = _wordText;
-		string[] array = wordText.text.Split('\n');
+		string[] lines = wordText.text.Split('\n');
 		// Zero Y scale keeps the bubble invisible while it is resized. AnimationWord later swaps
 		// this to zero X and grows X back to 1.
 		wordObj.transform.SetLocalScale(1f, 0f, 1f);
 		// Bubble x is the line count times 40 plus 35, capped at 236.51. For example, 3 lines give
 		// 155 and 6 lines give 275, which is clamped to 236.51. Bubble y is the text's preferred
 		// width plus 60, capped at wordBackMaxWidth.
-		wordObj.dimensions = new Vector2((array.Length * 40f + 35f > 236.51f) ? 236.51f : (array.Length * 40f + 35f), (wordText.preferredWidth + 60f <= wordBackMaxWidth) ? (wordText.preferredWidth + 60f) : wordBackMaxWidth);
+		wordObj.dimensions = new Vector2((lines.Length * 40f + 35f > 236.51f) ? 236.51f : (lines.Length * 40f + 35f), (wordText.preferredWidth + 60f <= wordBackMaxWidth) ? (wordText.preferredWidth + 60f) : wordBackMaxWidth);
 		// Space in the bubble beyond the start border. The text block is capped at wordTextWidth,
-		// and num3 is half of what is left over, which centres the text in that space. For
-		// example, num 320 and a text width of 300 give an offset of 10.
-		float num = wordObj.dimensions.y - wordBackStartBorder.localPosition.y;
-		float num2 = Mathf.Min(wordText.preferredWidth, wordTextWidth);
-		float num3 = (num - num2) * 0.5f;
-		wordText.transform.SetLocalPosition(wordObj.dimensions.x / 2f, wordBackStartBorder.localPosition.y - wordTextWidth * 0.5f + num - num3, -0.1f);
+		// and centreOffset is half of what is left over, which centres the text in that space. For
+		// example, bubbleSpace 320 and a text width of 300 give an offset of 10.
+		float bubbleSpace = wordObj.dimensions.y - wordBackStartBorder.localPosition.y;
+		float textWidth = Mathf.Min(wordText.preferredWidth, wordTextWidth);
+		float centreOffset = (bubbleSpace - textWidth) * 0.5f;
+		wordText.transform.SetLocalPosition(wordObj.dimensions.x / 2f, wordBackStartBorder.localPosition.y - wordTextWidth * 0.5f + bubbleSpace - centreOffset, -0.1f);
 		Invoke("AnimationWord", _delay);
 	}
 
