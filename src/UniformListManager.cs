@@ -396,82 +396,80 @@ public class UniformListManager : SingletonCustom<UniformListManager> {
 	public int[] GetMyUniformColorArray(int _no, int _genderNo) {
 		// Each colour case searches only its own list, so the first list holding the uniform for
 		// this gender is returned as a copy the caller may change.
-		int s = _no;
-
 		for (int i = 0; i < GameDataParams.uniformColorType.Length; i++) {
 			switch (i) {
 				// 白
 				case (int)GameDataParams.UNIFORM_COLOR.WHITE:
-					if (whiteColorNo[_genderNo].Contains(s)) {
+					if (whiteColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(whiteColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// 黒
 				case (int)GameDataParams.UNIFORM_COLOR.BLACK:
-					if (blackColorNo[_genderNo].Contains(s)) {
+					if (blackColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(blackColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// 赤
 				case (int)GameDataParams.UNIFORM_COLOR.RED:
-					if (redColorNo[_genderNo].Contains(s)) {
+					if (redColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(redColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// 青
 				case (int)GameDataParams.UNIFORM_COLOR.BLUE:
-					if (blueColorNo[_genderNo].Contains(s)) {
+					if (blueColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(blueColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// 緑
 				case (int)GameDataParams.UNIFORM_COLOR.GREEN:
-					if (greenColorNo[_genderNo].Contains(s)) {
+					if (greenColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(greenColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// 黄
 				case (int)GameDataParams.UNIFORM_COLOR.YELLOW:
-					if (yellowColorNo[_genderNo].Contains(s)) {
+					if (yellowColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(yellowColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// ピンク
 				case (int)GameDataParams.UNIFORM_COLOR.PINK:
-					if (pinkColorNo[_genderNo].Contains(s)) {
+					if (pinkColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(pinkColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// オレンジ
 				case (int)GameDataParams.UNIFORM_COLOR.ORANGE:
-					if (orangeColorNo[_genderNo].Contains(s)) {
+					if (orangeColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(orangeColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// グレー
 				case (int)GameDataParams.UNIFORM_COLOR.GRAY:
-					if (grayColorNo[_genderNo].Contains(s)) {
+					if (grayColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(grayColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				// 紫
 				case (int)GameDataParams.UNIFORM_COLOR.PURPLE:
-					if (purpleColorNo[_genderNo].Contains(s)) {
+					if (purpleColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(purpleColorNo[_genderNo]).ToArray();
 					}
 					break;
 
 				default:
-					if (whiteColorNo[_genderNo].Contains(s)) {
+					if (whiteColorNo[_genderNo].Contains(_no)) {
 						return DeepCopyHelper.DeepCopy(whiteColorNo[_genderNo]).ToArray();
 					}
 					break;
