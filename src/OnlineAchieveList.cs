@@ -84,7 +84,7 @@ public class OnlineAchieveList : MonoBehaviour
         int tagIndex=0;
         int useAchive=0;
         int selectAchive = 0;
-        int rist = 0;
+        int unusedBefore = 0;
         int actTag = 0;
         int actAchive = 0;
         if (StateType == ACHIEVE_TYPE.ACHIEVE1)
@@ -125,7 +125,7 @@ public class OnlineAchieveList : MonoBehaviour
                     useAchive++;
                     if (i < tagIndex)
                     {
-                        rist++;
+                        unusedBefore++;
                     }
                 }
             }
@@ -137,7 +137,7 @@ public class OnlineAchieveList : MonoBehaviour
         if (!check)
         {
             useAchive = 0;
-            rist = 0;
+            unusedBefore = 0;
             for (int i = 0; i < OnlineUserData.AchiveTag1.Length / 2; i++)
             {
                 if (OnlineUserData.AchiveTag1[i, 0] == OnlineUserData.AchiveList[selectAchive, 0])
@@ -159,7 +159,7 @@ public class OnlineAchieveList : MonoBehaviour
                         useAchive++;
                         if (i < tagIndex)
                         {
-                            rist++;
+                            unusedBefore++;
                         }
                     }
                 }
@@ -167,7 +167,7 @@ public class OnlineAchieveList : MonoBehaviour
             if (!check)
             {
                 useAchive = 0;
-                rist = 0;
+                unusedBefore = 0;
                 for (int i = 0; i < OnlineUserData.AchiveTag2.Length / 2; i++)
                 {
                     if (OnlineUserData.AchiveTag2[i, 0] == OnlineUserData.AchiveList[selectAchive, 0])
@@ -189,7 +189,7 @@ public class OnlineAchieveList : MonoBehaviour
                             useAchive++;
                             if (i < tagIndex)
                             {
-                                rist++;
+                                unusedBefore++;
                             }
                         }
                     }
@@ -197,7 +197,7 @@ public class OnlineAchieveList : MonoBehaviour
                 if (!check)
                 {
                     useAchive = 0;
-                    rist = 0;
+                    unusedBefore = 0;
                     for (int i = 0; i < OnlineUserData.AchiveTag3.Length / 2; i++)
                     {
                         if (OnlineUserData.AchiveTag3[i, 0] == OnlineUserData.AchiveList[selectAchive, 0])
@@ -219,7 +219,7 @@ public class OnlineAchieveList : MonoBehaviour
                                 useAchive++;
                                 if (i < tagIndex)
                                 {
-                                    rist++;
+                                    unusedBefore++;
                                 }
                             }
                         }
@@ -227,7 +227,7 @@ public class OnlineAchieveList : MonoBehaviour
                     if (!check)
                     {
                         useAchive = 0;
-                        rist = 0;
+                        unusedBefore = 0;
                         for (int i = 0; i < OnlineUserData.AchiveTag4.Length / 2; i++)
                         {
                             if (OnlineUserData.AchiveTag4[i, 0] == OnlineUserData.AchiveList[selectAchive, 0])
@@ -249,7 +249,7 @@ public class OnlineAchieveList : MonoBehaviour
                                     useAchive++;
                                     if (i < tagIndex)
                                     {
-                                        rist++;
+                                        unusedBefore++;
                                     }
                                 }
                             }
@@ -257,7 +257,7 @@ public class OnlineAchieveList : MonoBehaviour
                         if (!check)
                         {
                             useAchive = 0;
-                            rist = 0;
+                            unusedBefore = 0;
                             for (int i = 0; i < OnlineUserData.AchiveTag5.Length / 2; i++)
                             {
                                 if (OnlineUserData.AchiveTag5[i, 0] == OnlineUserData.AchiveList[selectAchive, 0])
@@ -279,7 +279,7 @@ public class OnlineAchieveList : MonoBehaviour
                                         useAchive++;
                                         if (i < tagIndex)
                                         {
-                                            rist++;
+                                            unusedBefore++;
                                         }
                                     }
                                 }
@@ -292,7 +292,7 @@ public class OnlineAchieveList : MonoBehaviour
         // Converts the row index and cell count from the full table to the list without unused
         // titles. For example, row 8 with 2 unused rows before it gives 6, and 40 cells with 3
         // unused rows gives 34.
-        tagIndex -= rist;
+        tagIndex -= unusedBefore;
         actAchive -= useAchive*2;
 
         // One flag per tag, sized for the six TAG_TYPE values. tagNewList must not have more than
@@ -397,13 +397,13 @@ public class OnlineAchieveList : MonoBehaviour
         // For example, tagIndex 10 gives (10 - 1.75) * 95 = 783.75; with 34 cells, (17 - 6.75) *
         // 95 = 973.75, so no clamp. With 20 cells the limit is (10 - 6.75) * 95 = 308.75.
         float set = (tagIndex - firstSlot) * between;
-        float rimit = (actAchive * 0.5f - firstTag) * between;
+        float scrollLimit = (actAchive * 0.5f - firstTag) * between;
         // Short lists can give a negative limit, which then pushes the list below its start
         // position.
-        if (set > rimit)
+        if (set > scrollLimit)
         {
-            set = rimit;
-            Debug.Log("RIMIT : rimit = " + rimit);
+            set = scrollLimit;
+            Debug.Log("RIMIT : rimit = " + scrollLimit);
         }
         achieveList[actTag].gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(
             achieveList[actTag].gameObject.GetComponent<RectTransform>().anchoredPosition.x, set);
