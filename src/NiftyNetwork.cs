@@ -3488,12 +3488,12 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                     }
                 }
 
-                int sche = 3 * 7;
+                int minBattleNum = 3 * 7;
                 query = new NCMB.NCMBQuery<NCMB.NCMBObject>("WeeklyData");
                 query.WhereEqualTo(FIELD_WEEKLY_NUM, beforeWeeklyNum);
                 query.OrderByDescending(FIELD_WEEKLY_SCORE_RATE);
                 query.WhereNotEqualTo(FIELD_WEEKLY_SCORE_RATE, 0);
-                query.WhereGreaterThanOrEqualTo(FIELD_WEEKLY_BATTLE, sche);
+                query.WhereGreaterThanOrEqualTo(FIELD_WEEKLY_BATTLE, minBattleNum);
                 query.AddAscendingOrder(FIELD_WEEKLY_SCORE_RATE_TIME);
                 query.Limit = RANKING_DISP_MAX;
 
