@@ -62,8 +62,8 @@ public class OnlineChart : MonoBehaviour
             rankList[i].gameObject.transform.localPosition = new Vector3(700, rankList[i].gameObject.transform.localPosition.y, rankList[i].gameObject.transform.localPosition.z);
             // Row slide-ins are staggered: row 0 starts at 0.5 s, each later row 0.15 s after the
             // previous one.
-            float sa = (i * 0.15f) + 0.5f;
-            iTween.MoveTo(rankList[i].gameObject, iTween.Hash("x", 0, "time", 0.3f, "islocal", true, "delay", sa, "easetype", iTween.EaseType.easeOutQuad));
+            float delay = (i * 0.15f) + 0.5f;
+            iTween.MoveTo(rankList[i].gameObject, iTween.Hash("x", 0, "time", 0.3f, "islocal", true, "delay", delay, "easetype", iTween.EaseType.easeOutQuad));
         }
     }
 
