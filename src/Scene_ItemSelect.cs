@@ -601,7 +601,7 @@ public class Scene_ItemSelect : MonoBehaviour
 #region ダイアログ
     #region アイテム未開放ダイアログ
     //アイテム未開放ダイアログを開く
-    void OpenDialogSeleLocuItem()
+    void OpenDialogLockedItem()
     {
         //オプションダイアログを描画
         SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "解放されていない" + System.Environment.NewLine + "アイテムのため" + System.Environment.NewLine + "選択できません");
@@ -732,7 +732,7 @@ public class Scene_ItemSelect : MonoBehaviour
         if (!CheckUnlockItem(GetSelectItemNo(nowPlayerNo)))
         {
             //アイテム未開放ダイアログを開く
-            OpenDialogSeleLocuItem();
+            OpenDialogLockedItem();
             return;
         }
 
