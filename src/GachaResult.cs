@@ -330,9 +330,9 @@ public class GachaResult : MonoBehaviour
 	{
 		if (_success)
 		{
-			GameSaveData.AddHavePoint(100, true);
+			GameSaveData.AddHavePoint(AdManager.POINT_VIDEO_AD, true);
 			this.havePointDisplay.UpdateDisplay();
-			SingletonRuntime<PointGetProduction>.Instance.Play(100, false, null, 0f, true);
+			SingletonRuntime<PointGetProduction>.Instance.Play(AdManager.POINT_VIDEO_AD, false, null, 0f, true);
 			UnityEngine.Debug.Log("視聴成功");
 			return;
 		}

@@ -150,11 +150,11 @@ public class OnlinePointDialog : MonoBehaviour
         if (_success)
         {
             // ポイント加算
-            GameSaveData.AddHavePoint(100);
+            GameSaveData.AddHavePoint(AdManager.POINT_VIDEO_AD);
             pointText.text = GameSaveData.GetHavePoint() + " P";
 
             //演出再生
-            SingletonRuntime<PointGetProduction>.Instance.Play(100);
+            SingletonRuntime<PointGetProduction>.Instance.Play(AdManager.POINT_VIDEO_AD);
         }
 
         if (SingletonCustom<AudioManager>.Instance.IsSound())

@@ -264,8 +264,8 @@ public class PointGetManager : SingletonRuntime<PointGetManager>
         {
             // The effect is shown without saving (_addPoint false) because UpdatePoint saves the
             // 100 points, so they are not added twice.
-            PointGetProduction.Instance.Play(100, false);
-            UpdatePoint(100);
+            PointGetProduction.Instance.Play(AdManager.POINT_VIDEO_AD, false);
+            UpdatePoint(AdManager.POINT_VIDEO_AD);
         }
     }
 }

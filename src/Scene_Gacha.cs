@@ -949,9 +949,9 @@ public class Scene_Gacha : StateBaseClass
         {
             // A fully watched video pays 100 points. The BGM is restarted either way, since the ad
             // may have interrupted it.
-            GameSaveData.AddHavePoint(100);
+            GameSaveData.AddHavePoint(AdManager.POINT_VIDEO_AD);
             havePointDisplay.UpdateDisplay();
-            PointGetProduction.Instance.Play(100, false, null);
+            PointGetProduction.Instance.Play(AdManager.POINT_VIDEO_AD, false, null);
             Debug.Log("視聴成功");
         }
         else
