@@ -59,7 +59,7 @@ public class GachaResult : MonoBehaviour
 		}
 		// A retry costs 500 points unless the draw is free; otherwise the not-enough-points dialog
 		// opens, which can award points through an ad.
-		if (500 <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
+		if (Scene_Gacha.PLAY_POINT <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
 		{
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA, LoadingManager.FADE_TYPE.OUT, false, 0f);
 		}
@@ -228,8 +228,8 @@ public class GachaResult : MonoBehaviour
 			// The status panel starts just to the right of the name background: with the
 			// background 375 wide the panel moves to -321.5 + 375 = 53.5.
 			float x = -321.5f + this.itemNameBack.dimensions.x;
-			GameObject gameObject = this.itemStatusText.transform.parent.gameObject;
-			iTween.MoveTo(gameObject, iTween.Hash(new object[]
+			GameObject statusPanel = this.itemStatusText.transform.parent.gameObject;
+			iTween.MoveTo(statusPanel, iTween.Hash(new object[]
 			{
 				"islocal",
 				true,
@@ -240,7 +240,7 @@ public class GachaResult : MonoBehaviour
 				"easetype",
 				iTween.EaseType.linear
 			}));
-			gameObject.transform.SetLocalPositionZ(-302f);
+			statusPanel.transform.SetLocalPositionZ(-302f);
 			iTween.MoveTo(this.itemRare, iTween.Hash(new object[]
 			{
 				"x",
@@ -549,8 +549,8 @@ public class GachaResult : MonoBehaviour
 		if (this.sceneGacha.CheckGetItemType(Scene_Gacha.GetItemType.ITEM))
 		{
 			float x = -321.5f + this.itemNameBack.dimensions.x;
-			GameObject gameObject = this.itemStatusText.transform.parent.gameObject;
-			iTween.MoveTo(gameObject, iTween.Hash(new object[]
+			GameObject statusPanel = this.itemStatusText.transform.parent.gameObject;
+			iTween.MoveTo(statusPanel, iTween.Hash(new object[]
 			{
 				"islocal",
 				true,
@@ -659,17 +659,17 @@ public class GachaResult : MonoBehaviour
 		// Scale is snapped to 1 before the endless ping-pong pulse starts, so the pulse is
 		// measured from full size. Formation titles pulse less, to 1.08 rather than 1.15.
 		getItemType.transform.localScale = Vector3.one;
-		float num = 1.15f;
+		float pulseScale = 1.15f;
 		if (_isFormation)
 		{
-			num = 1.08f;
+			pulseScale = 1.08f;
 		}
 		iTween.ScaleTo(getItemType, iTween.Hash(new object[]
 		{
 			"x",
-			num,
+			pulseScale,
 			"y",
-			num,
+			pulseScale,
 			"time",
 			1f,
 			"islocal",
@@ -843,7 +843,7 @@ public class GachaResult : MonoBehaviour
 	/// </summary>
 	private void Start1TimeGacha()
 	{
-		if (500 <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
+		if (Scene_Gacha.PLAY_POINT <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
 		{
 			Scene_Gacha.RetryNo = 1;
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA, LoadingManager.FADE_TYPE.OUT, false, 0f);
@@ -864,7 +864,7 @@ public class GachaResult : MonoBehaviour
 
 	private void Start5TimeGacha()
 	{
-		if (2200 <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
+		if (Scene_Gacha.PLAY_POINT_FIVE <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
 		{
 			Scene_Gacha.RetryNo = 5;
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA, LoadingManager.FADE_TYPE.OUT, false, 0f);
@@ -1168,10 +1168,10 @@ public class GachaResult : MonoBehaviour
 		}
 		yield return new WaitForSeconds(0.2f);
 		this.fiveAnchor.gameObject.SetActive(true);
-		GameObject gameObject = this.itemStatusText.transform.parent.gameObject;
+		GameObject statusPanel = this.itemStatusText.transform.parent.gameObject;
 		// The name and status labels are raised 40 units to make room for the five-prize grid.
 		this.itemName.transform.localPosition += Vector3.up * 40f;
-		gameObject.transform.localPosition += Vector3.up * 40f;
+		statusPanel.transform.localPosition += Vector3.up * 40f;
 		this.itemDescText.text = "";
 		this.itemDescText.text = "新しいアイテムを" + Environment.NewLine + "手に入れたよ！";
 		this.itemDescText.transform.SetLocalPositionX(-this.itemDescText.preferredWidth * 0.5f);
@@ -1302,7 +1302,7 @@ public class GachaResult : MonoBehaviour
 		}));
 		// Grid slot positions, two on the top row and three on the bottom, indexed by capsule
 		// slot.
-		Vector2[] array = new Vector2[]
+		Vector2[] slotPositions = new Vector2[]
 		{
 			new Vector2(-120f, 330f),
 			new Vector2(120f, 330f),
@@ -1318,23 +1318,23 @@ public class GachaResult : MonoBehaviour
 			if (this.itemFiveObjs[i] != null)
 			{
 				this.itemFiveObjs[i].SetActive(true);
-				Vector3 localPosition = array[i];
-				localPosition.z = -1f;
-				this.itemFiveObjs[i].transform.localPosition = localPosition;
+				Vector3 itemPos = slotPositions[i];
+				itemPos.z = -1f;
+				this.itemFiveObjs[i].transform.localPosition = itemPos;
 				// The item clone's inner sprites are dropped to sorting order 0 in the grid; this
 				// relies on the prefab's fixed child order.
 				this.itemFiveObjs[i].transform.GetChild(1).GetChild(0).GetComponent<tk2dSprite>().SortingOrder = 0;
 				this.itemFiveObjs[i].transform.GetChild(2).GetChild(0).GetComponent<tk2dSprite>().SortingOrder = 0;
 				this.itemFiveObjs[i].transform.localScale = Vector3.zero;
-				float num = 0.8f;
+				float itemScale = 0.8f;
 				iTween.ScaleTo(this.itemFiveObjs[i].gameObject, iTween.Hash(new object[]
 				{
 					"x",
-					num,
+					itemScale,
 					"y",
-					num,
+					itemScale,
 					"z",
-					num,
+					itemScale,
 					"time",
 					0.2f,
 					"islocal",
@@ -1347,25 +1347,25 @@ public class GachaResult : MonoBehaviour
 			{
 				this.uniformFiveObjs[i].SetActive(true);
 				this.outlineFiveObjs[i].SetActive(true);
-				Vector3 localPosition2 = array[i];
-				localPosition2.z = -50f;
-				this.outlineFiveObjs[i].transform.localPosition = localPosition2;
-				localPosition2.z += -5f;
-				this.uniformFiveObjs[i].transform.localPosition = localPosition2;
-				localPosition2.z = this.uniformPanels[i].transform.localPosition.z;
-				this.uniformPanels[i].transform.localPosition = localPosition2;
+				Vector3 uniformPos = slotPositions[i];
+				uniformPos.z = -50f;
+				this.outlineFiveObjs[i].transform.localPosition = uniformPos;
+				uniformPos.z += -5f;
+				this.uniformFiveObjs[i].transform.localPosition = uniformPos;
+				uniformPos.z = this.uniformPanels[i].transform.localPosition.z;
+				this.uniformPanels[i].transform.localPosition = uniformPos;
 				this.uniformPanels[i].transform.localScale = Vector3.zero;
 				this.uniformFiveObjs[i].transform.GetChild(0).localScale = Vector3.zero;
 				this.outlineFiveObjs[i].transform.localScale = Vector3.zero;
-				float num2 = 0.5f;
+				float uniformScale = 0.5f;
 				iTween.ScaleTo(this.uniformFiveObjs[i].transform.GetChild(0).gameObject, iTween.Hash(new object[]
 				{
 					"x",
-					num2,
+					uniformScale,
 					"y",
-					num2,
+					uniformScale,
 					"z",
-					num2,
+					uniformScale,
 					"time",
 					0.2f,
 					"islocal",
@@ -1376,11 +1376,11 @@ public class GachaResult : MonoBehaviour
 				iTween.ScaleTo(this.outlineFiveObjs[i].gameObject, iTween.Hash(new object[]
 				{
 					"x",
-					num2,
+					uniformScale,
 					"y",
-					num2,
+					uniformScale,
 					"z",
-					num2,
+					uniformScale,
 					"time",
 					0.2f,
 					"islocal",
@@ -1407,24 +1407,24 @@ public class GachaResult : MonoBehaviour
 			if (this.formationFiveObjs[i] != null)
 			{
 				this.formationFiveObjs[i].SetActive(true);
-				Vector3 localPosition3 = array[i];
-				localPosition3.z = -1.1f;
-				this.formationFiveObjs[i].transform.localPosition = localPosition3;
+				Vector3 formationPos = slotPositions[i];
+				formationPos.z = -1.1f;
+				this.formationFiveObjs[i].transform.localPosition = formationPos;
 				this.formationFiveObjs[i].transform.localScale = Vector3.one * 0.8f;
-				localPosition3.z = this.formationPanels[i].transform.localPosition.z;
-				this.formationPanels[i].transform.localPosition = localPosition3;
+				formationPos.z = this.formationPanels[i].transform.localPosition.z;
+				this.formationPanels[i].transform.localPosition = formationPos;
 				this.formationPanels[i].transform.localScale = Vector3.zero;
 				this.formationFiveObjs[i].transform.GetChild(0).localScale = Vector3.zero;
 				this.formationFiveObjs[i].transform.GetChild(0).GetChild(0).localPosition = Vector3.right;
-				float num3 = 0.5f;
+				float formationScale = 0.5f;
 				iTween.ScaleTo(this.formationFiveObjs[i].transform.GetChild(0).gameObject, iTween.Hash(new object[]
 				{
 					"x",
-					num3,
+					formationScale,
 					"y",
-					num3,
+					formationScale,
 					"z",
-					num3,
+					formationScale,
 					"time",
 					0.2f,
 					"islocal",
@@ -1483,23 +1483,21 @@ public class GachaResult : MonoBehaviour
 	public void CreateItem(int _no)
 	{
 		this.rootObjOperation[0].transform.SetEulerAngles(10f, -10f, 35f);
-		int itemNo = _no;
-		float num = 1f;
+		float itemScale = 1f;
 		if (this.itemObj == null)
 		{
-			this.itemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj<GameObject>(itemNo, this.rootObjOperation[0].transform.position, Quaternion.identity);
+			this.itemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj<GameObject>(_no, this.rootObjOperation[0].transform.position, Quaternion.identity);
 			this.itemObj.transform.parent = this.rootObjOperation[0].transform;
 			this.itemObj.transform.SetLocalPosition(0f, 0f, 0f);
-			this.itemObj.transform.SetLocalScale(num, num, num);
-			this.backItemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj<GameObject>(itemNo, this.rootObjOperation[0].transform.position, Quaternion.identity);
+			this.itemObj.transform.SetLocalScale(itemScale, itemScale, itemScale);
+			this.backItemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj<GameObject>(_no, this.rootObjOperation[0].transform.position, Quaternion.identity);
 			this.backItemObj.transform.parent = this.rootObjOperation[0].transform;
 			this.backItemObj.transform.SetLocalPosition(0f, 0f, 0f);
-			this.backItemObj.transform.SetLocalScale(num, num, num);
+			this.backItemObj.transform.SetLocalScale(itemScale, itemScale, itemScale);
 			// The front copy sits 17 units toward the camera and the back copy 17 units away,
-			// turned 180 degrees, so the item shows a face from either side as the root spins. The
-			// same 17 appears as OFFSET_ITEM_POS.
-			this.itemObj.transform.AddPositionZ(-17f);
-			this.backItemObj.transform.AddPositionZ(17f);
+			// turned 180 degrees, so the item shows a face from either side as the root spins.
+			this.itemObj.transform.AddPositionZ(-OFFSET_ITEM_POS);
+			this.backItemObj.transform.AddPositionZ(OFFSET_ITEM_POS);
 			this.backItemObj.transform.AddLocalEulerAnglesY(180f);
 		}
 		// Scale is reset to zero each call so the pop-in tween below always starts from nothing,
