@@ -1114,8 +1114,7 @@ public class Scene_Gacha : StateBaseClass
         // lanes 3 and 4 use lanes 1 and 2, so the index is always 0–2.
         int rank = selectCharaNo - 2;
         if (rank <= 0) rank = selectCharaNo;
-        float pos = swimCharaObj[rank].transform.localPosition.x;
-        return pos;
+        return swimCharaObj[rank].transform.localPosition.x;
     }
 
     IEnumerator ZoomCamera(Vector3 zoomLocalPos, float zoomRotX)
