@@ -866,7 +866,7 @@ public class GachaResult : MonoBehaviour
 	{
 		if (Scene_Gacha.PLAY_POINT_FIVE <= GameSaveData.GetHavePoint() || this.sceneGacha.PLAY_FREE)
 		{
-			Scene_Gacha.RetryNo = 5;
+			Scene_Gacha.RetryNo = Scene_Gacha.FIVE;
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.GACHA, LoadingManager.FADE_TYPE.OUT, false, 0f);
 			return;
 		}

@@ -39,14 +39,14 @@ public class Scene_Gacha : StateBaseClass
     #region private
     //ガチャで取得する対象の要素
     private GetItemType getItemType = GetItemType.ITEM;
-    private GachaItem[] getItemFive = new GachaItem[5];
+    private GachaItem[] getItemFive = new GachaItem[FIVE];
 
     //取得したキャラの学校名とキャラNo
     private int[,] charaNameTable = new int[5, 2];
 
     //レア抽選中かどうか
     private bool isRareDecision = false;
-    private bool[] isRareDecisionList = new bool[5] { false, false, false, false, false };
+    private bool[] isRareDecisionList = new bool[FIVE] { false, false, false, false, false };
     private bool isFive;
     //ゴールしたかどうか
     private List<bool> isFinishedSwim = new List<bool> { false, false, false, false, false };
@@ -358,7 +358,7 @@ public class Scene_Gacha : StateBaseClass
             {
                 Start1TimeGacha();
             }
-            else if (retryNo == 5)
+            else if (retryNo == FIVE)
             {
                 Start5TimeGacha();
             }
