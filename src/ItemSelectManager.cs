@@ -71,8 +71,8 @@ public class ItemSelectManager : MonoBehaviour
             backItemObj[selectItemNo].transform.parent = rootItemOperation;
 
             // 表と裏を適切な位置に
-            itemObj[selectItemNo].transform.SetLocalPositionZ(-15);
-            backItemObj[selectItemNo].transform.SetLocalPositionZ(15);
+            itemObj[selectItemNo].transform.SetLocalPositionZ(-OFFSET_ITEM_POS);
+            backItemObj[selectItemNo].transform.SetLocalPositionZ(OFFSET_ITEM_POS);
             backItemObj[selectItemNo].transform.SetLocalEulerAnglesY(180);
 
             // サイズ調整
