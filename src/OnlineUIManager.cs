@@ -34,16 +34,14 @@ public class OnlineUIManager : MonoBehaviour
     private float[] wordIntervalTime;
 
     /// <summary>
-    /// Seconds a bubble stays fully opaque before fading; ShowWord writes the literal 1f rather
-    /// than this constant, so both must change together.
+    /// Seconds a bubble stays fully opaque before fading.
     /// </summary>
     private const float WORD_INTERVAL_TIME = 1f;
 
     private float[] wordAlpha;
 
     /// <summary>
-    /// Alpha lost per second once fading starts; Update writes the literal 5f, so a full fade takes
-    /// 0.2 s.
+    /// Alpha lost per second once fading starts, so a full fade takes 0.2 s.
     /// </summary>
     private const float WORD_ALPHA_SPEED = 5f;
 
@@ -134,7 +132,7 @@ public class OnlineUIManager : MonoBehaviour
                 this.wordIntervalTime[l] -= Time.deltaTime;
                 if (this.wordIntervalTime[l] < 0f)
                 {
-                    this.wordAlpha[l] -= Time.deltaTime * 5f;
+                    this.wordAlpha[l] -= Time.deltaTime * WORD_ALPHA_SPEED;
                     if (this.wordAlpha[l] < 0f)
                     {
                         this.wordFlg[l] = false;
@@ -330,7 +328,7 @@ public class OnlineUIManager : MonoBehaviour
 	public void ShowWord(int _playerNo)
     {
         this.wordFlg[_playerNo] = true;
-        this.wordIntervalTime[_playerNo] = 1f;
+        this.wordIntervalTime[_playerNo] = WORD_INTERVAL_TIME;
         this.wordSprite[_playerNo].SetActive(true);
         this.wordAlpha[_playerNo] = 1f;
         IEnumerator enumerator = this.wordSprite[_playerNo].transform.GetEnumerator();
