@@ -146,10 +146,10 @@ public class OnlineUIManager : MonoBehaviour
                 {
                     while (enumerator.MoveNext())
                     {
-                        Transform transform = (Transform)enumerator.Current;
+                        Transform child = (Transform)enumerator.Current;
                         // Every child of a bubble must carry a TextMesh, or GetComponent returns
                         // null and the color write throws.
-                        transform.gameObject.GetComponent<TextMesh>().color = new Color(0f, 0f, 0f, this.wordAlpha[l]);
+                        child.gameObject.GetComponent<TextMesh>().color = new Color(0f, 0f, 0f, this.wordAlpha[l]);
                     }
                 }
             }
@@ -335,16 +335,16 @@ public class OnlineUIManager : MonoBehaviour
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
+                Transform child = (Transform)enumerator.Current;
                 // A separate random phrase is drawn per text child.
                 CalcManager.mCalcInt = UnityEngine.Random.Range(0, OnlineUIManager.WordData.Length);
                 if (!Define.IsEnglishLanguage())
                 {
-                    transform.GetComponent<TextMesh>().text = OnlineUIManager.WordData[CalcManager.mCalcInt].word_jp;
+                    child.GetComponent<TextMesh>().text = OnlineUIManager.WordData[CalcManager.mCalcInt].word_jp;
                 }
                 else
                 {
-                    transform.GetComponent<TextMesh>().text = OnlineUIManager.WordData[CalcManager.mCalcInt].word_en;
+                    child.GetComponent<TextMesh>().text = OnlineUIManager.WordData[CalcManager.mCalcInt].word_en;
                 }
             }
         }
