@@ -64,8 +64,7 @@ public class BatListManager : SingletonCustom<BatListManager>
             _no = 0;
         }
 
-        BatData temp = (Instantiate(GetBatPref(_no).gameObject, _pos, _rot) as GameObject).GetComponent<BatData>();
-        return temp;
+        return Instantiate(GetBatPref(_no).gameObject, _pos, _rot).GetComponent<BatData>();
     }
 
     /// <summary>
