@@ -307,11 +307,11 @@ public class ResultManager : MonoBehaviour
         bool isFalse = false;
 		SingletonCustom<NiftyNetwork>.Instance.CallBattleResult(resultData == ResultData.DRAW ? NiftyNetwork.BATTLE_RESULT.DRAW : resultData == ResultData.WIN ? NiftyNetwork.BATTLE_RESULT.WIN : NiftyNetwork.BATTLE_RESULT.LOSE, SingletonCustom<GameUiManager>.Instance.GetTotalScore(0), SingletonCustom<GameUiManager>.Instance.GetTotalScore(1), data => {
 			if (data.result == NiftyNetwork.RESULT.FALSE && !isFalse) {
-				SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "通信に失敗しました" + System.Environment.NewLine + "通信環境のよい場所" + System.Environment.NewLine + "でお試しください", DM.PARAM_LIST.BUTTON_TEXT, DM.List("タイトル", "リトライ"), DM.PARAM_LIST.CALL_BACK, DM.List((System.Action)(() => {
+				SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "通信に失敗しました" + System.Environment.NewLine + "通信環境のよい場所" + System.Environment.NewLine + "でお試しください", DM.PARAM_LIST.BUTTON_TEXT, DM.List("タイトル", "リトライ"), DM.PARAM_LIST.CALL_BACK, DM.List(() => {
 					SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.TITLE, LoadingManager.FADE_TYPE.OUT, false, 0f);
-				}), (System.Action)(() => {
+				}, () => {
 					StartOnlineResultNetwork();
-				})), DM.PARAM_LIST.SHOW_BACK_FADE, true);
+				}), DM.PARAM_LIST.SHOW_BACK_FADE, true);
 				isFalse = true;
 				return;
 			}
