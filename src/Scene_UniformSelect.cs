@@ -247,7 +247,7 @@ public class Scene_UniformSelect : MonoBehaviour
 				SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 					DM.PARAM_LIST.DIALOG_TEXT, GameDataParams.UNIFORM_UNLOCK_DESC[_uniformNo],
 					DM.PARAM_LIST.BUTTON_TEXT, DM.List("閉じる", "全国遠征へ"),
-					DM.PARAM_LIST.CALL_BACK, DM.List(null, (Action) MoveSceneOnlineBattleCheck),
+					DM.PARAM_LIST.CALL_BACK, DM.List(null, MoveSceneOnlineBattleCheck),
 					DM.PARAM_LIST.IS_LEFAT_BACK_BUTTON, true
 				});
 			}
@@ -256,7 +256,7 @@ public class Scene_UniformSelect : MonoBehaviour
 				SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 					DM.PARAM_LIST.DIALOG_TEXT, GameDataParams.UNIFORM_1VS1_UNLOCK_DESC[_uniformNo],
 					DM.PARAM_LIST.BUTTON_TEXT, DM.List("閉じる", "1VS1対戦へ"),
-					DM.PARAM_LIST.CALL_BACK, DM.List(null, (Action) MoveSceneRandomMatchCheck),
+					DM.PARAM_LIST.CALL_BACK, DM.List(null, MoveSceneRandomMatchCheck),
 					DM.PARAM_LIST.IS_LEFAT_BACK_BUTTON, true
 				});
 			}
@@ -265,7 +265,7 @@ public class Scene_UniformSelect : MonoBehaviour
 				SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 					DM.PARAM_LIST.DIALOG_TEXT, GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_DESC[_uniformNo],
 					DM.PARAM_LIST.BUTTON_TEXT, DM.List("閉じる", "トーナメント"),
-					DM.PARAM_LIST.CALL_BACK, DM.List(null, (Action) MoveSceneTournamentCheck),
+					DM.PARAM_LIST.CALL_BACK, DM.List(null, MoveSceneTournamentCheck),
 					DM.PARAM_LIST.IS_LEFAT_BACK_BUTTON, true
 				});
 			}
@@ -274,7 +274,7 @@ public class Scene_UniformSelect : MonoBehaviour
 				SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 					DM.PARAM_LIST.DIALOG_TEXT, "ガチャで獲得することで" + Environment.NewLine + "解放されます",
 					DM.PARAM_LIST.BUTTON_TEXT, DM.List("閉じる", "ガチャへ"),
-					DM.PARAM_LIST.CALL_BACK, DM.List(null, (Action) MoveSceneGachaCheck),
+					DM.PARAM_LIST.CALL_BACK, DM.List(null, MoveSceneGachaCheck),
 					DM.PARAM_LIST.IS_LEFAT_BACK_BUTTON, true
 				});
 			}
@@ -306,7 +306,7 @@ public class Scene_UniformSelect : MonoBehaviour
 			SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 				DM.PARAM_LIST.DIALOG_TEXT, "編集した内容が" + Environment.NewLine + "反映されませんが" + Environment.NewLine + "よろしいですか？",
 				DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
-				DM.PARAM_LIST.CALL_BACK, DM.List((Action) MoveSceneGacha, null)
+				DM.PARAM_LIST.CALL_BACK, DM.List(MoveSceneGacha, null)
 			});
 		}
         else
@@ -332,7 +332,7 @@ public class Scene_UniformSelect : MonoBehaviour
 			SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 				DM.PARAM_LIST.DIALOG_TEXT, "編集した内容が" + Environment.NewLine + "反映されませんが" + Environment.NewLine + "よろしいですか？",
 				DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
-				DM.PARAM_LIST.CALL_BACK, DM.List((Action) MoveSceneOnlineBattle, null)
+				DM.PARAM_LIST.CALL_BACK, DM.List(MoveSceneOnlineBattle, null)
 			});
 		}
 		else
@@ -359,7 +359,7 @@ public class Scene_UniformSelect : MonoBehaviour
 			SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 				DM.PARAM_LIST.DIALOG_TEXT, "編集した内容が" + Environment.NewLine + "反映されませんが" + Environment.NewLine + "よろしいですか？",
 				DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
-				DM.PARAM_LIST.CALL_BACK, DM.List((Action) MoveSceneRandomMatch, null)
+				DM.PARAM_LIST.CALL_BACK, DM.List(MoveSceneRandomMatch, null)
 			});
 		}
 		else
@@ -393,7 +393,7 @@ public class Scene_UniformSelect : MonoBehaviour
 			SingletonCustom<DM>.Instance.OpenDialog(new object[]{
 				DM.PARAM_LIST.DIALOG_TEXT, "編集した内容が" + Environment.NewLine + "反映されませんが" + Environment.NewLine + "よろしいですか？",
 				DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
-				DM.PARAM_LIST.CALL_BACK, DM.List((Action) MoveSceneTournament, null)
+				DM.PARAM_LIST.CALL_BACK, DM.List(MoveSceneTournament, null)
 			});
 		}
 		else
