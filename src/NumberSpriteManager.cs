@@ -198,8 +198,8 @@ public class NumberSpriteManager : MonoBehaviour
             return;
         }
 
-        mFontScale *= ((float)_digits / (float)mDigitsNum);
-        mStrSpace *= ((float)_digits / (float)mDigitsNum);
+        mFontScale *= ((float)_digits / mDigitsNum);
+        mStrSpace *= ((float)_digits / mDigitsNum);
 
         mCalcVector3 = transform.position;
         switch (mAnchorType)
