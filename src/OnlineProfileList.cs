@@ -70,7 +70,7 @@ public class OnlineProfileList : MonoBehaviour
 
 		int selectIndex = 0;
 		int listSize = 0;
-		if( (int)StateType == (int)LIST_TYPE.ADDRESS )
+		if( StateType == LIST_TYPE.ADDRESS )
 		{
 			selectIndex = onlineProfileUser.address;
 			listSize = OnlineUserData.AddressList.Length;
@@ -140,7 +140,7 @@ public class OnlineProfileList : MonoBehaviour
 	/// </summary>
 	public void ClickList( int index)
 	{
-		if( (int)StateType == (int)LIST_TYPE.ADDRESS )
+		if( StateType == LIST_TYPE.ADDRESS )
 		{
 			onlineProfileUser.SetAddrress( index );
 		}
