@@ -180,7 +180,7 @@ public class tk2dSlicedController : tk2dSpriteController
 		set
 		{
 			Color	wColor = this.Sliced.color;
-			wColor.b = (float)value;
+			wColor.b = value;
 			this.Sliced.color = wColor;
 		}
 	}
@@ -195,7 +195,7 @@ public class tk2dSlicedController : tk2dSpriteController
 		set
 		{
 			Color	wColor = this.Sliced.color;
-			wColor.a = (float)value;
+			wColor.a = value;
 			this.Sliced.color = wColor;
 		}
 	}
