@@ -388,7 +388,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
             }
             else
             {
-                SelectSchool((int)_btnNo, _btnNo == 4 || selectBtnList[_btnNo].IsUnlock());
+                SelectSchool(_btnNo, _btnNo == 4 || selectBtnList[_btnNo].IsUnlock());
 
                 iTween.ScaleTo(decisionBtn.gameObject,
                     iTween.Hash(
