@@ -233,8 +233,8 @@ public class CpuArtificialIntelligence
     private RandomSeed<int> RandomValue(RandomSeed<int> _seed, float _mag)
     {
         // The cast truncates toward zero, so 5 * 0.5f gives 2.
-        _seed.minValue = (int)((float)_seed.minValue * _mag);
-        _seed.maxValue = (int)((float)_seed.maxValue * _mag);
+        _seed.minValue = (int)(_seed.minValue * _mag);
+        _seed.maxValue = (int)(_seed.maxValue * _mag);
         return _seed;
     }
     private int LimitValue(int _value, int _min, int _max)
