@@ -104,7 +104,7 @@ public class Scene_BallSelect : MonoBehaviour
             // row, at x=118 and y=-68 with the default gaps.
             CalcManager.mCalcVector3.x = (i / 2) * BUTTON_HORIZONTAL_GAP;
             CalcManager.mCalcVector3.y = (i % 2) * -BUTTON_VERTICAL_GAP;
-            selectBtn[i] = (BallSelectBtn)Instantiate(selectBtnPref, btnCreateAnchor.position + CalcManager.mCalcVector3, Quaternion.identity);
+            selectBtn[i] = Instantiate(selectBtnPref, btnCreateAnchor.position + CalcManager.mCalcVector3, Quaternion.identity);
             selectBtn[i].transform.parent = btnCreateAnchor;
             noTemp = SingletonCustom<BallListManager>.Instance.GetSelectOrder()[i];
             selectBtn[i].SetData(i, noTemp, ClickSelectBtn);
@@ -116,7 +116,7 @@ public class Scene_BallSelect : MonoBehaviour
             // 奇数なら
             CalcManager.mCalcVector3.x = (selectBtn.Length / 2) * BUTTON_HORIZONTAL_GAP;
             CalcManager.mCalcVector3.y = (selectBtn.Length % 2) * -BUTTON_VERTICAL_GAP;
-            GameObject comingSoon = (GameObject)Instantiate(comingSoonPref, btnCreateAnchor.position + CalcManager.mCalcVector3, Quaternion.identity);
+            GameObject comingSoon = Instantiate(comingSoonPref, btnCreateAnchor.position + CalcManager.mCalcVector3, Quaternion.identity);
             comingSoon.transform.parent = btnCreateAnchor;
         }
 
