@@ -19,7 +19,7 @@ public class AutoDestroyMaterials : MonoBehaviour {
             {
 				// Cleared first so the OnDestroy of the copy being removed frees nothing.
 				childAutoDestroyParticle.IsActive = false;
-				Destroy((Object)childAutoDestroyParticle);
+				Destroy(childAutoDestroyParticle);
 			}
 
 			Renderer[] renderers = GetComponentsInChildren<Renderer>();
