@@ -14,20 +14,20 @@ public class AutoDestroyMaterials : MonoBehaviour {
     {
         if(IsRoot)
         {
-			AutoDestroyMaterials[] childAutoDestroyParticles = GetComponentsInChildren<AutoDestroyMaterials>();
-			foreach(AutoDestroyMaterials childAutoDestroyParticle in childAutoDestroyParticles)
+			AutoDestroyMaterials[] childCopies = GetComponentsInChildren<AutoDestroyMaterials>();
+			foreach(AutoDestroyMaterials childCopy in childCopies)
             {
 				// Cleared first so the OnDestroy of the copy being removed frees nothing.
-				childAutoDestroyParticle.IsActive = false;
-				Destroy(childAutoDestroyParticle);
+				childCopy.IsActive = false;
+				Destroy(childCopy);
 			}
 
 			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			foreach(Renderer renderer in renderers)
             {
-				AutoDestroyMaterials photonEventHandler = renderer.gameObject.AddComponent<AutoDestroyMaterials>();
+				AutoDestroyMaterials addedCopy = renderer.gameObject.AddComponent<AutoDestroyMaterials>();
 				// Added copies are not roots, so their Start does not spread again.
-				photonEventHandler.IsRoot = false;
+				addedCopy.IsRoot = false;
 			}
 		}
 	}
