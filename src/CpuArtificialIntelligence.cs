@@ -439,8 +439,8 @@ public class CpuArtificialIntelligence
     }
 
     /// <summary>
-    /// Replaces the team's whole entry with the preset for its strength, then fills in the gauge
-    /// values for this swim type.
+    /// Resets the team's gauge values to the preset's and fills them in for this swim type; the
+    /// odds and adjustments set by Init stay.
     /// </summary>
     public void SetSwimParam(int _teamNo, GameDataParams.SwimType _swimType)
     {
@@ -451,7 +451,7 @@ public class CpuArtificialIntelligence
 
 
 
-        strengthParams[_teamNo] = strengthParamsList[(int)listAiStrength[_teamNo]];
+        strengthParams[_teamNo].swimGaugeData = strengthParamsList[(int)listAiStrength[_teamNo]].swimGaugeData;
         strengthParams[_teamNo].swimGaugeData.cursorSpeed = TimingGauge.CURSOR_SPEED[(int)_swimType];
         // The time for one full cursor sweep; a speed of 2 gives 0.5 s.
         strengthParams[_teamNo].swimGaugeData.cursorMoveTime = 1.0f / TimingGauge.CURSOR_SPEED[(int)_swimType];

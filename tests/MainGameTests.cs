@@ -44,6 +44,7 @@ public class MainGameTests : GameTest
 		// Backstroke's gauge has no first or fourth area: the checks are spaced by the sized areas alone.
 		ai.SetSwimParam(1, GameDataParams.SwimType.BACK);
 		Assert.True(ai.GetGaugeCheckInterval(1) > 0f);
+		Assert.Equal(85f, table[1].swimData.perfectOdds, 3);   // the tactic's odds stay for the swim
 	}
 
 	[Fact]
@@ -65,7 +66,7 @@ public class MainGameTests : GameTest
 
 	[Theory]
 	[InlineData(2, 0f, ResultManager.ResultData.WIN, "rank0")]    // dive and strokes tapped: first; the first record is saved
-	[InlineData(1, 1f, ResultManager.ResultData.DRAW, "rank1")]   // strokes only: second; slower than the record, which stays
+	[InlineData(1, 1f, ResultManager.ResultData.DRAW, "rank2")]   // strokes only: third; slower than the record, which stays
 	[InlineData(0, 0f, ResultManager.ResultData.LOSE, "rank7")]   // no taps, then the end count-down's skip: time-up, last
 	public void SingleRaceRunsToItsResult(int _taps, float _record, ResultManager.ResultData _shown, string _rank)
 	{
