@@ -870,6 +870,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 
     public void Retry()
     {
+        // A failure empties the queue: the last request goes in again, with a fresh wait.
+        if (AccessQueue.Count == 0) AccessEnqueue(NetworkKind);
+        AccessInit(callbackData);
         AccessStart();
     }
 

@@ -104,6 +104,16 @@ public class OnlineTests : GameTest, IDisposable
 		Assert.Equal("my-team", Network.myData.teamData);
 		Assert.Equal(2, Network.myData.formationNo);
 
+		// A failed login is sent again by Retry and answers the first call's callback.
+		NiftyNetwork.ReturnData login = default;
+		NCMBStore.FailNext = 1;
+		Network.CallLogin(d => login = d);
+		PlayerLoop.Run(3.5f, 0.05f);
+		Assert.Equal(NiftyNetwork.RESULT.FALSE, login.result);
+		Network.Retry();
+		PlayerLoop.Run(3.5f, 0.05f);
+		Assert.Equal(NiftyNetwork.RESULT.SUCCESS, login.result);
+
 		// The rival signed up last week: the search finds it, never the player's own school.
 		SaveRival(Network.weeklyNum - 1);
 		Assert.Equal(NiftyNetwork.RESULT.SUCCESS, Answer(Network.CallFindRival).result);
