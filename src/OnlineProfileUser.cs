@@ -73,9 +73,8 @@ public class OnlineProfileUser : MonoBehaviour
 	}
 	void Update()
 	{
-		// int.Parse throws if the field is empty or not a plain integer, so the field holds the
-		// digits only.
-		workFoundationDay = int.Parse(textfoundationDay.text);
+		// A field that holds no plain integer, such as a cleared one, reads as 0.
+		int.TryParse(textfoundationDay.text, out workFoundationDay);
 
 		// A negative year typed in is turned positive and written back to the field.
 		if (workFoundationDay < 0)

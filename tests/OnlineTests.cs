@@ -196,6 +196,14 @@ public class OnlineTests : GameTest, IDisposable
 		profile.Entry();
 
 		Assert.Equal(1987, Network.myData.foundationDay);   // what CallUpdateUserData sends
+
+		// A cleared field reads as no year, and the rest of the frame's update still runs.
+		OnlineProfileUser user = (OnlineProfileUser)Get(profile, "profileUser");
+		user.seInterval = 1f;
+		((UnityEngine.UI.InputField)Get(user, "textfoundationDay")).text = "";
+		PlayerLoop.Run(0.5f, 0.05f);
+		Assert.Equal(0, user.workFoundationDay);
+		Assert.True(user.seInterval < 1f);
 	}
 
 	[Fact]
