@@ -32,7 +32,7 @@ public class Serializable {
 	/// <typeparam name="T"></typeparam>
 	/// <param name="_saveKey">キー</param>
 	/// <param name="_saveData">データ</param>
-	public static void Loaddata<T>(string _saveKey, T _saveData ) {
+	public static void Loaddata<T>(string _saveKey, ref T _saveData ) {
 		mMemoryStream = new System.IO.MemoryStream( System.Convert.FromBase64String( PlayerPrefs.GetString(_saveKey) ) );
 		// Type T must match the type used when saving under the same key.
 		_saveData = (T) new DataContractSerializer( typeof(T) ).ReadObject( mMemoryStream );

@@ -9,7 +9,8 @@ using Xunit;
 /// title 179 needs five wins in a row. The gacha's first-item draw is in GachaTests and the
 /// mini-game result lines in MiniGameTests, the end count-down's skip text and tap in
 /// MainGameTests' race. Then two-player effects sit at 77, a tournament rival with no record gets
-/// a random rate, the lobby's login keeps the profile's draws and the VS badge keeps its z scale.
+/// a random rate, the lobby's login keeps the profile's draws, the VS badge keeps its z scale and
+/// Serializable's load hands the saved data back.
 /// </summary>
 public class SlipTests : GameTest
 {
@@ -242,5 +243,14 @@ public class SlipTests : GameTest
 
 		Assert.True(vs.activeSelf);
 		Assert.Equal(1f, vs.transform.localScale.z);
+	}
+
+	[Fact]
+	public void SerializedDataLoadsBackIntoTheCallersVariable()
+	{
+		Serializable.SaveData("KEY", new List<int> { 3, 5 });
+		List<int> loaded = null;
+		Serializable.Loaddata("KEY", ref loaded);
+		Assert.Equal(new List<int> { 3, 5 }, loaded);
 	}
 }
