@@ -1677,7 +1677,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                 {
                     objectList[0][FIELD_BATTLE_CHALLENGED] = 0;
                     objectList[0][FIELD_LOGIN_TIME] = serverTime;
-                    objectList[0][FIELD_TAKEOVER_ID] = takeoverId;
+                    // The school gets a fresh code, the one this device keeps from now on.
+                    string newTakeoverId = GenerateId(10);
+                    objectList[0][FIELD_TAKEOVER_ID] = newTakeoverId;
 
                     objectList[0].SaveAsync(delegate (NCMB.NCMBException e2)
                     {
@@ -1692,7 +1694,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                             myData.Init(myObject);
                             myWeeklyData.Init(myObject);
 
-                            ChangeId(myData.schoolId);
+                            ChangeId(myData.schoolId, newTakeoverId);
 
                             AccessEnd(RESULT.SUCCESS);
                         }
@@ -3709,10 +3711,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
         return clock.clockTime;
     }
 
-    public void ChangeId(string _id)
+    public void ChangeId(string _id, string _takeoverId)
     {
         schoolId = _id;
-        takeoverId = GenerateId(10);
+        takeoverId = _takeoverId;
 
         PlayerPrefs.SetString(DEFINE_SCHOOL_ID, schoolId);
         PlayerPrefs.SetString(DEFINE_TAKEOVER_ID, takeoverId);

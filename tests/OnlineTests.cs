@@ -135,6 +135,13 @@ public class OnlineTests : GameTest, IDisposable
 		Assert.Equal(11L, thisWeek["totalBattle"]);
 		Assert.Equal(1L, thisWeek["weeklyLose"]);
 		Assert.Equal(1L, thisWeek["weeklyBattle"]);
+
+		// Taken over with the school's code: the server and the device keep the same new code.
+		string code = (string)Rows("UserData", "schoolId", me)[0]["takeoverId"];
+		Assert.Equal(NiftyNetwork.RESULT.SUCCESS, Answer(cb => Network.CallTakeOver(code, cb)).result);
+		string kept = PlayerPrefs.GetString(NiftyNetwork.DEFINE_TAKEOVER_ID);
+		Assert.NotEqual(code, kept);
+		Assert.Equal(kept, Rows("UserData", "schoolId", me)[0]["takeoverId"]);
 	}
 
 	// The profile screen as the prefab holds it: the form (OnlineProfileUser) and the fields the
