@@ -774,9 +774,8 @@ public class Scene_ItemSelect : MonoBehaviour
                     isSelectItem[i] = true;
                     //選択アイテムマーク移動
                     CalcManager.mCalcVector3 = playerMark[i].transform.localPosition;
-                    // The item number is used directly as a button index here, which only lines up
-                    // when the select order maps index i to item i.
-                    playerMark[i].transform.parent = selectItemBtn[GetSelectItemNo(i)].Button().transform;
+                    // The button is found by the item's place in the select order.
+                    playerMark[i].transform.parent = selectItemBtn[System.Array.IndexOf(SingletonCustom<ItemListManager>.Instance.GetSelectItemOrder(), GetSelectItemNo(i))].Button().transform;
                     playerMark[i].transform.localPosition = CalcManager.mCalcVector3;
                     playerMark[i].transform.SetLocalScale(1, 1, 1);
                     playerMark[i].gameObject.SetActive(true);

@@ -5,12 +5,12 @@ using Xunit;
 /// <summary>
 /// Plain slips mended on the game's paths, each shown through the game's own code: the rank badge
 /// fade of the race UI ends, a runtime singleton without its prefab is null, the CPU's dive wait
-/// comes from its strength table, item select keeps each player's pick, and the national-streak
-/// title 179 needs five wins in a row. The gacha's first-item draw is in GachaTests and the
-/// mini-game result lines in MiniGameTests, the end count-down's skip text and tap in
-/// MainGameTests' race. Then two-player effects sit at 77, a tournament rival with no record gets
-/// a random rate, the lobby's login keeps the profile's draws, the VS badge keeps its z scale and
-/// Serializable's load hands the saved data back.
+/// comes from its strength table, item select keeps each player's pick and puts the CPU's mark on
+/// its item's button, and the national-streak title 179 needs five wins in a row. The gacha's
+/// first-item draw is in GachaTests and the mini-game result lines in MiniGameTests, the end
+/// count-down's skip text and tap in MainGameTests' race. Then two-player effects sit at 77, a
+/// tournament rival with no record gets a random rate, the lobby's login keeps the profile's draws,
+/// the VS badge keeps its z scale and Serializable's load hands the saved data back.
 /// </summary>
 public class SlipTests : GameTest
 {
@@ -84,6 +84,62 @@ public class SlipTests : GameTest
 
 		Assert.Equal(5, Call(scene, "GetSelectItemNo", 1));
 		Assert.Equal(3, Call(scene, "GetSelectItemNo", 0));
+	}
+
+	// The item select screen as its prefab holds it: the button prefab, the preview and the marks.
+	private static Scene_ItemSelect ItemSelect()
+	{
+		return Build<Scene_ItemSelect>(s =>
+		{
+			GameObject go = s.gameObject;
+			ItemSelectBtn btn = Boot.Add<ItemSelectBtn>(Boot.Root("ItemSelectBtn"));
+			Boot.Set(btn, "frame", Boot.Child<tk2dButtonController>(btn.gameObject, "Frame"));
+			Boot.Set(btn, "lockObjBack", Boot.Child(btn.gameObject, "LockBack"));
+			Boot.Set(btn, "lockObj", Boot.Child<tk2dSprite>(btn.gameObject, "Lock"));
+			Boot.Set(btn, "noUseFade", Boot.Child<tk2dSprite>(btn.gameObject, "NoUseFade"));
+			Boot.Set(s, "selectItemBtnPref", btn);
+			Boot.Set(s, "comingSoonPref", Boot.Root("ComingSoon"));
+			ItemSelectManager preview = Boot.InactiveChild<ItemSelectManager>(go, "Preview");
+			foreach (string f in new[] { "rootItemOperation", "itemCreateAnchor" }) Boot.Set(preview, f, Boot.Child(go, f).transform);
+			foreach (string f in new[] { "itemHaveNumAnchor", "itemCanUseNumAnchor", "rarityAnchor" }) Boot.Set(preview, f, Boot.Child(go, f));
+			foreach (string f in new[] { "itemNameText", "itemInfoText", "itemHaveNumText", "itemCanUseNumText" })
+			{
+				Boot.Set(preview, f, Boot.Child<TMPro.TextMeshPro>(Boot.Child<tk2dSlicedSprite>(go, f).gameObject, "Text"));
+			}
+			Boot.Set(preview, "itemPlate", Boot.Child<MeshRenderer>(go, "Plate"));
+			Boot.Set(preview, "rarity", new[] { Boot.Child<tk2dSprite>(go, "Star0").gameObject, Boot.Child<tk2dSprite>(go, "Star1").gameObject, Boot.Child<tk2dSprite>(go, "Star2").gameObject });
+			Boot.Set(s, "itemSelectManager", preview);
+			Boot.Set(s, "playerMark", new[] { Boot.Child(go, "Mark1P").transform, Boot.Child(go, "Mark2P").transform });
+			foreach (string f in new[] { "itemBtnCreateAnchor", "selectItemFrame" }) Boot.Set(s, f, Boot.Child(go, f).transform);
+			Boot.Set(s, "pleaseChoiceItem", Boot.SpriteController(go, "PleaseChoice"));
+			Boot.Set(s, "decisionBtn", Boot.Child<tk2dButtonController>(go, "Decision"));
+			Boot.Set(s, "scrollManager", Boot.Child<ScrollManager>(go, "Scroll"));
+		});
+	}
+
+	[Fact]
+	public void CpuMarkSitsOnItsItemsButton()
+	{
+		// Item 20 placed after item 0: the buttons run 0, 20, 1, 2...
+		ItemListManager items = SingletonCustom<ItemListManager>.Instance;
+		Boot.Set(items, "selectItemOrderInsertData", new List<ItemListManager.OrderInsertData> { new ItemListManager.OrderInsertData(0, new[] { 20 }) });
+		Boot.Child<tk2dSprite>(items.GetData(0).gameObject, "Panel");   // the preview card's panel
+		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.MULTI);
+		GameSaveData.SetIsVsCpu(true);
+		GameSaveData.SetCpuStrength(GameDataParams.AiStrength.VERY_WEAK, false);
+		Scene_ItemSelect scene = ItemSelect();
+		PlayerLoop.Frame();
+
+		// 1P takes item 0 (the first button) and confirms; the CPU then picks a normal item.
+		Random.InitState(1);
+		scene.ClickItemSelectBtn(0, 0);
+		scene.ClickDecisionBtn();
+
+		// Not item 0, the one item whose button number is its own; the CPU's mark is on its item's button.
+		int cpuItem = GameSaveData.GetSelectItemNo(1);
+		Assert.NotEqual(0, cpuItem);
+		Transform mark = ((Transform[])Get(scene, "playerMark"))[1];
+		Assert.Equal(cpuItem, Get(mark.parent.parent.GetComponent<ItemSelectBtn>(), "itemNo"));
 	}
 
 	[Fact]
